@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum EGameModeType
+{
+    None = 1,
+    SPSingle
+};

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class RandomImageIcon : MapIcon
+{
+    public string[] ImagePaths;
+    public GluiSprite TextureDestination;
+
+    private SharedResourceLoader.SharedResource mResource = null;
+    public override void OnSafeEnable()
+    {
+        if (ImagePaths == null || ImagePaths.Length == 0 || TextureDestination == null)
+        {
+            return;
+        }
+
+        // IconIndex must be a valid index into ImagePaths; it is not range-checked here.
+        int index = CampaignNode.IconIndex; 
+        mResource = SharedResourceLoader.LoadAsset(ImagePaths[index]);
+        Texture2D texture = mResource.Resource as Texture2D;
+        TextureDestination.Texture = texture;
+    }
+
+    public override void OnDestroy()
+    {
+        if (ImagePaths == null)
+        {
+            return;
+        }
+
+        // Unloads, by path, the resource loaded by the most recent OnSafeEnable.
+        if (mResource != null)
+        {
+            SharedResourceLoader.UnloadAsset(mResource.Path);
+        }
+
+        base.OnDestroy();
+    }
+}

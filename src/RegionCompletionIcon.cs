@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class RegionCompletionIcon : MapIcon
+{
+    public GluiMeter Meter;
+
+    public override void OnSafeEnable()
+    {
+        if (Meter == null)
+        {
+            return;
+        }
+
+        // MapIndex must be a valid index into FullRegionDataList.
+        float percent = Singleton<CombatContextManager>.Instance.FullRegionDataList[this.CampaignNode.ContextData.MapIndex].percentageComplete;
+        Meter.Value = percent;
+        Meter.Refresh_Full();
+    }
+}
