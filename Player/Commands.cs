@@ -1,0 +1,34 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>The start's commands: what a player does to the device.</summary>
+	public static class Commands
+	{
+		/// <summary>Runs one command line; false when the program should end.</summary>
+		public static bool Run(string line, TextWriter output)
+		{
+			string[] words = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+			{
+				return true;
+			}
+			string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+			switch (words[0])
+			{
+				case "quit":
+					return false;
+				case "wait":
+					PlayerLoop.RunFor(float.Parse(arg, CultureInfo.InvariantCulture));
+					break;
+				default:
+					output.WriteLine("unknown command: " + words[0]);
+					break;
+			}
+			return true;
+		}
+	}
+}
