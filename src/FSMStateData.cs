@@ -1,0 +1,6 @@
+/// <summary>
+/// Data a state carries for whoever set it (IFSMState.GetStateData/SetStateData).
+/// </summary>
+public class FSMStateData
+{
+}

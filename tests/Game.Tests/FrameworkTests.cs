@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using MobsterShootout.Maps;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class FrameworkTests
+	{
+		private class PingEventData : GameEventData
+		{
+		}
+
+		[Fact]
+		public void BrokerDeliversToSubscribersOfTheEventTypeUntilTheyUnsubscribe()
+		{
+			PlayerLoop.Reset();
+			new GameObject("broker", typeof(GameEventBroker));
+			var seen = new List<object>();
+			GameEventBroker.GameEventDelegate handler = (sender, data) => seen.Add(sender);
+			GameEventBroker broker = SingletonMonoBehaviour<GameEventBroker>.Instance;
+			broker.SubscribeForEvent<PingEventData>(handler);
+			broker.OnEvent("first", new PingEventData());
+			broker.OnEvent("other type", new GameEventData());
+			broker.UnsubscribeForEvent<PingEventData>(handler);
+			broker.OnEvent("after", new PingEventData());
+			Assert.Equal(new object[] { "first" }, seen);
+		}
+
+		[Fact]
+		public void SaveRoundTripKeepsMapStoryCountsAndRegionSave()
+		{
+			var save = new MapStorySave();
+			save.ModifySequencePlayCount("Boss1", 1);
+			save.ModifySequencePlayCount("Boss1", 1);
+			save.ModifySequencePlayCount("Boss2", 1);
+			var loaded = new MapStorySave();
+			loaded.Read(save.Write());
+			Assert.Equal(2, loaded.GetSequencePlayCount("Boss1"));
+			Assert.Equal(1, loaded.GetSequencePlayCount("Boss2"));
+
+			var region = new RegionSaveData { SaveDictionaryKey = "3", DifficultyReached = 2, StartTime = new DateTime(2014, 5, 1, 8, 30, 0, DateTimeKind.Utc) };
+			var back = new RegionSaveData { DifficultyReached = 9 };
+			back.Read(region.Write());
+			Assert.Equal(region.StartTime, back.StartTime);
+			Assert.Equal(2, back.DifficultyReached);
+			back.Read("{}");
+			Assert.Equal(0, back.DifficultyReached);
+			Assert.Equal(region.StartTime, back.StartTime);
+		}
+	}
+}
