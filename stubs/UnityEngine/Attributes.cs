@@ -20,4 +20,10 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class RPC : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public RequireComponent(Type requiredComponent) { }
+	}
 }

@@ -9,6 +9,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> mComponents = new List<Component>();
 		internal bool mActiveSelf = true;
+		/// <summary>A prefab or other asset (Resources): outside the scene, never awoken.</summary>
+		internal bool mIsAsset;
 		private readonly Transform mTransform;
 
 		public GameObject() : this("New Game Object") { }

@@ -29,13 +29,42 @@ namespace UnityEngine
 		/// <summary>Calls after each frame's LateUpdate and end-of-frame coroutines (the start hooks its drawing here).</summary>
 		public static event Action FrameEnded;
 
-		internal static void Register(GameObject go) { sObjects.Add(go); }
+		private static bool sBuildingAsset;
+
+		internal static void Register(GameObject go)
+		{
+			if (sBuildingAsset)
+			{
+				go.mIsAsset = true;
+			}
+			else
+			{
+				sObjects.Add(go);
+			}
+		}
+
+		/// <summary>Runs an asset's builder: the objects it creates are assets, outside the scene.</summary>
+		internal static Object BuildAsset(Func<Object> build)
+		{
+			bool was = sBuildingAsset;
+			sBuildingAsset = true;
+			try
+			{
+				return build();
+			}
+			finally
+			{
+				sBuildingAsset = was;
+			}
+		}
 		internal static IEnumerable<GameObject> AllGameObjects() { return sObjects.Where(g => !g.mDestroyed).ToArray(); }
 
 		/// <summary>Runs one frame.</summary>
 		public static void RunFrame()
 		{
 			Time.Advance();
+			Input.NextFrame();
+			Application.RunLoads();
 			foreach (MonoBehaviour mb in Live())
 			{
 				if (!mb.mStarted && Runs(mb))
@@ -48,6 +77,7 @@ namespace UnityEngine
 			Each("Update");
 			RunInvokes();
 			RunCoroutines(false);
+			Animation.Tick(Time.deltaTime);
 			Each("LateUpdate");
 			RunCoroutines(true);
 			RunDestroys();
@@ -83,6 +113,11 @@ namespace UnityEngine
 			Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
+			Animation.sPlaying.Clear();
+			Input.Reset();
+			Application.Reset();
+			PlayerPrefs.Reset();
+			Resources.Reset();
 		}
 
 		/// <summary>Destroys what is not kept across a level load.</summary>
@@ -99,6 +134,18 @@ namespace UnityEngine
 
 		private static bool Runs(MonoBehaviour mb) { return !mb.mDestroyed && mb.mAwoken && mb.mEnabled && mb.gameObject.activeInHierarchy; }
 
+		/// <summary>Sends a message to every running script.</summary>
+		internal static void Broadcast(string message, object arg)
+		{
+			foreach (MonoBehaviour mb in Live())
+			{
+				if (Runs(mb))
+				{
+					Invoke(mb, message, arg);
+				}
+			}
+		}
+
 		private static void Each(string message)
 		{
 			foreach (MonoBehaviour mb in Live())
@@ -113,7 +160,7 @@ namespace UnityEngine
 		internal static void Awaken(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb == null || mb.mAwoken || mb.mDestroyed)
+			if (mb == null || mb.mAwoken || mb.mDestroyed || mb.gameObject.mIsAsset)
 			{
 				return;
 			}
@@ -129,7 +176,7 @@ namespace UnityEngine
 
 		internal static void Activate(GameObject go)
 		{
-			if (!go.activeInHierarchy)
+			if (!go.activeInHierarchy || go.mIsAsset)
 			{
 				return;
 			}

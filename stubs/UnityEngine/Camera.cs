@@ -1,0 +1,159 @@
+// Stand-in for the Unity engine's UnityEngine.Camera (perspective and orthographic projection between screen,
+// viewport and world), Screen and SystemInfo (the device's values; the start may set them).
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+		public float depth;
+		public int cullingMask = -1;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+		public RenderTexture targetTexture;
+
+		/// <summary>The first enabled camera tagged "MainCamera".</summary>
+		public static Camera main
+		{
+			get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
+		}
+
+		public static Camera[] allCameras
+		{
+			get { return FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray(); }
+		}
+
+		public Rect pixelRect
+		{
+			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
+		}
+		public float pixelWidth { get { return pixelRect.width; } }
+		public float pixelHeight { get { return pixelRect.height; } }
+		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
+
+		/// <summary>Half the view's width and height at distance 1 (perspective) or in world units (orthographic).</summary>
+		private Vector2 HalfExtent
+		{
+			get
+			{
+				float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+				return new Vector2(h * aspect, h);
+			}
+		}
+
+		/// <summary>Screen pixels to [-1, 1] across the camera's rect.</summary>
+		private Vector2 ToNormalized(Vector3 screen)
+		{
+			Rect r = pixelRect;
+			return new Vector2((screen.x - r.x) / r.width * 2f - 1f, (screen.y - r.y) / r.height * 2f - 1f);
+		}
+
+		private Vector3 FromNormalized(float nx, float ny, float z)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.x + (nx + 1f) * 0.5f * r.width, r.y + (ny + 1f) * 0.5f * r.height, z);
+		}
+
+		/// <summary>A ray from the near plane through the screen point.</summary>
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector2 n = ToNormalized(position);
+			Vector2 h = HalfExtent;
+			if (orthographic)
+			{
+				Vector3 local = new Vector3(n.x * h.x, n.y * h.y, nearClipPlane);
+				return new Ray(transform.position + transform.rotation * local, transform.forward);
+			}
+			Vector3 dir = transform.rotation * new Vector3(n.x * h.x, n.y * h.y, 1f);
+			return new Ray(transform.position + dir * nearClipPlane, dir);
+		}
+
+		/// <summary>Screen pixels and z, the distance in front of the camera.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			Vector2 h = HalfExtent;
+			float scale = orthographic ? 1f : local.z;
+			return FromNormalized(local.x / (h.x * scale), local.y / (h.y * scale), local.z);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Vector2 n = ToNormalized(position);
+			Vector2 h = HalfExtent;
+			float scale = orthographic ? 1f : position.z;
+			return transform.position + transform.rotation * new Vector3(n.x * h.x * scale, n.y * h.y * scale, position.z);
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 s = WorldToScreenPoint(position);
+			Rect r = pixelRect;
+			return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return ScreenToWorldPoint(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z));
+		}
+
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return ScreenPointToRay(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, 0f));
+		}
+	}
+
+	public enum CameraClearFlags
+	{
+		Skybox = 1,
+		SolidColor = 2,
+		Depth = 3,
+		Nothing = 4
+	}
+
+	/// <summary>The device's screen; the start sets width and height.</summary>
+	public static class Screen
+	{
+		public static int width = 960;
+		public static int height = 640;
+		public static float dpi = 160f;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public enum ScreenOrientation
+	{
+		Unknown,
+		Portrait,
+		PortraitUpsideDown,
+		LandscapeLeft,
+		LandscapeRight,
+		AutoRotation
+	}
+
+	/// <summary>The device's facts; the start may set them.</summary>
+	public static class SystemInfo
+	{
+		public static string deviceName = System.Environment.MachineName;
+		public static string deviceModel = "Headless";
+		public static string deviceUniqueIdentifier = "0000000000000000";
+		public static string operatingSystem = System.Environment.OSVersion.ToString();
+		public static int systemMemorySize = 1024;
+		public static bool supportsGyroscope = true;
+		public static bool supportsAccelerometer = true;
+	}
+}
