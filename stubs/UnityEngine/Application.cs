@@ -118,7 +118,20 @@ namespace UnityEngine
 
 		/// <summary>Set by Quit; the start ends when it sees it.</summary>
 		public static bool quitRequested;
-		public static void Quit() { quitRequested = true; }
+
+		/// <summary>Sends OnApplicationQuit to the running scripts, as the engine does before it ends.</summary>
+		public static void Quit()
+		{
+			if (!quitRequested)
+			{
+				quitRequested = true;
+				PlayerLoop.Broadcast("OnApplicationQuit", null);
+			}
+		}
+
+		/// <summary>The start's hook: the device sends the game to the background (true) or back (false); the running
+		/// scripts get OnApplicationPause.</summary>
+		public static void SetPaused(bool paused) { PlayerLoop.Broadcast("OnApplicationPause", paused); }
 
 		/// <summary>The URLs the game asked to open, in order (for the start to show).</summary>
 		public static readonly List<string> openedURLs = new List<string>();

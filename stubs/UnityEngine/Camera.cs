@@ -18,6 +18,12 @@ namespace UnityEngine
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
 
+		/// <summary>The old name of fieldOfView.</summary>
+		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+
+		/// <summary>Clears the camera's target: nothing is drawn here.</summary>
+		public void DoClear() { }
+
 		/// <summary>The first enabled camera tagged "MainCamera".</summary>
 		public static Camera main
 		{
