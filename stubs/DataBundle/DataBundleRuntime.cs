@@ -189,8 +189,8 @@ public class DataBundleRuntime
 
 	/// <summary>
 	/// Text to a field's type: numbers in invariant form, enums by name, record keys and tables from their text, and a
-	/// value type such as a colour or vector from comma-separated numbers given to its constructor. An engine asset
-	/// field (a prefab, a texture) is left empty: the code reads its path through GetValue.
+	/// value type such as a colour or vector from comma-separated numbers given to its constructor, an engine asset (a
+	/// prefab, a texture) by its path through Resources.Load.
 	/// </summary>
 	private static object Parse(string text, Type type)
 	{
@@ -213,6 +213,10 @@ public class DataBundleRuntime
 		if (type.IsPrimitive || type == typeof(decimal))
 		{
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+		{
+			return UnityEngine.Resources.Load(text, type);
 		}
 		if (type.IsValueType)
 		{
