@@ -346,7 +346,7 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 	
 	protected void UnregisterEvents()
 	{
-		SingletonMonoBehaviour<GameEventBroker>.Instance.SubscribeForEvent<LoadingEventData>(this.OnLoadingDone);
+		SingletonMonoBehaviour<GameEventBroker>.Instance.UnsubscribeForEvent<LoadingEventData>(this.OnLoadingDone);
 	}
 	
 	protected void OnLoadingDone(object sender, GameEventData eData)
@@ -568,7 +568,7 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
         // for that.
         foreach (SceneObjectSet set in arrSets)
         {
-            if (set.mType == SceneObjectSet.EType.Master)
+            if (set.mType == SceneObjectSet.Type.Master)
             {
                 return set;
 			}

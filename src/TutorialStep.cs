@@ -622,7 +622,7 @@ public class TutorialStep : TutorialComponent {
             SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(this, new OnTutorialForceLevelLoadEventData(schema));
             //Load Level!!!!
             SingletonMonoBehaviour<LoadingScreen>.Instance.LoadLevel(CombatContextManager.Instance.CurrentFightData.fightRecord.Environment,
-                "Menu_Shootout", SingletonSpawningMonoBehaviour<TutorialManager>.Instance.Popup.gameObject);
+                "Menu_Shootout", SingletonSpawningMonoBehaviour<TutorialManager>.Instance.Popup.gameObject, false, null);
             couldNotLoadLocation = false;
         } else {
             couldNotLoadLocation = true;

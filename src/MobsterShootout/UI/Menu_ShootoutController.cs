@@ -413,7 +413,7 @@ namespace MobsterShootout.UI
 			}
 			
 			// level wasn't won
-			if(SingletonMonoBehaviour<ShootoutManager>.Instance.LastMatchResult != ShootoutManager.MatchResult.Win)
+			if(SingletonMonoBehaviour<ShootoutManager>.Instance.LastMatchResult != ShootoutManager.MatchResult.PlayerWon)
 			{
 				return;
 			}

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Reads the fingers on the screen for the game world. Containers that screens register on an input layer take the
+/// input while they are registered, so the world sees no finger then; the focused object is the one the tutorial
+/// points the player at.
+/// </summary>
+public class InputManager : SingletonMonoBehaviour<InputManager>
+{
+	private SortedDictionary<int, List<GameObject>> mExclusiveLayers = new SortedDictionary<int, List<GameObject>>();
+
+	public GameObject FocusedObject { get; private set; }
+
+	public FingerInfo GetFingerInfo()
+	{
+		return GetFingerInfo(0);
+	}
+
+	/// <summary>
+	/// Never null: a finger that is not on the screen, or whose input a container takes, reads as up.
+	/// </summary>
+	public FingerInfo GetFingerInfo(int iFinger)
+	{
+		FingerInfo info = new FingerInfo();
+		if (iFinger < Input.touchCount && !HasExclusiveContainer())
+		{
+			Touch touch = Input.GetTouch(iFinger);
+			info.IsFingerDown = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled;
+			info.WentDown = touch.phase == TouchPhase.Began;
+			info.CursorPosition = touch.position;
+		}
+		return info;
+	}
+
+	/// <summary>
+	/// True on the frame the first finger touches the screen.
+	/// </summary>
+	public bool GetFingerDown()
+	{
+		return GetFingerInfo(0).WentDown;
+	}
+
+	/// <summary>
+	/// True while the first finger is on the screen.
+	/// </summary>
+	public bool GetFinger()
+	{
+		return GetFingerInfo(0).IsFingerDown;
+	}
+
+	public void AddExclusiveInputContainer(GameObject container, int iLayer, InputLayerType layerType)
+	{
+		if (!mExclusiveLayers.ContainsKey(iLayer))
+		{
+			mExclusiveLayers[iLayer] = new List<GameObject>();
+		}
+		if (!mExclusiveLayers[iLayer].Contains(container))
+		{
+			mExclusiveLayers[iLayer].Add(container);
+		}
+	}
+
+	public void RemoveExclusiveInputContainer(GameObject container, int iLayer)
+	{
+		if (mExclusiveLayers.ContainsKey(iLayer))
+		{
+			mExclusiveLayers[iLayer].Remove(container);
+		}
+	}
+
+	public void ClearExclusiveInputContainerLayer(int iLayer)
+	{
+		mExclusiveLayers.Remove(iLayer);
+	}
+
+	public void SetFocusedObject(GameObject focusedObject)
+	{
+		FocusedObject = focusedObject;
+	}
+
+	private bool HasExclusiveContainer()
+	{
+		foreach (List<GameObject> containers in mExclusiveLayers.Values)
+		{
+			// A destroyed container no longer holds the input.
+			containers.RemoveAll(c => c == null);
+			if (containers.Count > 0)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+}
