@@ -175,9 +175,17 @@ public class TaggedAnimPlayer : MonoBehaviour
 		currAnimTime = fTime;
 	}
 
+	/// <summary>
+	/// The state's wrap mode, else its Animation's, else its clip's.
+	/// </summary>
 	private bool IsLooping(AnimationState state)
 	{
-		return state.wrapMode == WrapMode.Loop || state.wrapMode == WrapMode.PingPong;
+		WrapMode wrapMode = state.wrapMode != WrapMode.Default ? state.wrapMode : Player.wrapMode;
+		if (wrapMode == WrapMode.Default && state.clip != null)
+		{
+			wrapMode = state.clip.wrapMode;
+		}
+		return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
 	}
 
 	private void Update()
