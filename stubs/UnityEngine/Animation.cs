@@ -30,7 +30,7 @@ namespace UnityEngine
 		PlayNow = 5
 	}
 
-	public class AnimationClip : Object
+	public partial class AnimationClip : Object
 	{
 		public float length;
 		public float frameRate = 30f;
@@ -40,7 +40,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public class AnimationState
+	public partial class AnimationState
 	{
 		[SerializeField] internal string mName;
 		[SerializeField] internal AnimationClip mClip;
@@ -124,7 +124,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public partial class Animation : Behaviour, IEnumerable
 	{
 		/// <summary>Animations with a state enabled, for the frame loop's clock.</summary>
 		internal static readonly HashSet<Animation> sPlaying = new HashSet<Animation>();

@@ -9,7 +9,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public static class Application
+	public static partial class Application
 	{
 		private static readonly List<KeyValuePair<string, Action>> sLevels = new List<KeyValuePair<string, Action>>();
 		private static readonly List<LevelLoad> sLoads = new List<LevelLoad>();
@@ -175,7 +175,7 @@ namespace UnityEngine
 
 	/// <summary>Preferences kept in memory and written by Save to PlayerPrefs.txt under Application.persistentDataPath
 	/// (one "type key value" line each, tab-separated, escaped).</summary>
-	public static class PlayerPrefs
+	public static partial class PlayerPrefs
 	{
 		private static Dictionary<string, object> sPrefs;
 		private static string sFile;

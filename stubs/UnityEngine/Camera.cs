@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Camera : Behaviour
+	public partial class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
@@ -126,7 +126,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The device's screen; the start sets width and height.</summary>
-	public static class Screen
+	public static partial class Screen
 	{
 		public static int width = 960;
 		public static int height = 640;
@@ -152,7 +152,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The device's facts; the start may set them.</summary>
-	public static class SystemInfo
+	public static partial class SystemInfo
 	{
 		public static string deviceName = System.Environment.MachineName;
 		public static string deviceModel = "Headless";

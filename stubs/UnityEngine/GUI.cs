@@ -36,7 +36,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>OnGUI drawing: there is no screen to draw on, so draws do nothing and buttons are never pressed.</summary>
-	public static class GUI
+	public static partial class GUI
 	{
 		public static int depth;
 		public static Color color = Color.white;

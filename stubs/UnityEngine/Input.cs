@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public static class Input
+	public static partial class Input
 	{
 		private static readonly HashSet<KeyCode> sHeld = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> sPendingDown = new HashSet<KeyCode>(), sPendingUp = new HashSet<KeyCode>();

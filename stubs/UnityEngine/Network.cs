@@ -14,7 +14,7 @@ namespace UnityEngine
 		AllBuffered = 6
 	}
 
-	public class NetworkView : Behaviour
+	public partial class NetworkView : Behaviour
 	{
 		public Component observed;
 		public bool isMine { get { return true; } }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public static class Physics
+	public static partial class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
@@ -131,7 +131,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A collider: its world bounds follow the transform. Ray casts meet those bounds (a sphere for SphereCollider).</summary>
-	public class Collider : Component
+	public partial class Collider : Component
 	{
 		[SerializeField] private bool mEnabled = true;
 		public bool isTrigger;

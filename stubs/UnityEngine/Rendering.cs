@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Renderer : Component
+	public partial class Renderer : Component
 	{
 		[SerializeField] private bool mEnabled = true;
 		private bool mInstanced;
@@ -83,7 +83,7 @@ namespace UnityEngine
 		public bool autodestruct;
 	}
 
-	public class Material : Object
+	public partial class Material : Object
 	{
 		private readonly Dictionary<string, object> mProperties;
 
@@ -158,7 +158,7 @@ namespace UnityEngine
 		ARGB32 = 5
 	}
 
-	public class Texture2D : Texture
+	public partial class Texture2D : Texture
 	{
 		private Color[] mPixels;
 

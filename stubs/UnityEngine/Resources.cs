@@ -9,7 +9,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public static class Resources
+	public static partial class Resources
 	{
 		private static readonly string[] sTextExtensions = { ".txt", ".xml", ".bytes", ".csv", ".json", ".html", ".htm", ".yaml", "" };
 		private static readonly Dictionary<string, Func<Object>> sBuilders = new Dictionary<string, Func<Object>>();
@@ -76,7 +76,7 @@ namespace UnityEngine
 		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
-	public class TextAsset : Object
+	public partial class TextAsset : Object
 	{
 		private readonly byte[] mBytes;
 
@@ -89,7 +89,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A download: file:// URLs are read from disk at once; other URLs fail (there is no network).</summary>
-	public class WWW : IDisposable
+	public partial class WWW : IDisposable
 	{
 		private readonly byte[] mBytes;
 
