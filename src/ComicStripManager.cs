@@ -157,7 +157,7 @@ public class ComicStripManager : SingletonMonoBehaviour<ComicStripManager>
 		int count = mActiveSetCount[comicData.mstrTableName];
 		
 		// If this was a begining event for the comic strip, increase the count by 1
-		if (comicData.mContext == ComicStripEventData.Context.OnBegin)
+		if (comicData.mContext == ComicStripEventData.Context.OnStart)
 		{
 			// Increase the counter
 			count++;

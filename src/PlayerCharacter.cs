@@ -622,7 +622,7 @@ public class PlayerCharacter : Character
 		}
 
 		// Spawns the blood pool once, at death begin only.
-		if (deathEvent.mState != CharacterDeathStateEvent.State.DeathBegin)
+		if (deathEvent.mState != CharacterDeathStateEvent.DeathState.Begin)
 		{
 			return;
 		}

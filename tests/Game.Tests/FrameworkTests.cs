@@ -49,5 +49,39 @@ namespace Game.Tests
 			Assert.Equal(0, back.DifficultyReached);
 			Assert.Equal(region.StartTime, back.StartTime);
 		}
+			[Fact]
+		public void UidSplitsIntoNumberedComponents()
+		{
+			var uid = new UIDData("0.7.x.12");
+			Assert.Equal(4, uid.GetNumberOfComponents());
+			Assert.Equal(7, uid.GetComponent(UIDComponent.Type.SUB_TYPE).Value);
+			Assert.False(uid.GetComponent(UIDComponent.Type.LVL).IsValid);
+			Assert.Equal(-1, uid.TryGetValue((int)UIDComponent.Type.LVL, -1));
+			Assert.Equal(12, uid.TryGetValue((int)UIDComponent.Type.MOD_1, -1));
+			Assert.Null(uid.GetComponent(4));
+			Assert.Equal("3.1.2.5", new UIDData(new[] { 3, 1, 2, 5 }).UID);
+		}
+
+		[Fact]
+		public void ServerTimeIsUnknownUntilSetAndTellsHandlersOfTrust()
+		{
+			PlayerLoop.Reset();
+			var heard = new List<bool>();
+			ServerTime.OnServerTimeValidationChanged handler = trusted => heard.Add(trusted);
+			ServerTime.AddOnServerTimeValidationChangedHandler(handler);
+			ServerTime.InvalidateServerTime();
+			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentUTCTime());
+			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentLocalTime());
+			var start = new DateTime(2014, 5, 1, 8, 0, 0, DateTimeKind.Utc);
+			ServerTime.SetServerTime(start);
+			PlayerLoop.RunFor(2f);
+			Assert.Equal(2.0, (ServerTime.GetCurrentUTCTime() - start).TotalSeconds, 1);
+			ServerTime.InvalidateServerTime();
+			ServerTime.RemoveOnServerTimeValidationChangedHandler(handler);
+			ServerTime.SetServerTime(start);
+			ServerTime.InvalidateServerTime();
+			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentUTCTime());
+			Assert.Equal(new[] { true, false }, heard);
+		}
 	}
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// The quality tiers the game tells apart.
+/// </summary>
+public enum EPortableQualitySetting
+{
+	Low,
+	Medium,
+	High,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The shootout was paused or resumed.
+/// </summary>
+public class OnPauseShootoutEventData : GameEventData
+{
+	public bool Paused;
+
+	public OnPauseShootoutEventData(bool paused)
+	{
+		Paused = paused;
+	}
+}

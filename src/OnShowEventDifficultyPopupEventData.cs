@@ -1,0 +1,6 @@
+/// <summary>
+/// The event difficulty popup is shown.
+/// </summary>
+public class OnShowEventDifficultyPopupEventData : GameEventData
+{
+}

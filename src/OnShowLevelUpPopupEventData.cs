@@ -1,0 +1,6 @@
+/// <summary>
+/// The level-up popup is shown.
+/// </summary>
+public class OnShowLevelUpPopupEventData : GameEventData
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The awards popup is shown.
+/// </summary>
+public class OnShowPopupAwardEventData : GameEventData
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The event prizes popup is shown.
+/// </summary>
+public class OnShowPopupEventPrizesEventData : GameEventData
+{
+}

@@ -1,0 +1,26 @@
+/// <summary>
+/// One part of a dotted UID: its number, and whether the text was a number at all.
+/// </summary>
+public class UIDComponent
+{
+	/// <summary>
+	/// The meaning of a component by its place in the UID.
+	/// </summary>
+	public enum Type
+	{
+		TYPE,
+		SUB_TYPE,
+		LVL,
+		MOD_1,
+	}
+
+	public int Value { get; private set; }
+	public bool IsValid { get; private set; }
+
+	public UIDComponent(string text)
+	{
+		int value;
+		IsValid = int.TryParse(text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out value);
+		Value = value;
+	}
+}

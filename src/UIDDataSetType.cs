@@ -1,0 +1,8 @@
+/// <summary>
+/// What a UIDDataSet describes.
+/// </summary>
+public enum UIDDataSetType
+{
+	Unknown,
+	AICharacterData,
+}
