@@ -59,8 +59,12 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return PlayerLoop.AllGameObjects().Where(g => g.activeInHierarchy)
+			// An array of the type asked for, as the engine gives, so callers may cast it to T[].
+			Object[] found = PlayerLoop.AllGameObjects().Where(g => g.activeInHierarchy)
 				.SelectMany(g => g.AllComponents).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+			Array typed = Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return (Object[])typed;
 		}
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
