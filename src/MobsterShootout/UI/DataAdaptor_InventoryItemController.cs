@@ -47,7 +47,7 @@ namespace MobsterShootout.UI
             this.ItemNameText.Text = Item.ItemName;
 
 			//display the item type name
-			if(Item.WeaponType != GunTypeEnum.NONE)
+			if(Item.WeaponType != WeaponTypeEnum.NonWeapon)
 			{
 				// The record key is the WeaponType enum name as given by ToString.
 				GunTypeVisualsSchema schema = DataBundleRuntime.Instance.InitializeRecord<GunTypeVisualsSchema>("GunTypeVisuals", Item.WeaponType.ToString());

@@ -66,7 +66,7 @@ namespace MobsterShootout.UI
                 return;
             }
 
-            campaignNode = data as CampaignNode;
+            node = campaignNode = data as CampaignNode;
             regionData = campaignNode.ContextData as RegionData;
 
             // Without RegionData nothing is initialised, and markers keep their last state.
@@ -208,7 +208,7 @@ namespace MobsterShootout.UI
 
             // The debug label is added only while a test-fight mode other than NONE is set and a
             // button was found.
-            if(CombatContextManager.CHEAT_DEBUG_FIGHTS != CombatContextManager.COMBAT_WAIT.NONE && ItemButton != null)
+            if(CombatContextManager.CHEAT_DEBUG_FIGHTS != 0 && ItemButton != null)
             {
                 SetDebugText();
             }

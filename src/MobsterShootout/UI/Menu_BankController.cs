@@ -1,5 +1,4 @@
 using System;
-using MobsterShootout.Unlocks;
 using UnityEngine;
 
 namespace MobsterShootout.UI

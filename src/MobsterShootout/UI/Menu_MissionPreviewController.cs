@@ -320,7 +320,7 @@ namespace MobsterShootout.UI
                 SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(this, new OnUIObjectSelectedEventData(FightButton.gameObject));
 
                 // from here on shouldn't have input anymore
-                SingletonMonoBehaviour<LoadingScreen>.Instance.LoadLevel(fightSchema.Environment, action);
+                SingletonMonoBehaviour<LoadingScreen>.Instance.LoadLevel(fightSchema.Environment, action, false, null);
                 // Stops Update from redirecting to the map while the level is loading.
                 cancelEventUpdateCheck = true;
                 return true;
