@@ -8,24 +8,24 @@ namespace Game.Tests
 {
 	public class FrameworkTests
 	{
-		private class PingEventData : GameEventData
-		{
-		}
-
 		[Fact]
-		public void BrokerDeliversToSubscribersOfTheEventTypeUntilTheyUnsubscribe()
+		public void BrokerDeliversThePipesEventToSubscribersUntilTheyUnsubscribe()
 		{
 			PlayerLoop.Reset();
 			new GameObject("broker", typeof(GameEventBroker));
-			var seen = new List<object>();
-			GameEventBroker.GameEventDelegate handler = (sender, data) => seen.Add(sender);
+			var button = new GameObject("button", typeof(UIMessageEventPipe));
+			var pipe = button.GetComponent<UIMessageEventPipe>();
+			pipe.ActionToListenFor = "Menu_Inventory";
+			pipe.UIMessageToSend = "inventory_button";
+			var seen = new List<string>();
+			GameEventBroker.GameEventDelegate handler = (sender, data) => seen.Add(((OnUIObjectSelectedEventData)data).UIMessage);
 			GameEventBroker broker = SingletonMonoBehaviour<GameEventBroker>.Instance;
-			broker.SubscribeForEvent<PingEventData>(handler);
-			broker.OnEvent("first", new PingEventData());
-			broker.OnEvent("other type", new GameEventData());
-			broker.UnsubscribeForEvent<PingEventData>(handler);
-			broker.OnEvent("after", new PingEventData());
-			Assert.Equal(new object[] { "first" }, seen);
+			broker.SubscribeForEvent<OnUIObjectSelectedEventData>(handler);
+			GluiActionSender.SendGluiAction("Menu_Inventory", button, null);
+			broker.OnEvent(null, new OnMenuLoadedEventData(OnMenuLoadedEventData.Menu.Inventory));
+			broker.UnsubscribeForEvent<OnUIObjectSelectedEventData>(handler);
+			GluiActionSender.SendGluiAction("Menu_Inventory", button, null);
+			Assert.Equal(new[] { "inventory_button" }, seen);
 		}
 
 		[Fact]
@@ -49,7 +49,8 @@ namespace Game.Tests
 			Assert.Equal(0, back.DifficultyReached);
 			Assert.Equal(region.StartTime, back.StartTime);
 		}
-			[Fact]
+
+		[Fact]
 		public void UidSplitsIntoNumberedComponents()
 		{
 			var uid = new UIDData("0.7.x.12");
