@@ -79,7 +79,7 @@ public class GripSaveLoad_AutoSaver : SingletonMonoBehaviour<GripSaveLoad_AutoSa
 			
 			
 			// A push already running is not queued; the next dirty save tries again.
-			if(AlsoSaveToCloud && GripNetwork.Ready && !ConnectionManager.Instance.IsDoingCloudPush)
+			if(AlsoSaveToCloud && GripNetwork.GripNetwork.Ready && !ConnectionManager.Instance.IsDoingCloudPush)
 			{
 				ConnectionManager.Instance.DoCloudPush(saveLoadObject, true);
 			}

@@ -1,8 +1,18 @@
-// Stand-in for the Grip SDK's network session (GripNetwork): no network session is ever up here.
-public static class GripNetwork
+// Stand-in for the Grip network SDK's GripNetwork: the outcome of its requests, and whether the network side is ready
+// (a GameSpy account is signed in).
+namespace GripNetwork
 {
-	public static bool Ready
+	public enum Result
 	{
-		get { return false; }
+		Success,
+		Failed
+	}
+
+	public static class GripNetwork
+	{
+		public static bool Ready
+		{
+			get { return GameSpyAccountManager.SecurityToken != null; }
+		}
 	}
 }
