@@ -416,8 +416,7 @@ public class CombatItemData : ItemData
 		{
 			SaveData.Instance.ModifyHardCurrency(-cost, "DEBIT_IN_APP_PURCHASE", "HURRY_UPGRADE", UID);
 		}
-		upgradeCount++;
-		upgradeDoneTime = DateTime.MinValue;
+		CompleteUpgrade();
 		SaveData.Instance.Push();
 	}
 
@@ -430,10 +429,16 @@ public class CombatItemData : ItemData
 		DateTime now = ServerTime.GetCurrentUTCTime();
 		if (now != DateTime.MinValue && now >= upgradeDoneTime)
 		{
-			upgradeCount++;
-			upgradeDoneTime = DateTime.MinValue;
+			CompleteUpgrade();
 			upgradeJustDone = true;
 		}
+	}
+
+	private void CompleteUpgrade()
+	{
+		upgradeCount++;
+		upgradeDoneTime = DateTime.MinValue;
+		PlayHavenEvents.OnItemUpgraded(this);
 	}
 
 	// ---- Stats: the category's progression at the effective level plus the unlocked modifiers ----
