@@ -1,8 +1,15 @@
 using System;
+using System.IO;
+using Gamespy.CloudStorage;
+using Gamespy.Common;
+using GripNetwork;
+using UnityEngine;
 
 /// <summary>
 /// The cloud side of the save: the main table of the save (its fields and their defaults), the device's identity
-/// and the login that the cloud save uses.
+/// and the login that the cloud save uses. A save linked to a social player is kept in the cloud file named as that
+/// player's local save file; the first check of a save for that player finds another save there, and the player's
+/// choice takes the other save or keeps this one (which then goes up over it).
 /// </summary>
 public class ConnectionManager : Singleton<ConnectionManager>
 {
@@ -72,17 +79,149 @@ public class ConnectionManager : Singleton<ConnectionManager>
 		loginPassword = Guid.NewGuid().ToString("N");
 	}
 
+	/// <summary>Signs in to the cloud with these credentials (a new name makes a new account).</summary>
 	public void DynamicLogin(string loginName, string loginPassword)
 	{
 		this.loginName = loginName;
 		this.loginPassword = loginPassword;
+		GameSpyAccountManager.LogIn(loginName, loginPassword);
+	}
+
+	/// <summary>The main table of a save, as the conflict choice shows it.</summary>
+	public class Record : SakeRecordObject
+	{
+		public int SaveVersion;
+		public string DeviceID;
+		public string DeviceName;
+		public string GamespyLoginName;
+		public string GamespyLoginPassword;
+		public string GameCenterID;
+
+		protected override void OnSerialize()
+		{
+			Serialize(ref SaveVersion, FieldName_SaveVersion);
+			Serialize(ref DeviceID, FieldName_DeviceID);
+			Serialize(ref DeviceName, FieldName_DeviceName);
+			Serialize(ref GamespyLoginName, FieldName_GamespyLoginName);
+			Serialize(ref GamespyLoginPassword, FieldName_GamespyLoginPassword);
+			Serialize(ref GameCenterID, FieldName_GameCenterID);
+		}
+	}
+
+	public enum EChoice
+	{
+		Ours,
+		Other
+	}
+
+	private CloudFile download;
+
+	public bool RequireSocialUserIDToUploadToCloud { get; set; }
+
+	public string SocialUserID { get; set; }
+
+	public bool IsCheckingForOtherSaveGames { get; private set; }
+
+	public Record RecordOfOtherSaveGame { get; private set; }
+
+	public GripSaveLoad.SaveLoadObject OtherSaveLoadObject { get; private set; }
+
+	public bool HaveNewLoginCredentials { get; private set; }
+
+	/// <summary>Polls the check's download; true once the check, or the choice after it, has ended.</summary>
+	public bool IsDone
+	{
+		get
+		{
+			if (download != null && download.Download() == RequestState.Complete)
+			{
+				if (download.Result == Gamespy.Common.Result.CloudSpecificSuccess)
+				{
+					OtherSaveLoadObject = FromBytes(download.Data);
+					RecordOfOtherSaveGame = new Record();
+					RecordOfOtherSaveGame.SetFromGripFields(OtherSaveLoadObject.GetSingleRecord(MainTableName) ?? new GripField[0]);
+				}
+				download = null;
+			}
+			return IsCheckingForOtherSaveGames && download == null && RecordOfOtherSaveGame == null;
+		}
 	}
 
 	/// <summary>
-	/// Only called while GripNetwork.Ready; the cloud save comes with the cloud stand-in.
+	/// Only the first check of a save looks in the cloud: a save found there then is another save of the player.
+	/// </summary>
+	public void CheckForOtherSaveGames(string socialUserID, bool firstTimeCheck)
+	{
+		IsCheckingForOtherSaveGames = true;
+		if (firstTimeCheck && GripNetwork.GripNetwork.Ready)
+		{
+			download = new CloudFile(GameSpyAccountManager.SecurityToken, GripSaveLoad.CreateFilename(socialUserID));
+		}
+	}
+
+	/// <summary>Other: the other save comes down with its login. Ours: this save keeps its login and goes up later.</summary>
+	public void ChooseSaveGame(EChoice choice)
+	{
+		if (choice == EChoice.Other)
+		{
+			DynamicLogin(RecordOfOtherSaveGame.GamespyLoginName, RecordOfOtherSaveGame.GamespyLoginPassword);
+		}
+		else
+		{
+			OtherSaveLoadObject = null;
+			HaveNewLoginCredentials = loginName != null;
+		}
+		RecordOfOtherSaveGame = null;
+	}
+
+	/// <summary>Ends a check; keepSocialUserID keeps the link that lets pushes go up.</summary>
+	public void Reset(bool keepSocialUserID)
+	{
+		IsCheckingForOtherSaveGames = false;
+		download = null;
+		RecordOfOtherSaveGame = null;
+		OtherSaveLoadObject = null;
+		HaveNewLoginCredentials = false;
+		if (!keepSocialUserID)
+		{
+			SocialUserID = null;
+		}
+	}
+
+	/// <summary>
+	/// Sends the save up to the linked player's cloud file; nothing goes up during a check, nor without a linked
+	/// player when one is required.
 	/// </summary>
 	public void DoCloudPush(GripSaveLoad.SaveLoadObject saveLoadObject, bool force)
 	{
-		throw new NotSupportedException("no cloud session");
+		if (IsCheckingForOtherSaveGames || (RequireSocialUserIDToUploadToCloud && string.IsNullOrEmpty(SocialUserID)))
+		{
+			return;
+		}
+		IsDoingCloudPush = true;
+		var updater = new GameObject("GripNetwork_UpdateFile").AddComponent<GripNetwork_UpdateFile>();
+		updater.UpdateFile(GripSaveLoad.CreateFilename(SocialUserID), ToBytes(saveLoadObject), result => IsDoingCloudPush = false);
+	}
+
+	private static byte[] ToBytes(GripSaveLoad.SaveLoadObject saveLoadObject)
+	{
+		string file = Path.Combine(Application.temporaryCachePath, "cloud_push.sav");
+		bool dirty = saveLoadObject.IsDirty;
+		saveLoadObject.Save(file);
+		if (dirty)
+		{
+			saveLoadObject.SetAllDirty();
+		}
+		return File.ReadAllBytes(file);
+	}
+
+	private static GripSaveLoad.SaveLoadObject FromBytes(byte[] data)
+	{
+		string file = Path.Combine(Application.temporaryCachePath, "cloud_download.sav");
+		Directory.CreateDirectory(Application.temporaryCachePath);
+		File.WriteAllBytes(file, data);
+		var saveLoadObject = new GripSaveLoad.SaveLoadObject();
+		saveLoadObject.Load(file);
+		return saveLoadObject;
 	}
 }

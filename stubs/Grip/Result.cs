@@ -5,7 +5,6 @@ namespace Gamespy.Common
 	{
 		CloudSpecificSuccess,
 		CloudSpecificNotFound,
-		CloudSpecificError,
-		LoginFailed
+		CloudSpecificError
 	}
 }
