@@ -8,6 +8,7 @@ namespace Player
 		public static void BuildBootScene()
 		{
 			new GameObject("SandboxInit", typeof(SandboxInit));
+			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
 		}
 	}
 }

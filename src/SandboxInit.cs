@@ -1,12 +1,23 @@
+using System.Collections;
 using UnityEngine;
 
 public class SandboxInit : MonoBehaviour
 {
-	private void Start()
+	private IEnumerator Start()
 	{
 		// Localization and the data bundle are loaded before the menu action, because menu code
 		// reads data records.
 		LocalizationSettings.LoadLocalizationSettings(false);
+
+		// The update comes first: it may bring new bundles, which the scene bundles are then loaded from.
+		UpdateHandler updateHandler = FindObjectOfType<UpdateHandler>();
+		if (updateHandler != null)
+		{
+			IEnumerator e = updateHandler.TryToUpdate();
+			while (e.MoveNext()) { yield return e.Current; }
+			e = SceneBundleLoader.LoadBundles();
+			while (e.MoveNext()) { yield return e.Current; }
+		}
 		DataBundleRuntime.Initialize();
 
 		// send request to start out in menu.
