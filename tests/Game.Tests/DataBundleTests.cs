@@ -39,5 +39,15 @@ namespace Game.Tests
 			Assert.Null(DataBundleRuntime.Instance.InitializeRecord<PersistentMenuItemSchema>("NoSuchTable.Map"));
 			Assert.Empty(DataBundleRuntime.Instance.InitializeRecords<PersistentMenuItemSchema>("NoSuchTable"));
 		}
+
+		[Fact]
+		public void DottedUidKeyIsFoundWithAndWithoutItsTablePrefix()
+		{
+			GunAssetSchema shotgun = GunAssetSchema.GetGunAssetsFromUid("1.101.3");
+			Assert.Equal("1.101", shotgun.uidKey);
+			Assert.Equal("Shotgun", shotgun.visuals.Key);
+			Assert.Equal("1.101", DataBundleRuntime.Instance.InitializeRecord<GunAssetSchema>("GunAssetTable", "1.101").uidKey);
+			Assert.Equal("default", GunAssetSchema.GetGunAssetsFromUid("1.999.3").uidKey);
+		}
 	}
 }
