@@ -9,6 +9,9 @@ namespace Player
 		{
 			new GameObject("SandboxInit", typeof(SandboxInit));
 			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
+			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));
+			Resources.Register("MultiplayerLobby", () => new GameObject("MultiplayerLobby", typeof(NetworkView), typeof(AlertScreenData), typeof(ShootoutEnemyData), typeof(PopupMultiplayerStatus)));
+			new GameObject("MultiplayerStartup", typeof(MultiplayerStartup)).GetComponent<MultiplayerStartup>().multiplayerLobby = (GameObject)Resources.Load("MultiplayerLobby");
 		}
 	}
 }

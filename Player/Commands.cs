@@ -24,6 +24,17 @@ namespace Player
 				case "wait":
 					PlayerLoop.RunFor(float.Parse(arg, CultureInfo.InvariantCulture));
 					break;
+				case "message":
+					// A button wired to a scene object's method, as the engine's UI events call it: message <object> <method>
+					string[] target = arg.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+					GameObject receiver = target.Length == 2 ? GameObject.Find(target[0]) : null;
+					if (receiver == null)
+					{
+						output.WriteLine("no object: " + arg);
+						break;
+					}
+					receiver.SendMessage(target[1], SendMessageOptions.DontRequireReceiver);
+					break;
 				default:
 					output.WriteLine("unknown command: " + words[0]);
 					break;

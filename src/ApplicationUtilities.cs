@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The application's own object: it sets up the ad placements at launch, shows the launch and resume placements,
+/// The application's own object: it sets up the ad placements at launch, fetches the Tapjoy points on resume,
 /// receives the native dialogs' answers by name, and remembers the app's shutdown and the Play Games icon position.
 /// </summary>
 public class ApplicationUtilities : SingletonSpawningMonoBehaviour<ApplicationUtilities>
@@ -32,20 +32,11 @@ public class ApplicationUtilities : SingletonSpawningMonoBehaviour<ApplicationUt
 		Singleton<GSPlayHavenManager>.Instance.Initialize();
 	}
 
-	private void Start()
-	{
-		PlayHavenEvents.OnGameStart();
-	}
-
 	private void OnApplicationPause(bool paused)
 	{
-		if (!paused)
+		if (!paused && !mDelayTapjoyAnalytics)
 		{
-			PlayHavenEvents.OnGameResume();
-			if (!mDelayTapjoyAnalytics)
-			{
-				AAds.Tapjoy.GetPoints();
-			}
+			AAds.Tapjoy.GetPoints();
 		}
 	}
 

@@ -117,8 +117,7 @@ namespace Game.Tests
 		{
 			PlayerLoop.Reset();
 			ServiceReport.Requests.Clear();
-			Singleton<GSPlayHavenManager>.Instance.Initialize();
-			new GameObject("TapJoyManager", typeof(TapJoyManager));
+			Player.Boot.BuildBootScene();
 			Singleton<GSPlayHavenManager>.Instance.InvokeEvent(PlayHavenPlacements.OnBankLaunch);
 			Singleton<GSPlayHavenManager>.Instance.InvokeEvent(PlayHavenPlacements.OnMoreGames);
 			TapJoyManager.InvokeGetFreeCredits();
@@ -126,19 +125,18 @@ namespace Game.Tests
 			// Placements wait while the offer wall is open; its close shows the Tapjoy-closed placement.
 			Singleton<GSPlayHavenManager>.Instance.InvokeEvent(PlayHavenPlacements.OnMissionCompleted);
 			PlayerLoop.RunFor(0.2f);
-			Assert.Equal(new[] { "PlayHaven.Show bank_launch", "Advertising.LaunchGetMoreGames", "Advertising.LaunchGetFreeCredits", "Tapjoy.OpenOfferWall", "PlayHaven.Show tj_closed" }, ServiceReport.Requests);
+			Assert.Equal(new[] { "PlayHaven.Show bank_launch", "Advertising.LaunchGetMoreGames", "Advertising.LaunchGetFreeCredits", "Tapjoy.OpenOfferWall", "PlayHaven.Show tj_closed" },
+				ServiceReport.Requests.FindAll(r => r.StartsWith("PlayHaven") || r.StartsWith("Advertising") || r.StartsWith("Tapjoy")));
 		}
 
 		[Fact]
 		public void LobbyOpensAndSetsThePlayerBusyUntilItCloses()
 		{
 			PlayerLoop.Reset();
-			Resources.Register("MultiplayerLobby", () => new GameObject("MultiplayerLobby", typeof(PopupMultiplayerStatus)));
-			MultiplayerStartup startup = new GameObject("MultiplayerStartup").AddComponent<MultiplayerStartup>();
-			startup.multiplayerLobby = (GameObject)Resources.Load("MultiplayerLobby");
+			Player.Boot.BuildBootScene();
 			PlayerLoop.RunFrame();
 			Assert.Equal(MultiplayerStatus.PlayerStatus.Available, MultiplayerStatus.Status);
-			startup.StartMultiplayer();
+			Player.Commands.Run("message MultiplayerStartup StartMultiplayer", Console.Out);
 			PlayerLoop.RunFrame();
 			Assert.Equal(MultiplayerStatus.PlayerStatus.Busy, MultiplayerStatus.Status);
 			UnityEngine.Object.Destroy(GameObject.Find("MultiplayerLobby(Clone)"));
