@@ -14,6 +14,14 @@ namespace Game.Tests
 			return dir;
 		}
 
+		private static void Restore(string dir)
+		{
+			Application.persistentDataPath = null;
+			SystemInfo.deviceUniqueIdentifier = "0000000000000000";
+			BundleLoader.UnloadAssetInfo();
+			Directory.Delete(dir, true);
+		}
+
 		private static void RunUntil(Func<bool> done)
 		{
 			for (int i = 0; i < 200 && !done(); i++)
@@ -57,6 +65,7 @@ namespace Game.Tests
 			finally
 			{
 				Environment.SetEnvironmentVariable("GAME_UPDATE_DIR", null);
+				Restore(dir);
 			}
 		}
 
@@ -109,6 +118,7 @@ namespace Game.Tests
 			finally
 			{
 				Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", null);
+				Restore(dir);
 			}
 		}
 
