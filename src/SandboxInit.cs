@@ -10,14 +10,10 @@ public class SandboxInit : MonoBehaviour
 		LocalizationSettings.LoadLocalizationSettings(false);
 
 		// The update comes first: it may bring new bundles, which the scene bundles are then loaded from.
-		UpdateHandler updateHandler = FindObjectOfType<UpdateHandler>();
-		if (updateHandler != null)
-		{
-			IEnumerator e = updateHandler.TryToUpdate();
-			while (e.MoveNext()) { yield return e.Current; }
-			e = SceneBundleLoader.LoadBundles();
-			while (e.MoveNext()) { yield return e.Current; }
-		}
+		IEnumerator e = FindObjectOfType<UpdateHandler>().TryToUpdate();
+		while (e.MoveNext()) { yield return e.Current; }
+		e = SceneBundleLoader.LoadBundles();
+		while (e.MoveNext()) { yield return e.Current; }
 		DataBundleRuntime.Initialize();
 
 		// send request to start out in menu.
