@@ -230,6 +230,8 @@ public class TutorialStep : TutorialComponent {
 
         PlayerGun.BlockTransitionToReload = false;
 
+        RewardPlayer();
+
         SingletonSpawningMonoBehaviour<TutorialManager>.Instance.OnStepCompletion();
     }
 
