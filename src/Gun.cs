@@ -2,7 +2,7 @@
 /// A character's weapon: the item it was made from, its stats and the rounds loaded. The player's and the enemy's
 /// guns fill in shooting and reloading.
 /// </summary>
-public class Gun
+public class Gun : BaseGun
 {
 	protected CombatItemData gunData;
 	protected GunStats gunStats;
@@ -39,7 +39,7 @@ public class Gun
 		return gunStats.MaxAmmo;
 	}
 
-	public virtual void SetAmmoCount(int iAmmoCount)
+	public override void SetAmmoCount(int iAmmoCount)
 	{
 		currentAmmoCount = iAmmoCount;
 	}

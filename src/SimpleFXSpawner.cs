@@ -33,11 +33,17 @@ public class SimpleFXSpawner : MonoBehaviour
 		mFxManager.Spawn(mFxParams);
 	}
 
-	private void OnDestroy()
+	public void Shutdown()
 	{
 		if (mFxManager != null)
 		{
 			mFxManager.Shutdown();
+			mFxManager = null;
 		}
+	}
+
+	private void OnDestroy()
+	{
+		Shutdown();
 	}
 }

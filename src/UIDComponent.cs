@@ -16,9 +16,14 @@ public class UIDComponent
 
 	public int Value { get; private set; }
 	public bool IsValid { get; private set; }
+	/// <summary>
+	/// The text of the component, as a record key names it.
+	/// </summary>
+	public string StringValue { get; private set; }
 
 	public UIDComponent(string text)
 	{
+		StringValue = text;
 		int value;
 		IsValid = int.TryParse(text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out value);
 		Value = value;
