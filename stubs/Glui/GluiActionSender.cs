@@ -1,5 +1,6 @@
 // Stand-in for the Glui UI framework's action dispatch (GluiActionSender, IGluiActionHandler, GluiGlobalActionHandler):
-// an action goes to the handlers on the sender and up its parents, then to the scene's global handlers.
+// an action goes to the handlers on the sender and up its parents, then to the scene's global handlers, then to the
+// scene's GluiStackMachine (the screens).
 using System.Linq;
 using UnityEngine;
 
@@ -48,6 +49,13 @@ public static class GluiActionSender
 		foreach (GluiGlobalActionHandler handler in Object.FindObjectsOfType<GluiGlobalActionHandler>().Where(h => h.enabled))
 		{
 			if (handler.HandleGlobalAction(action, sender, data))
+			{
+				return true;
+			}
+		}
+		foreach (GluiStackMachine machine in Object.FindObjectsOfType<GluiStackMachine>().Where(m => m.enabled))
+		{
+			if (machine.HandleAction(action, sender, data))
 			{
 				return true;
 			}

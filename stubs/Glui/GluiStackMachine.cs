@@ -1,0 +1,149 @@
+// Stand-in for the Glui UI framework's GluiStackMachine: the screens opened by action name. A screen is a copy
+// ("<name>(Clone)") of the prefab of that name in its list: a menu replaces the menu, a popup opens over it, and
+// "<name>_Active" / "<name>_Inactive" show and hide a persistent screen.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class GluiStackMachine : MonoBehaviour
+{
+	public const string MenuBack = "Menu_Back";
+	public const string PopupBack = "Popup_Back";
+	public const string PopupTop = "Popup_Top";
+
+	/// <summary>The screens, each named as the action that opens it.</summary>
+	public List<GameObject> screenPrefabs = new List<GameObject>();
+	/// <summary>Names of the screens that stay up across menus and are switched by the _Active and _Inactive actions.</summary>
+	public List<string> persistentScreens = new List<string>();
+
+	private readonly List<string> mMenuHistory = new List<string>();
+	private GameObject mMenu;
+	private readonly List<GameObject> mPopups = new List<GameObject>();
+	private readonly Dictionary<string, GameObject> mPersistent = new Dictionary<string, GameObject>();
+
+	public bool Initialized { get; private set; }
+
+	/// <summary>The open screens, bottom first: the menu, the shown persistent screens, then the popups.</summary>
+	public IEnumerable<GameObject> OpenScreens
+	{
+		get
+		{
+			List<GameObject> open = new List<GameObject>();
+			if (mMenu != null)
+			{
+				open.Add(mMenu);
+			}
+			open.AddRange(mPersistent.Values.Where(go => go != null && go.activeSelf));
+			open.AddRange(mPopups.Where(go => go != null));
+			return open;
+		}
+	}
+
+	private void Start()
+	{
+		Initialized = true;
+	}
+
+	/// <summary>Takes the screen actions; false for any other.</summary>
+	public bool HandleAction(string action, GameObject sender, object data)
+	{
+		mPopups.RemoveAll(go => go == null);
+		switch (action)
+		{
+			case PopupBack:
+				return ClosePopups(1);
+			case PopupTop:
+				return ClosePopups(mPopups.Count);
+			case MenuBack:
+				if (mPopups.Count > 0)
+				{
+					return ClosePopups(1);
+				}
+				if (mMenuHistory.Count > 1)
+				{
+					mMenuHistory.RemoveAt(mMenuHistory.Count - 1);
+					OpenMenu(mMenuHistory[mMenuHistory.Count - 1]);
+				}
+				return true;
+		}
+		foreach (string name in persistentScreens)
+		{
+			if (action == name + "_Active" || action == name + "_Inactive")
+			{
+				SetPersistent(name, action == name + "_Active");
+				return true;
+			}
+		}
+		if (Prefab(action) == null)
+		{
+			return false;
+		}
+		if (action.StartsWith("Popup_"))
+		{
+			mPopups.Add(Open(action));
+			return true;
+		}
+		int at = mMenuHistory.IndexOf(action);
+		if (at >= 0)
+		{
+			mMenuHistory.RemoveRange(at, mMenuHistory.Count - at);
+		}
+		mMenuHistory.Add(action);
+		OpenMenu(action);
+		return true;
+	}
+
+	private GameObject Prefab(string name)
+	{
+		return screenPrefabs.FirstOrDefault(p => p != null && p.name == name);
+	}
+
+	private GameObject Open(string name)
+	{
+		GameObject go = (GameObject)Instantiate(Prefab(name));
+		go.transform.parent = transform;
+		go.SetActive(true);
+		return go;
+	}
+
+	private void OpenMenu(string name)
+	{
+		ClosePopups(mPopups.Count);
+		Close(mMenu);
+		mMenu = Open(name);
+	}
+
+	private bool ClosePopups(int count)
+	{
+		for (int i = 0; i < count && mPopups.Count > 0; i++)
+		{
+			GameObject top = mPopups[mPopups.Count - 1];
+			mPopups.RemoveAt(mPopups.Count - 1);
+			Close(top);
+		}
+		return true;
+	}
+
+	private static void Close(GameObject go)
+	{
+		if (go != null)
+		{
+			go.SetActive(false);
+			Destroy(go);
+		}
+	}
+
+	private void SetPersistent(string name, bool active)
+	{
+		GameObject go;
+		mPersistent.TryGetValue(name, out go);
+		if (go == null && active && Prefab(name) != null)
+		{
+			mPersistent[name] = Open(name);
+		}
+		else if (go != null)
+		{
+			go.SetActive(active);
+		}
+	}
+}
