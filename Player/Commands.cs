@@ -35,6 +35,24 @@ namespace Player
 					}
 					receiver.SendMessage(target[1], SendMessageOptions.DontRequireReceiver);
 					break;
+				case "scene":
+					// A scene by name, as the editor opens it: scene <name>
+					Application.LoadLevel(arg);
+					PlayerLoop.RunFrame();
+					break;
+				case "add":
+					Tools.Add(arg, output);
+					break;
+				case "set":
+					Tools.Set(arg, output);
+					break;
+				case "get":
+				case "call":
+					Tools.Call(arg, output);
+					break;
+				case "records":
+					Tools.Records(arg, output);
+					break;
 				default:
 					output.WriteLine("unknown command: " + words[0]);
 					break;

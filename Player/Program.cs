@@ -16,6 +16,7 @@ namespace Player
 		{
 			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 			Boot.BuildBootScene();
+			Tools.Register();
 			PlayerLoop.RunFrame();
 			string line;
 			while ((line = input.ReadLine()) != null)

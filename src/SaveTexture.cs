@@ -18,7 +18,7 @@ public class SaveTexture : MonoBehaviour
 		tex2d.Apply();
 		byte[] bytes = tex2d.EncodeToPNG();
 		using (System.IO.FileStream fileStream =
-			System.IO.File.Create(Application.dataPath + "\\Test.png"))
+			System.IO.File.Create(Application.dataPath + "/Test.png"))
 		{
 			fileStream.Write(bytes, 0, bytes.Length);
 		}
