@@ -50,6 +50,9 @@ namespace Player
 				case "call":
 					Tools.Call(arg, output);
 					break;
+				case "tree":
+					Tools.Tree(arg, output);
+					break;
 				case "records":
 					Tools.Records(arg, output);
 					break;

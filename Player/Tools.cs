@@ -17,6 +17,12 @@ namespace Player
 		/// <summary>Registers the debug scenes with the engine.</summary>
 		public static void Register()
 		{
+			Application.RegisterLevel("FXViewer", () =>
+			{
+				FXViewer viewer = new GameObject("FXViewer").AddComponent<FXViewer>();
+				viewer.SpawnPoint = new GameObject("SpawnPoint");
+				viewer.FXKey = (DataBundleRecordKey)"HitFX.BulletHit";
+			});
 			Application.RegisterLevel("SaveTexture", () =>
 			{
 				new GameObject("SaveTexture").AddComponent<SaveTexture>().renderTexture = new RenderTexture(64, 64, 24);
@@ -89,6 +95,22 @@ namespace Player
 				value = Read(owner, member);
 			}
 			output.WriteLine(words[0] + " " + words[1] + ": " + Show(value));
+		}
+
+		/// <summary>tree &lt;object&gt;: the object's children as the hierarchy shows them, each with its position and
+		/// the number of its own children; inactive ones marked.</summary>
+		public static void Tree(string name, TextWriter output)
+		{
+			GameObject go = GameObject.Find(name);
+			if (go == null)
+			{
+				output.WriteLine("no object: " + name);
+				return;
+			}
+			foreach (Transform child in go.transform)
+			{
+				output.WriteLine("  " + child.name + " " + child.position + (child.childCount > 0 ? " +" + child.childCount : "") + (child.gameObject.activeSelf ? "" : " (inactive)"));
+			}
 		}
 
 		/// <summary>records &lt;Schema&gt;: the records of a schema's tables as a record-key field names them.</summary>
