@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MobsterShootout.UI.Popup;
+using static MobsterShootout.UI.Popup;
 
 /// <summary>
 /// Manages region loading and information

@@ -1,6 +1,8 @@
 // Stand-in for the Glui UI framework's services: GluiCore (the UI camera, the cursor, strings), GluiPersistentDataCache (values kept across
 // screens by key) and GluiSoundSender (a widget's sound event).
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public static class GluiCore
@@ -23,10 +25,19 @@ public static class GluiCore
 		return Input.GetMouseButton(0);
 	}
 
-	/// <summary>The localized string for a key, from the LocalizedStrings table; the key itself when it has none.</summary>
+	private static DataBundle.DataBundleTable sStrings;
+
+	/// <summary>The English text of a key of the LocalizedStrings table; the key itself when it has none.</summary>
 	public static string FindString(string key)
 	{
-		return key;
+		if (sStrings == null)
+		{
+			string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "DataBundle", "TaggedString", "LocalizedStrings.tsv");
+			sStrings = File.Exists(path) ? DataBundle.DataBundleTable.Load(path) : new DataBundle.DataBundleTable("LocalizedStrings", new[] { "Tag\tEnglish" });
+		}
+		string[] row = sStrings.GetRow(key);
+		string text = row == null ? null : sStrings.GetCell(row, "English");
+		return string.IsNullOrEmpty(text) ? key : text;
 	}
 }
 

@@ -178,7 +178,6 @@ public class GluiScrollable : MonoBehaviour
 		if (obj == null && data != null && mTemplates.TryGetValue(data.GetType(), out template) && template != null)
 		{
 			obj = (GameObject)Instantiate(template);
-			obj.SetActive(true);
 		}
 		if (obj != null)
 		{
@@ -309,7 +308,6 @@ public class GluiList_Base : MonoBehaviour
 		{
 			GameObject go = (GameObject)Instantiate(itemTemplate);
 			go.transform.parent = transform;
-			go.SetActive(true);
 			mItems.Add(go);
 			IGluiElement_DataAdaptor adaptor = go.GetComponentInChildren<IGluiElement_DataAdaptor>();
 			if (adaptor != null)

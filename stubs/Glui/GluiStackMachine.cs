@@ -1,6 +1,6 @@
 // Stand-in for the Glui UI framework's GluiStackMachine: the screens opened by action name. A screen is a copy
-// ("<name>(Clone)") of the prefab of that name in its list: a menu replaces the menu, a popup opens over it, and
-// "<name>_Active" / "<name>_Inactive" show and hide a persistent screen.
+// ("<name>(Clone)") of the prefab registered under that name (Resources): a menu replaces the menu, a popup opens over
+// it, and "<name>_Active" / "<name>_Inactive" show and hide a persistent screen.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -11,8 +11,6 @@ public class GluiStackMachine : MonoBehaviour
 	public const string PopupBack = "Popup_Back";
 	public const string PopupTop = "Popup_Top";
 
-	/// <summary>The screens, each named as the action that opens it.</summary>
-	public List<GameObject> screenPrefabs = new List<GameObject>();
 	/// <summary>Names of the screens that stay up across menus and are switched by the _Active and _Inactive actions.</summary>
 	public List<string> persistentScreens = new List<string>();
 
@@ -95,14 +93,13 @@ public class GluiStackMachine : MonoBehaviour
 
 	private GameObject Prefab(string name)
 	{
-		return screenPrefabs.FirstOrDefault(p => p != null && p.name == name);
+		return Resources.Load(name, typeof(GameObject)) as GameObject;
 	}
 
 	private GameObject Open(string name)
 	{
 		GameObject go = (GameObject)Instantiate(Prefab(name));
 		go.transform.parent = transform;
-		go.SetActive(true);
 		return go;
 	}
 
