@@ -25,6 +25,14 @@ public class Singleton<T> where T : class, new()
 		get { return sInstance != null; }
 	}
 
+	/// <summary>
+	/// The instance is known from the start of its construction, so what its constructor builds may ask for it.
+	/// </summary>
+	protected Singleton()
+	{
+		sInstance = this as T;
+	}
+
 	public static T GetInstance()
 	{
 		return Instance;
