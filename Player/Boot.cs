@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using MobsterShootout.UI;
 using UnityEngine;
 
 namespace Player
@@ -7,6 +10,10 @@ namespace Player
 	{
 		public static void BuildBootScene()
 		{
+			new GameObject("MenuPanelsStateMachine", typeof(GluiStackMachine)).GetComponent<GluiStackMachine>().persistentScreens.AddRange(new[] { "BottomPersistentMenu", "TopPersistentMenu" });
+			Screens.Register("BottomPersistentMenu", new[] { typeof(BottomPersistentMenuController), typeof(BottomPersistentMenuBankController) }, new Dictionary<string, Type[]> { { "ScrollList.itemTemplate", new[] { typeof(PersistentMenuItem) } } });
+			Screens.Register("TopPersistentMenu", new Type[0]);
+			Screens.Register("Popup_Generic", new[] { typeof(Popup_GenericController) });
 			new GameObject("SandboxInit", typeof(SandboxInit));
 			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
 			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));

@@ -24,6 +24,14 @@ namespace Player
 				case "wait":
 					PlayerLoop.RunFor(float.Parse(arg, CultureInfo.InvariantCulture));
 					break;
+				case "action":
+					// A tapped button: the shown button that sends the action, else the action as a scene button sends it.
+					Screens.Action(arg);
+					PlayerLoop.RunFrame();
+					break;
+				case "screen":
+					Screens.Print(output);
+					break;
 				case "message":
 					// A button wired to a scene object's method, as the engine's UI events call it: message <object> <method>
 					string[] target = arg.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);

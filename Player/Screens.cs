@@ -1,0 +1,123 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// The editor's part for the screens: each screen the code opens by name is a prefab of that name carrying its real
+	/// controller. Widgets and item prefabs that the editor would have set are blank placeholders: a child object named
+	/// after the field with a component of the field's type; a button's release action is its field's name. A field
+	/// named in the item map ("ScrollList.itemTemplate") gets a detached prefab with the given components.
+	/// </summary>
+	public static class Screens
+	{
+		/// <summary>Registers a screen prefab under its name.</summary>
+		public static void Register(string name, Type[] components, Dictionary<string, Type[]> items = null)
+		{
+			Resources.Register(name, () => Build(name, components, items));
+		}
+
+		/// <summary>An object with the components, its unset widget fields filled with placeholders.</summary>
+		public static GameObject Build(string name, Type[] components, Dictionary<string, Type[]> items = null)
+		{
+			GameObject go = new GameObject(name, components);
+			foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
+			{
+				Fill(c, go, string.Empty, items ?? new Dictionary<string, Type[]>(), 0);
+			}
+			return go;
+		}
+
+		private static void Fill(object target, GameObject owner, string path, Dictionary<string, Type[]> items, int depth)
+		{
+			if (depth > 3)
+			{
+				return;
+			}
+			foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				object value = f.GetValue(target);
+				Type[] itemComponents;
+				if (items.TryGetValue(path + f.Name, out itemComponents) && f.FieldType == typeof(GameObject))
+				{
+					GameObject item = Build(f.Name, itemComponents, items);
+					item.SetActive(false);
+					f.SetValue(target, item);
+				}
+				else if (value == null && (typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject)) && !f.FieldType.IsAbstract && !f.Name.EndsWith("Prefab"))
+				{
+					GameObject child = new GameObject(f.Name);
+					child.transform.parent = owner.transform;
+					if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform))
+					{
+						f.SetValue(target, f.FieldType == typeof(GameObject) ? (object)child : child.transform);
+						continue;
+					}
+					Component placeholder = child.AddComponent(f.FieldType);
+					GluiStandardButtonContainer button = placeholder as GluiStandardButtonContainer;
+					if (button != null)
+					{
+						button.onReleaseActions = new[] { f.Name };
+					}
+					f.SetValue(target, placeholder);
+					Fill(placeholder, child, path + f.Name + ".", items, depth + 1);
+				}
+				else if (value == null && f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType()))
+				{
+					f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				}
+				else if (value != null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !(value is IEnumerable))
+				{
+					Fill(value, owner, path + f.Name + ".", items, depth + 1);
+				}
+			}
+		}
+
+		/// <summary>The open screens, top first: popups, persistent screens, the menu, and the loading screen while up.</summary>
+		private static IEnumerable<GameObject> Open()
+		{
+			GluiStackMachine machine = UnityEngine.Object.FindObjectOfType<GluiStackMachine>();
+			IEnumerable<GameObject> open = machine == null ? new GameObject[0] : machine.OpenScreens.Reverse();
+			GameObject loading = GameObject.Find("LoadingScreen");
+			return loading == null ? open : new[] { loading }.Concat(open);
+		}
+
+		/// <summary>action &lt;name&gt;: taps the shown button that sends it, or sends it as a scene button would.</summary>
+		public static void Action(string action)
+		{
+			GluiStandardButtonContainer button = Open().SelectMany(s => s.GetComponentsInChildren<GluiStandardButtonContainer>())
+				.FirstOrDefault(b => b.Shown && b.onReleaseActions.Contains(action));
+			if (button == null || !button.Release())
+			{
+				GluiActionSender.SendGluiAction(action, null, null);
+			}
+		}
+
+		/// <summary>screen: each open screen with its shown texts and buttons.</summary>
+		public static void Print(TextWriter output)
+		{
+			foreach (GameObject screen in Open())
+			{
+				output.WriteLine("screen " + screen.name);
+				foreach (GluiWidget w in screen.GetComponentsInChildren<GluiWidget>().Where(w => w.Shown))
+				{
+					GluiText text = w as GluiText;
+					GluiStandardButtonContainer button = w as GluiStandardButtonContainer;
+					if (text != null && !string.IsNullOrEmpty(text.Text))
+					{
+						output.WriteLine("  " + text.name + ": " + text.Text);
+					}
+					else if (button != null && button.Usable)
+					{
+						output.WriteLine("  [" + string.Join(" ", button.onReleaseActions) + "]" + (button.Locked ? " locked" : string.Empty));
+					}
+				}
+			}
+		}
+	}
+}
