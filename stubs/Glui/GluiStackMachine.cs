@@ -1,6 +1,7 @@
 // Stand-in for the Glui UI framework's GluiStackMachine: the screens opened by action name. A screen is a copy
 // ("<name>(Clone)") of the prefab registered under that name (Resources): a menu replaces the menu, a popup opens over
-// it, and "<name>_Active" / "<name>_Inactive" show and hide a persistent screen.
+// it, and "<name>_Active" / "<name>_Inactive" show and hide a persistent screen. Any other action is offered to the
+// handlers of its states (its children: the screens, and states such as the loading screen), top first.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -42,7 +43,7 @@ public class GluiStackMachine : MonoBehaviour
 		Initialized = true;
 	}
 
-	/// <summary>Takes the screen actions; false for any other.</summary>
+	/// <summary>Takes the screen actions, and offers any other to its states that the sender is not in.</summary>
 	public bool HandleAction(string action, GameObject sender, object data)
 	{
 		mPopups.RemoveAll(go => go == null);
@@ -74,7 +75,7 @@ public class GluiStackMachine : MonoBehaviour
 		}
 		if (Prefab(action) == null)
 		{
-			return false;
+			return OfferToStates(action, sender, data);
 		}
 		if (action.StartsWith("Popup_"))
 		{
@@ -89,6 +90,26 @@ public class GluiStackMachine : MonoBehaviour
 		mMenuHistory.Add(action);
 		OpenMenu(action);
 		return true;
+	}
+
+	private bool OfferToStates(string action, GameObject sender, object data)
+	{
+		for (int i = transform.childCount - 1; i >= 0; i--)
+		{
+			Transform state = transform.GetChild(i);
+			if (!state.gameObject.activeInHierarchy || (sender != null && sender.transform.IsChildOf(state)))
+			{
+				continue;
+			}
+			foreach (IGluiActionHandler handler in state.GetComponents<IGluiActionHandler>())
+			{
+				if (((Behaviour)handler).enabled && handler.HandleAction(action, sender, data))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
 	}
 
 	private GameObject Prefab(string name)
