@@ -19,11 +19,11 @@ public class GotoMapMenu : TutorialCommand
 		// The context is stored before ParamA is checked, so it changes even when ParamA fails to
 		// parse.
 		Singleton<CombatContextManager>.Instance.CurrentRegionContext = mData.combatContext;
-		// Without a region number the wide map opens: FIGHTS picks the fights map, any other
+		// Without a region number the wide map opens: the campaign picks the region map, any other
 		// context the events map.
 		if( String.IsNullOrEmpty( mData.ParamA ) )
 		{
-			if( Singleton<CombatContextManager>.Instance.CurrentRegionContext == RegionContext.FIGHTS )
+			if( Singleton<CombatContextManager>.Instance.CurrentRegionContext == CombatContextManager.CombatContext.Campaign )
 			{
 				GluiActionSender.SendGluiAction("Menu_RegionMap", null, null);
 			}
@@ -42,7 +42,7 @@ public class GotoMapMenu : TutorialCommand
 			}
 			
 			Singleton<CombatContextManager>.Instance.CurrentRegion = iRegionNumber;
-			if( Singleton<CombatContextManager>.Instance.CurrentRegionContext == RegionContext.FIGHTS )
+			if( Singleton<CombatContextManager>.Instance.CurrentRegionContext == CombatContextManager.CombatContext.Campaign )
 			{
 				GluiActionSender.SendGluiAction("Menu_LocalFightsMap", null, null);
 			}
