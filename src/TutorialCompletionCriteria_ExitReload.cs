@@ -31,7 +31,7 @@ public class TutorialCompletionCriteria_ExitReload : TutorialCompletionCriteria
 	{
 		WeaponReloadEventData data = (WeaponReloadEventData)eData;
 		
-		if ( data.Character != Character.Type.PLAYER )
+		if ( data.Character != Character.Type.Player )
 		{
 			return;
 		}

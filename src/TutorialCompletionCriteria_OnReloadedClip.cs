@@ -32,7 +32,7 @@ public class TutorialCompletionCriteria_OnReloadedClip : TutorialCompletionCrite
 	{
 		WeaponReloadEventData data = (WeaponReloadEventData)eData;
 		
-		if ( data.Character != Character.Type.PLAYER )
+		if ( data.Character != Character.Type.Player )
 		{
 			return;
 		}
