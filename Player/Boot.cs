@@ -14,6 +14,9 @@ namespace Player
 			Screens.Register("BottomPersistentMenu", new[] { typeof(BottomPersistentMenuController), typeof(BottomPersistentMenuBankController) }, new Dictionary<string, Type[]> { { "ScrollList.itemTemplate", new[] { typeof(PersistentMenuItem) } } });
 			Screens.Register("TopPersistentMenu", new Type[0]);
 			Screens.Register("Popup_Generic", new[] { typeof(Popup_GenericController) });
+			new GameObject("GameEventBroker", typeof(GameEventBroker));
+			// The time server's answer: the device clock stands in for it.
+			ServerTime.SetServerTime(DateTime.UtcNow);
 			new GameObject("SandboxInit", typeof(SandboxInit));
 			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
 			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));

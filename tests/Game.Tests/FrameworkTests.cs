@@ -69,8 +69,8 @@ namespace Game.Tests
 			PlayerLoop.Reset();
 			var heard = new List<bool>();
 			ServerTime.OnServerTimeValidationChanged handler = trusted => heard.Add(trusted);
-			ServerTime.AddOnServerTimeValidationChangedHandler(handler);
 			ServerTime.InvalidateServerTime();
+			ServerTime.AddOnServerTimeValidationChangedHandler(handler);
 			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentUTCTime());
 			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentLocalTime());
 			var start = new DateTime(2014, 5, 1, 8, 0, 0, DateTimeKind.Utc);
