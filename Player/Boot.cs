@@ -18,6 +18,8 @@ namespace Player
 			// The time server's answer: the device clock stands in for it.
 			ServerTime.SetServerTime(DateTime.UtcNow);
 			new GameObject("SandboxInit", typeof(SandboxInit));
+			Fight.Register();
+			Fight.BuildBootObjects();
 			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
 			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));
 			Resources.Register("MultiplayerLobby", () => new GameObject("MultiplayerLobby", typeof(NetworkView), typeof(AlertScreenData), typeof(ShootoutEnemyData), typeof(PopupMultiplayerStatus)));

@@ -64,11 +64,29 @@ namespace Player
 				case "records":
 					Tools.Records(arg, output);
 					break;
+				case "touch":
+					Fight.Touch(new Vector2(Number(arg, 0), Number(arg, 1)));
+					break;
+				case "release":
+					Fight.Release();
+					break;
+				case "swipe":
+					Fight.Swipe(new Vector2(Number(arg, 0), Number(arg, 1)), new Vector2(Number(arg, 2), Number(arg, 3)));
+					break;
+				case "tilt":
+					Fight.Tilt(Number(arg, 0));
+					break;
 				default:
 					output.WriteLine("unknown command: " + words[0]);
 					break;
 			}
 			return true;
+		}
+
+		/// <summary>The n-th number of the argument.</summary>
+		private static float Number(string arg, int n)
+		{
+			return float.Parse(arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[n], CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -1,0 +1,263 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// The shootout's part of the device: the boot scene's objects that the fight code finds, the fight scene that the
+	/// loading screen loads by the name its environment record gives, and the prefabs that the fight's tables name.
+	/// Art is blank: a prefab holds the components and points the code looks for, a clip only its length.
+	/// </summary>
+	public static class Fight
+	{
+		/// <summary>Eye height of the player over the spawn point; the ray of a shot leaves from here.</summary>
+		public const float EyeHeight = 1.2f;
+
+		/// <summary>The enemy's collision regions: name, centre over its feet, size.</summary>
+		private static readonly object[][] Regions =
+		{
+			new object[] { "head_col", new Vector3(0f, 1.7f, 0f), new Vector3(0.25f, 0.25f, 0.25f) },
+			new object[] { "stomach_col", new Vector3(0f, 1.2f, 0f), new Vector3(0.4f, 0.35f, 0.3f) },
+			new object[] { "lf_ab_col", new Vector3(0.1f, 0.95f, 0f), new Vector3(0.2f, 0.15f, 0.3f) },
+			new object[] { "rt_ab_col", new Vector3(-0.1f, 0.95f, 0f), new Vector3(0.2f, 0.15f, 0.3f) },
+			new object[] { "nut_col", new Vector3(0f, 0.8f, 0f), new Vector3(0.2f, 0.15f, 0.3f) },
+			new object[] { "lf_shoulder_col", new Vector3(0.27f, 1.45f, 0f), new Vector3(0.15f, 0.15f, 0.3f) },
+			new object[] { "rt_shoulder_col", new Vector3(-0.27f, 1.45f, 0f), new Vector3(0.15f, 0.15f, 0.3f) },
+			new object[] { "lf_uparm_col", new Vector3(0.3f, 1.25f, 0f), new Vector3(0.1f, 0.25f, 0.3f) },
+			new object[] { "rt_uparm_col", new Vector3(-0.3f, 1.25f, 0f), new Vector3(0.1f, 0.25f, 0.3f) },
+			new object[] { "lf_loarm_col", new Vector3(0.3f, 1.0f, 0f), new Vector3(0.1f, 0.25f, 0.3f) },
+			new object[] { "rt_loarm_col", new Vector3(-0.3f, 1.0f, 0f), new Vector3(0.1f, 0.25f, 0.3f) },
+			new object[] { "lf_upleg_col", new Vector3(0.1f, 0.55f, 0f), new Vector3(0.18f, 0.35f, 0.3f) },
+			new object[] { "rt_upleg_col", new Vector3(-0.1f, 0.55f, 0f), new Vector3(0.18f, 0.35f, 0.3f) },
+			new object[] { "lf_loleg_col", new Vector3(0.1f, 0.2f, 0f), new Vector3(0.15f, 0.35f, 0.3f) },
+			new object[] { "rt_loleg_col", new Vector3(-0.1f, 0.2f, 0f), new Vector3(0.15f, 0.35f, 0.3f) },
+		};
+
+
+		/// <summary>The device's pitch in degrees below level; held 40 down the aim is level (the controller's pitch offset).</summary>
+		private static float sPitch = 40f;
+
+		/// <summary>A finger touches the screen at the point (pixels from the bottom left) and stays; one frame runs.</summary>
+		public static void Touch(Vector2 point)
+		{
+			Input.SetTouch(0, point, TouchPhase.Began);
+			PlayerLoop.RunFrame();
+		}
+
+		/// <summary>The finger leaves the screen where it is; one frame runs.</summary>
+		public static void Release()
+		{
+			Vector2 point = Input.touchCount > 0 ? Input.GetTouch(0).position : Vector2.zero;
+			Input.SetTouch(0, point, TouchPhase.Ended);
+			PlayerLoop.RunFrame();
+		}
+
+		/// <summary>A finger goes down at one point, moves to the other and leaves; three frames run.</summary>
+		public static void Swipe(Vector2 from, Vector2 to)
+		{
+			Touch(from);
+			Input.SetTouch(0, to, TouchPhase.Moved);
+			PlayerLoop.RunFrame();
+			Release();
+		}
+
+		/// <summary>
+		/// Tilts the device to the pitch (degrees below level): the gyro's attitude is set and, for one frame, its rate is
+		/// the turn from the last pitch, about the device's x axis, which the camera controller integrates.
+		/// </summary>
+		public static void Tilt(float pitch)
+		{
+			Input.gyro.attitude = Attitude(pitch);
+			Input.gyro.rotationRate = new Vector3((sPitch - pitch) * Mathf.Deg2Rad / Time.fixedDeltaTime, 0f, 0f);
+			sPitch = pitch;
+			PlayerLoop.RunFrame();
+			Input.gyro.rotationRate = Vector3.zero;
+		}
+
+		/// <summary>The attitude of a device held at the pitch, facing straight ahead (the gyro's axes as the camera
+		/// controller reads them: the back of the device along y and z swapped).</summary>
+		private static Quaternion Attitude(float pitch)
+		{
+			return Quaternion.Euler(-90f - pitch, 0f, 0f);
+		}
+
+		/// <summary>Registers the fight scenes and the fight's prefabs with the engine.</summary>
+		public static void Register()
+		{
+			Application.RegisterLevel("Alley", BuildAlley);
+
+			Resources.Register("Guns/FirstPersonGun", BuildFirstPersonGun);
+			Resources.Register("Guns/MuzzleFlash", () => new GameObject("MuzzleFlash"));
+			Resources.Register("Guns/Reticle", () => new GameObject("Reticle", typeof(GunReticle)));
+			Resources.Register("Guns/Casing", () => new GameObject("Casing"));
+			foreach (string alert in new[] { "TiltUp", "TiltDown", "Fail", "Swipe", "Tap" })
+			{
+				string name = "Reload" + alert;
+				Resources.Register("UI/" + name, () => new GameObject(name));
+			}
+			Resources.Register("FX/Blank", () => new GameObject("FX"));
+			Resources.Register("FX/Tracer", () => new GameObject("Tracer", typeof(TrailRenderer), typeof(TracerBullet)));
+			Resources.Register("FX/DamageNumber", BuildDamageNumber);
+			Resources.Register("Avatar/male_skeleton", BuildSkeleton);
+			// The enemy's clips, one a value of AvatarAnimationEnum, as "male@name".
+			foreach (FieldInfo value in typeof(AvatarAnimationEnum).GetFields(BindingFlags.Public | BindingFlags.Static).TakeWhile(f => f.Name != "COUNT"))
+			{
+				string name = value.Name;
+				Resources.Register("Avatar/Animations/male@" + name, () => ClipHolder(name));
+			}
+		}
+
+		/// <summary>
+		/// The boot scene's fight objects: the manager, the input, the camera rig (shake over aim over the environment
+		/// and gun cameras; the rig turns itself off until a fight scene turns it on) and the gun's screen locator.
+		/// </summary>
+		public static void BuildBootObjects()
+		{
+			sPitch = 40f;
+			Input.gyro.attitude = Attitude(sPitch);
+			new GameObject("InputManager", typeof(InputManager));
+			new GameObject("ShootoutManager", typeof(ShootoutManager));
+			new GameObject("PlayerUIBloodManager", typeof(PlayerUIBloodManager));
+			new GameObject("GameSpecificAudioListener", typeof(GameSpecificAudioListener));
+			new GameObject("GunUILocator", typeof(GunUILocator));
+
+			GameObject shaker = new GameObject("CameraShaker");
+			GameObject controller = Child(shaker, "EnvironmentCameraController");
+			GameObject environmentCamera = Child(controller, "EnvironmentCamera");
+			environmentCamera.AddComponent<Camera>();
+			Clips(environmentCamera, WrapMode.Once, "death_fall", 1.5f);
+			TaggedAnimPlayer deathAnimPlayer = environmentCamera.AddComponent<TaggedAnimPlayer>();
+			Child(controller, "GunCamera").AddComponent<Camera>();
+			controller.AddComponent<EnvironmentCameraController>().animPlayer = deathAnimPlayer;
+			shaker.AddComponent<CameraShaker>();
+		}
+
+		/// <summary>
+		/// The alley: the player's spawn point, the enemy's rail 10 m ahead across the line of sight, the AI data node, and
+		/// a brick wall behind the rail as the master set's hit reaction, which takes the shots that miss.
+		/// </summary>
+		private static void BuildAlley()
+		{
+			GameObject root = new GameObject("EnvironmentRoot");
+			PlayerSpawnPoint spawn = Child(root, "PlayerSpawnPoint").AddComponent<PlayerSpawnPoint>();
+			root.AddComponent<EnvironmentRoot>().PlayerSpawnPoint = spawn;
+			SingletonMonoBehaviour<CameraShaker>.Instance.transform.position = spawn.transform.position + Vector3.up * EyeHeight;
+
+			RailSet railSet = Child(root, "RailSet").AddComponent<RailSet>();
+			GameObject railObject = Child(railSet.gameObject, "AIRail");
+			Locator start = Child(railObject, "Start").AddComponent<Locator>();
+			start.transform.position = new Vector3(10f, 0f, -0.2f);
+			Locator end = Child(railObject, "End").AddComponent<Locator>();
+			end.transform.position = new Vector3(10f, 0f, 0.2f);
+			LineRail rail = railObject.AddComponent<LineRail>();
+			rail.Locators = new[] { start, end };
+			railSet.rails = new Rail[] { rail };
+
+			AIDataNode node = Child(root, "AIDataNode").AddComponent<AIDataNode>();
+			node.IntroAnimation = AvatarAnimationEnum.intro_walkin;
+			node.PreIntroWaitTime = 0.5f;
+
+			GameObject wall = Child(root, "BrickWall");
+			wall.transform.position = new Vector3(14f, 2f, 0f);
+			wall.AddComponent<BoxCollider>().size = new Vector3(0.5f, 4f, 20f);
+			HitReactionFX brick = wall.AddComponent<HitReactionFX>();
+			brick.MaterialType = HitReactionFX.MaterialTypeEnum.Brick;
+			SceneObjectSet master = Child(root, "MasterSet").AddComponent<SceneObjectSet>();
+			master.mType = SceneObjectSet.Type.Master;
+			master.sceneObjects = new SceneObject[] { brick };
+		}
+
+		/// <summary>
+		/// Every gun's first-person model: the points GunTransforms names, six chambers, the clips the gun tables and the
+		/// reload scripts play, and the sound player.
+		/// </summary>
+		private static UnityEngine.Object BuildFirstPersonGun()
+		{
+			GameObject gun = new GameObject("FirstPersonGun");
+			GunTransforms points = gun.AddComponent<GunTransforms>();
+			points.MuzzleFlashTransform = Child(gun, "Muzzle").transform;
+			points.MuzzleFlashTransform.localPosition = new Vector3(0f, 0.05f, 0.3f);
+			points.FxTransform1 = Child(gun, "Fx1").transform;
+			points.FxTransform2 = Child(gun, "Fx2").transform;
+			points.CylinderTransform = Child(gun, "Cylinder").transform;
+			points.ChamberTransforms = new Transform[6];
+			for (int i = 0; i < points.ChamberTransforms.Length; i++)
+			{
+				points.ChamberTransforms[i] = Child(points.CylinderTransform.gameObject, "Chamber" + i).transform;
+			}
+			points.CritFx = Child(gun, "CritFx");
+			points.CritFx.SetActive(false);
+			Clips(gun, WrapMode.Loop, "idle", 1f);
+			Clips(gun, WrapMode.Once, "fire", 0.15f, "reload_start", 0.3f, "reload_end", 0.3f, "reload_bullet", 0.3f,
+				"magazine_out", 0.25f, "magazine_in", 0.25f, "magazine_return", 0.25f);
+			gun.AddComponent<TaggedAnimPlayer>();
+			gun.AddComponent<LantanoSoundThemePlayer>();
+			return gun;
+		}
+
+		private static UnityEngine.Object BuildDamageNumber()
+		{
+			GameObject floater = new GameObject("DamageNumber", typeof(FloatingText));
+			GameObject text = Child(floater, "Text");
+			text.AddComponent<GluiText>();
+			text.AddComponent<MeshRenderer>();
+			return floater;
+		}
+
+		/// <summary>
+		/// The enemy's skeleton: the frame that AvatarLantanoBuilder instantiates, with the player and loader of its
+		/// clips and, on the "skeleton" child, the Animation and the collision regions named "avatar_male:region".
+		/// </summary>
+		private static UnityEngine.Object BuildSkeleton()
+		{
+			GameObject frame = new GameObject("male_skeleton");
+			GameObject skeleton = Child(frame, "skeleton");
+			Animation animation = skeleton.AddComponent<Animation>();
+			foreach (object[] region in Regions)
+			{
+				GameObject bone = Child(skeleton, "avatar_male:" + region[0]);
+				bone.transform.localPosition = (Vector3)region[1];
+				bone.AddComponent<BoxCollider>().size = (Vector3)region[2];
+			}
+			frame.AddComponent<TaggedAnimPlayer>().jointAnimation = animation;
+			DynamicAnimationLoader loader = frame.AddComponent<DynamicAnimationLoader>();
+			loader.TargetAnimation = animation;
+			loader.AnimationPath = "Avatar/Animations";
+			loader.ModelName = "male";
+			return frame;
+		}
+
+		/// <summary>An animation object as the loader reads it: an Animation holding one clip of that name.</summary>
+		private static UnityEngine.Object ClipHolder(string name)
+		{
+			GameObject holder = new GameObject("male@" + name);
+			bool loops = name.EndsWith("_idle") || name == "moveLeft" || name == "moveRight";
+			Clips(holder, loops ? WrapMode.Loop : WrapMode.Once, name, name.StartsWith("death") ? 1.2f : 0.6f);
+			return holder;
+		}
+
+		/// <summary>Adds clips to the object's Animation: name, length, name, length...</summary>
+		private static void Clips(GameObject go, WrapMode wrapMode, params object[] namesAndLengths)
+		{
+			Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+			for (int i = 0; i < namesAndLengths.Length; i += 2)
+			{
+				AnimationClip clip = new AnimationClip();
+				clip.name = (string)namesAndLengths[i];
+				clip.length = Convert.ToSingle(namesAndLengths[i + 1]);
+				clip.wrapMode = wrapMode;
+				animation.AddClip(clip, clip.name);
+			}
+		}
+
+		private static GameObject Child(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = parent.transform;
+			child.transform.localPosition = Vector3.zero;
+			return child;
+		}
+	}
+}
