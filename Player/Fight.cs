@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using MobsterShootout.UI;
 using UnityEngine;
 
 namespace Player
@@ -88,6 +89,11 @@ namespace Player
 		{
 			Application.RegisterLevel("Alley", BuildAlley);
 
+			Resources.Register("Menu_Shootout", BuildHud);
+			Resources.Register("Popup_Pause", BuildPausePopup);
+			Screens.Register("Popup_Awards", new[] { typeof(Popup_AwardsController) });
+			Screens.Register("Popup_LevelUp", new[] { typeof(Popup_LevelUpController) });
+			Screens.Register("Popup_Congratulations", new[] { typeof(Popup_CongratulationsController) });
 			Resources.Register("Guns/FirstPersonGun", BuildFirstPersonGun);
 			Resources.Register("Guns/MuzzleFlash", () => new GameObject("MuzzleFlash"));
 			Resources.Register("Guns/Reticle", () => new GameObject("Reticle", typeof(GunReticle)));
@@ -118,7 +124,9 @@ namespace Player
 			sPitch = 40f;
 			Input.gyro.attitude = Attitude(sPitch);
 			new GameObject("InputManager", typeof(InputManager));
-			new GameObject("ShootoutManager", typeof(ShootoutManager));
+			// On the screens' root, so the actions of the fight's screens (the pause popup's quit) reach it.
+			UnityEngine.Object.FindObjectOfType<GluiStackMachine>().gameObject.AddComponent<ShootoutManager>();
+			new GameObject("GlobalActions", typeof(GlobalActions));
 			new GameObject("PlayerUIBloodManager", typeof(PlayerUIBloodManager));
 			new GameObject("GameSpecificAudioListener", typeof(GameSpecificAudioListener));
 			new GameObject("GunUILocator", typeof(GunUILocator));
@@ -167,6 +175,32 @@ namespace Player
 			SceneObjectSet master = Child(root, "MasterSet").AddComponent<SceneObjectSet>();
 			master.mType = SceneObjectSet.Type.Master;
 			master.sceneObjects = new SceneObject[] { brick };
+		}
+
+		/// <summary>
+		/// The fight's HUD: its controller with placeholder widgets, the pause button, and the enemy's health bar (a bar and
+		/// its easing bar).
+		/// </summary>
+		private static UnityEngine.Object BuildHud()
+		{
+			GameObject hud = Screens.Build("Menu_Shootout", new[] { typeof(Menu_ShootoutController) });
+			Menu_ShootoutController controller = hud.GetComponent<Menu_ShootoutController>();
+			controller.PauseButton.name = "button_pause";
+			controller.PauseButton.AddComponent<GluiStandardButtonContainer>().onReleaseActions = new[] { "PAUSE_GAME" };
+			GameObject meter = new GameObject("EnemyHealthMeter");
+			Child(meter, "meter_health").AddComponent<GluiMeter>();
+			Child(meter, "meter_ease").AddComponent<ProgressBarEaser>().Meter = meter.transform.Find("meter_ease").gameObject.AddComponent<GluiMeter>();
+			controller.EnemyHealthMeterPrefab = meter;
+			return hud;
+		}
+
+		/// <summary>The pause popup: resume, and quit the fight.</summary>
+		private static UnityEngine.Object BuildPausePopup()
+		{
+			GameObject popup = Screens.Build("Popup_Pause", new Type[0]);
+			Child(popup, "button_resume").AddComponent<GluiStandardButtonContainer>().onReleaseActions = new[] { "UNPAUSE_GAME" };
+			Child(popup, "button_quit").AddComponent<GluiStandardButtonContainer>().onReleaseActions = new[] { GameMode.QuitAction };
+			return popup;
 		}
 
 		/// <summary>
