@@ -10,7 +10,18 @@ namespace Player
 	{
 		public static void BuildBootScene()
 		{
-			new GameObject("MenuPanelsStateMachine", typeof(GluiStackMachine)).GetComponent<GluiStackMachine>().persistentScreens.AddRange(new[] { "BottomPersistentMenu", "TopPersistentMenu" });
+			GameObject menus = new GameObject("MenuPanelsStateMachine", typeof(GluiStackMachine), typeof(CombatContextActionHandler));
+			menus.GetComponent<GluiStackMachine>().persistentScreens.AddRange(new[] { "BottomPersistentMenu", "TopPersistentMenu" });
+			// The loading screen is a state of the menus' machine; its panel's art is two half-second clips.
+			GameObject loading = Screens.Build("LoadingScreen", new[] { typeof(LoadingScreen) });
+			loading.transform.parent = menus.transform;
+			Animation panel = loading.GetComponent<LoadingScreen>().LoadingPanel.gameObject.AddComponent<Animation>();
+			panel.AddClip(new AnimationClip { length = 0.5f }, "LoadingPanelIn");
+			panel.AddClip(new AnimationClip { length = 0.5f }, "LoadingPanelOut");
+			new GameObject("GlobalGamestateManager", typeof(GlobalGamestateManager));
+			new GameObject("InputManager", typeof(InputManager));
+			new GameObject("GlobalActions", typeof(GlobalActions));
+			Screens.Register("Menu_Main", new[] { typeof(Menu_StartController) }, new Dictionary<string, Type[]> { { "EventBannerItemControllerPrefab", new[] { typeof(EventDetailsController) } }, { "MysteryBoxPrefab", new[] { typeof(MysteryBoxItemController) } } });
 			Screens.Register("BottomPersistentMenu", new[] { typeof(BottomPersistentMenuController), typeof(BottomPersistentMenuBankController) }, new Dictionary<string, Type[]> { { "ScrollList.itemTemplate", new[] { typeof(PersistentMenuItem) } } });
 			Screens.Register("TopPersistentMenu", new Type[0]);
 			Screens.Register("Popup_Generic", new[] { typeof(Popup_GenericController) });

@@ -11,7 +11,7 @@ namespace Player
 	/// <summary>
 	/// The editor's part for the screens: each screen the code opens by name is a prefab of that name carrying its real
 	/// controller. Widgets and item prefabs that the editor would have set are blank placeholders: a child object named
-	/// after the field with a component of the field's type; a button's release action is its field's name. A field
+	/// after the field with a component of the field's type (the UI's or the game's) and a renderer; a button's release action is its field's name. A field
 	/// named in the item map ("ScrollList.itemTemplate") gets a detached prefab with the given components.
 	/// </summary>
 	public static class Screens
@@ -45,11 +45,9 @@ namespace Player
 				Type[] itemComponents;
 				if (items.TryGetValue(path + f.Name, out itemComponents) && f.FieldType == typeof(GameObject))
 				{
-					GameObject item = Build(f.Name, itemComponents, items);
-					item.SetActive(false);
-					f.SetValue(target, item);
+					f.SetValue(target, Build(f.Name, itemComponents, items));
 				}
-				else if (value == null && (typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject)) && !f.FieldType.IsAbstract && !f.Name.EndsWith("Prefab"))
+				else if (value == null && IsWidget(f.FieldType) && !f.Name.EndsWith("Prefab"))
 				{
 					GameObject child = new GameObject(f.Name);
 					child.transform.parent = owner.transform;
@@ -58,6 +56,7 @@ namespace Player
 						f.SetValue(target, f.FieldType == typeof(GameObject) ? (object)child : child.transform);
 						continue;
 					}
+					child.AddComponent<MeshRenderer>();
 					Component placeholder = child.AddComponent(f.FieldType);
 					GluiStandardButtonContainer button = placeholder as GluiStandardButtonContainer;
 					if (button != null)
@@ -76,6 +75,13 @@ namespace Player
 					Fill(value, owner, path + f.Name + ".", items, depth + 1);
 				}
 			}
+		}
+
+		/// <summary>What the editor links to a child: an object, an anchor, or a component of the UI or the game (not the
+		/// engine's own, such as an Animation, which is art or is handed over at run time).</summary>
+		private static bool IsWidget(Type type)
+		{
+			return type == typeof(GameObject) || type == typeof(Transform) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != "UnityEngine");
 		}
 
 		/// <summary>The open screens, top first: popups, persistent screens, the menu, and the loading screen while up.</summary>

@@ -15,9 +15,16 @@ public class SandboxInit : MonoBehaviour
 		e = SceneBundleLoader.LoadBundles();
 		while (e.MoveNext()) { yield return e.Current; }
 		DataBundleRuntime.Initialize();
+		SingletonMonoBehaviour<GlobalGamestateManager>.Instance.Initialize();
+		MobsterShootout.UI.BottomPersistentMenuController.SetMenuGroupKey((DataBundleRecordKey)"PersistentMenuGroups.Main");
+		// A frame for the loading screen to boot, covering the screen while the menu comes up under it.
+		yield return null;
 
 		// send request to start out in menu.
 		GluiActionSender.SendGluiAction("Menu_Main", gameObject, null);
+
+		// The menu is up under the loading screen, which now opens onto it.
+		SingletonMonoBehaviour<MobsterShootout.UI.LoadingScreen>.Instance.OnLoadedAllLevelResources();
 	}
 
 }

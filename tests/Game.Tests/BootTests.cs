@@ -26,7 +26,7 @@ namespace Game.Tests
 			ActionRecorder.Actions.Clear();
 			new GameObject("recorder", typeof(ActionRecorder));
 			Player.Boot.BuildBootScene();
-			PlayerLoop.RunFrame();
+			PlayerLoop.RunFor(0.1f);
 			Assert.Contains("Menu_Main", ActionRecorder.Actions);
 			Assert.NotNull(DataBundleRuntime.Instance);
 		}

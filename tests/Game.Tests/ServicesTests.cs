@@ -136,7 +136,7 @@ namespace Game.Tests
 			Singleton<GSPlayHavenManager>.Instance.InvokeEvent(PlayHavenPlacements.OnMissionCompleted);
 			PlayerLoop.RunFor(0.2f);
 			Assert.Equal(new[] { "PlayHaven.Show bank_launch", "Advertising.LaunchGetMoreGames", "Advertising.LaunchGetFreeCredits", "Tapjoy.OpenOfferWall", "PlayHaven.Show tj_closed" },
-				ServiceReport.Requests.FindAll(r => r.StartsWith("PlayHaven") || r.StartsWith("Advertising") || r.StartsWith("Tapjoy")));
+				ServiceReport.Requests.FindAll(r => (r.StartsWith("PlayHaven") || r.StartsWith("Advertising") || r.StartsWith("Tapjoy")) && r != "Tapjoy.GetPoints"));
 		}
 
 		[Fact]

@@ -26,6 +26,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BootOpensTheLoadingScreenOntoTheStartMenu()
+		{
+			PlayerLoop.Reset();
+			Player.Boot.BuildBootScene();
+			Assert.StartsWith("screen LoadingScreen", Run("wait 0.1", "screen"));
+			string shown = Run("wait 2", "screen");
+			Assert.DoesNotContain("LoadingScreen", shown);
+			Assert.Contains("screen Menu_Main(Clone)", shown);
+			Assert.Contains("MenuItemText: Inventory", shown);
+			Assert.True(SingletonMonoBehaviour<GlobalGamestateManager>.Instance.enabled);
+		}
+
+		[Fact]
 		public void GenericPopupsQueueAndAnswer()
 		{
 			Boot();
