@@ -19,8 +19,6 @@ namespace Player
 			panel.AddClip(new AnimationClip { length = 0.5f }, "LoadingPanelIn");
 			panel.AddClip(new AnimationClip { length = 0.5f }, "LoadingPanelOut");
 			new GameObject("GlobalGamestateManager", typeof(GlobalGamestateManager));
-			new GameObject("InputManager", typeof(InputManager));
-			new GameObject("GlobalActions", typeof(GlobalActions));
 			Screens.Register("Menu_Main", new[] { typeof(Menu_StartController) }, new Dictionary<string, Type[]> { { "EventBannerItemControllerPrefab", new[] { typeof(EventDetailsController) } }, { "MysteryBoxPrefab", new[] { typeof(MysteryBoxItemController) } } });
 			Screens.Register("BottomPersistentMenu", new[] { typeof(BottomPersistentMenuController), typeof(BottomPersistentMenuBankController) }, new Dictionary<string, Type[]> { { "ScrollList.itemTemplate", new[] { typeof(PersistentMenuItem) } } });
 			Screens.Register("TopPersistentMenu", new Type[0]);
