@@ -23,6 +23,28 @@ namespace Player
 				viewer.SpawnPoint = new GameObject("SpawnPoint");
 				viewer.FXKey = (DataBundleRecordKey)"HitFX.BulletHit";
 			});
+			Application.RegisterLevel("CharacterAnimationViewer", () =>
+			{
+				CharacterAnimationViewer viewer = new GameObject("CharacterAnimationViewer").AddComponent<CharacterAnimationViewer>();
+				viewer.CharacterSpawnPoint = new GameObject("CharacterSpawnPoint");
+				viewer.Character_UID = "1.1.1";
+			});
+			Application.RegisterLevel("TargetDummy", () =>
+			{
+				GameObject dummy = new GameObject("TargetDummy");
+				Animation animation = dummy.AddComponent<Animation>();
+				foreach (string clip in new[] { "idle", "die", "idle_down", "recover" })
+				{
+					animation.AddClip(new AnimationClip { name = clip, length = 1f, wrapMode = clip.StartsWith("idle") ? WrapMode.Loop : WrapMode.Once }, clip);
+				}
+				dummy.AddComponent<TargetDummy>();
+			});
+			Application.RegisterLevel("AIUnitTest_Load", () =>
+			{
+				new GameObject("AIUnitTest").AddComponent<AIUnitTest_Load>().AISpawnPoint = new GameObject("AISpawnPoint");
+			});
+			Application.RegisterLevel("AIUnitTest_Rail", () => new GameObject("AIUnitTest", typeof(AIUnitTest_Rail)));
+			Application.RegisterLevel("TestAIScript", () => new GameObject("TestAI", typeof(TestAIScript)));
 			Application.RegisterLevel("SaveTexture", () =>
 			{
 				new GameObject("SaveTexture").AddComponent<SaveTexture>().renderTexture = new RenderTexture(64, 64, 24);
