@@ -28,6 +28,7 @@ namespace Player
 			ServerTime.SetServerTime(DateTime.UtcNow);
 			new GameObject("SandboxInit", typeof(SandboxInit));
 			Fight.Register();
+			MetaScreens.Register();
 			Fight.BuildBootObjects();
 			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
 			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));

@@ -25,6 +25,8 @@ public class SaveData : SerializableObject
 	}
 
 	public PlayerSaveData playerSave = new PlayerSaveData();
+	/// <summary>Campaign and event progress; writing it also works out the map's locks and indices.</summary>
+	private CombatContextManager.Save combatContext = new CombatContextManager.Save();
 
 	private int softCurrency;
 	private int hardCurrency;
@@ -124,5 +126,6 @@ public class SaveData : SerializableObject
 		Serialize(ref LastRunTime, "LastRunTime", DateTime.MinValue);
 		Serialize(ref RateMeCompleted, "RateMeCompleted", false);
 		Serialize(playerSave, "playerSave");
+		Serialize(combatContext, "CombatContext");
 	}
 }
