@@ -30,6 +30,7 @@ namespace Player
 			Fight.Register();
 			MetaScreens.Register();
 			Fight.BuildBootObjects();
+			MetaScreens.BuildBootObjects();
 			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
 			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));
 			Resources.Register("MultiplayerLobby", () => new GameObject("MultiplayerLobby", typeof(NetworkView), typeof(AlertScreenData), typeof(ShootoutEnemyData), typeof(PopupMultiplayerStatus)));

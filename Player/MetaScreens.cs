@@ -15,8 +15,8 @@ namespace Player
 	{
 		public static void Register()
 		{
-			Resources.Register("Menu_RegionMap", () => Map<CampaignMap>("Menu_RegionMap", RegionIcon()));
-			Resources.Register("Menu_EventsMap", () => Map<CampaignMap>("Menu_EventsMap", RegionIcon()));
+			Resources.Register("Menu_RegionMap", () => Tabs(Map<CampaignMap>("Menu_RegionMap", RegionIcon())));
+			Resources.Register("Menu_EventsMap", () => Tabs(Map<CampaignMap>("Menu_EventsMap", RegionIcon())));
 			Resources.Register("Menu_LocalFightsMap", () => Map<LocalFightsMap>("Menu_LocalFightsMap", FightIcon()));
 			Resources.Register("Menu_LocalEventsMap", () => Map<LocalFightsMap>("Menu_LocalEventsMap", FightIcon()));
 			Resources.Register("Menu_MissionPreview", () =>
@@ -35,6 +35,47 @@ namespace Player
 				return go;
 			});
 			Screens.Register("Bank_IAP", new[] { typeof(Menu_BankController) }, new Dictionary<string, Type[]> { { "ItemList.itemTemplate", new[] { typeof(BankItemController) } } });
+			Resources.Register("ComicStrips/AlleyBoss", () => ComicStrip("AlleyBossIntro", 2f));
+			Dictionary<string, Type[]> icons = new Dictionary<string, Type[]> { { "InventoryIconPrefab", new[] { typeof(InventoryIconController) } } };
+			Screens.Register("Menu_Inventory", new[] { typeof(Menu_InventoryController) }, icons);
+			Resources.Register("Menu_ChangeItem", () =>
+			{
+				GameObject go = Screens.Build("Menu_ChangeItem", new[] { typeof(Menu_ChangeItemController) }, new Dictionary<string, Type[]> { { "MysteryBoxPrefab", new[] { typeof(MysteryBoxItemController) } }, { "CombatItemPrefab", new[] { typeof(InventoryItemController) } }, { "InventoryIconPrefab", new[] { typeof(InventoryIconController) } } });
+				HidePlaceholder(go.GetComponent<Menu_ChangeItemController>().CombatItemPrefab.GetComponent<InventoryItemController>().adaptor.InventoryIconController);
+				return go;
+			});
+			Screens.Register("Popup_ItemUpgrade", new[] { typeof(Popup_ItemUpgradeController) }, new Dictionary<string, Type[]> { { "InventoryIconPrefab", new[] { typeof(InventoryIconController) } }, { "ModifierScrollList.itemTemplate", new[] { typeof(ModifierInfoController) } } });
+			Resources.Register("Popup_EventDifficulty", EventDifficulty);
+			Resources.Register("Popup_EventPrizes", () =>
+			{
+				GameObject go = Screens.Build("Popup_EventPrizes", new[] { typeof(Popup_EventPrizesController) }, new Dictionary<string, Type[]> { { "ScrollItemPrefab", new[] { typeof(InventoryIconController) } } });
+				// Goes on to the event's fights.
+				Button(go, "Menu_EnterMap");
+				return go;
+			});
+			Resources.Register("Prefabs/EventDetails", () => Screens.Build("EventDetails", new[] { typeof(EventDetailsController) }));
+			Screens.Register("Popup_MysteryBoxPrizes", new[] { typeof(Popup_MysteryBoxPrizesController) }, new Dictionary<string, Type[]> { { "ScrollItemPrefab", new[] { typeof(InventoryIconController) } } });
+		}
+
+		/// <summary>The boot scene's objects for these screens: the comic strips' manager, and the camera that draws the
+		/// menus (GluiCore.Camera), which the comic strips over the menus stand before.</summary>
+		public static void BuildBootObjects()
+		{
+			new GameObject("ComicStripManager", typeof(ComicStripManager));
+			new GameObject("UICamera", typeof(Camera)).tag = "MainCamera";
+		}
+
+		/// <summary>A comic strip: its scene plays one clip of the given length, and shows the boss's prize in an
+		/// inventory icon.</summary>
+		private static GameObject ComicStrip(string clip, float seconds)
+		{
+			GameObject go = new GameObject(clip);
+			GameObject scene = new GameObject("Scene", typeof(TaggedAnimPlayer));
+			scene.transform.parent = go.transform;
+			AnimationClip animationClip = new AnimationClip { name = clip, length = seconds };
+			scene.AddComponent<Animation>().AddClip(animationClip, clip);
+			Screens.Build("PrizeIcon", new[] { typeof(InventoryIconController) }).transform.parent = scene.transform;
+			return go;
 		}
 
 		/// <summary>A map of the given class over 640x960, its location icons made from the icon prefab.</summary>
@@ -46,6 +87,40 @@ namespace Player
 			map.TileSize = new Vector2(320f, 320f);
 			map.LocationIconSize = new Vector2(160f, 160f);
 			map.LocationIconPrefab = icon;
+			return go;
+		}
+
+		/// <summary>The campaign and events tabs over a region map; the events tab shows only while events are on.</summary>
+		private static GameObject Tabs(GameObject map)
+		{
+			Button(map, "CombatContextCampaign");
+			map.AddComponent<DisabledWithEvents>().objectsToDisable = new[] { Button(map, "CombatContextEvent").gameObject };
+			return map;
+		}
+
+		/// <summary>The difficulty popup: a button, a prize anchor, a cash marker and the cash and loot texts for each
+		/// tier, and a cancel button.</summary>
+		private static GameObject EventDifficulty()
+		{
+			GameObject go = Screens.Build("Popup_EventDifficulty", new[] { typeof(Popup_EventDifficultyController) }, new Dictionary<string, Type[]> { { "itemControllerPrefab", new[] { typeof(InventoryIconController) } } });
+			Popup_EventDifficultyController popup = go.GetComponent<Popup_EventDifficultyController>();
+			string[] tiers = Enum.GetNames(typeof(CombatContextType));
+			popup.DifficultyButtons = new GluiStandardButtonContainer[tiers.Length];
+			popup.itemControllerLocators = new Transform[tiers.Length];
+			popup.CashMarkers = new GameObject[tiers.Length];
+			popup.CashStrings = new GameObject[tiers.Length];
+			popup.LootStrings = new GameObject[tiers.Length];
+			for (int i = 0; i < tiers.Length; i++)
+			{
+				GluiStandardButtonContainer button = Button(go, "Difficulty_" + tiers[i]);
+				popup.DifficultyButtons[i] = button;
+				popup.itemControllerLocators[i] = new GameObject("Prize").transform;
+				popup.itemControllerLocators[i].parent = button.transform;
+				popup.CashMarkers[i] = Label(button.gameObject, "CashMarker", "cash").gameObject;
+				popup.CashStrings[i] = Label(button.gameObject, "CashString", "cash prizes").gameObject;
+				popup.LootStrings[i] = Label(button.gameObject, "LootString", "item prize").gameObject;
+			}
+			Button(go, "Difficulty_Cancel");
 			return go;
 		}
 
@@ -61,6 +136,8 @@ namespace Player
 			icon.regionText1 = new[] { Label(root, "RegionName", string.Empty) };
 			icon.regionText2 = new[] { Label(root, "RegionTitle", string.Empty) };
 			icon.progressText = new[] { Label(root, "RegionProgress", string.Empty) };
+			icon.TextHook = new[] { new GameObject("TextHook") };
+			icon.TextHook[0].transform.parent = root.transform;
 			return go;
 		}
 

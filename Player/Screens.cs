@@ -93,14 +93,21 @@ namespace Player
 			return loading == null ? open : new[] { loading }.Concat(open);
 		}
 
-		/// <summary>action &lt;name&gt;: taps the shown button that sends it, or sends it as a scene button would.</summary>
+		/// <summary>action &lt;name&gt; [n]: taps the shown button that sends it (the n-th of them, top screen first), or
+		/// sends it as a scene button would when no shown button sends it. A locked button does nothing.</summary>
 		public static void Action(string action)
 		{
+			string[] words = action.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			int n = words.Length > 1 ? int.Parse(words[1]) : 1;
 			GluiStandardButtonContainer button = Open().SelectMany(s => s.GetComponentsInChildren<GluiStandardButtonContainer>())
-				.FirstOrDefault(b => b.Shown && b.onReleaseActions.Contains(action));
-			if (button == null || !button.Release())
+				.Where(b => b.Shown && b.onReleaseActions.Contains(words[0])).Skip(n - 1).FirstOrDefault();
+			if (button == null)
 			{
-				GluiActionSender.SendGluiAction(action, null, null);
+				GluiActionSender.SendGluiAction(words[0], null, null);
+			}
+			else
+			{
+				button.Release();
 			}
 		}
 

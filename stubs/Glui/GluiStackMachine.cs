@@ -1,7 +1,8 @@
 // Stand-in for the Glui UI framework's GluiStackMachine: the screens opened by action name. A screen is a copy
 // ("<name>(Clone)") of the prefab registered under that name (Resources): a menu replaces the menu, a popup opens over
 // it, and "<name>_Active" / "<name>_Inactive" show and hide a persistent screen. Any other action is offered to the
-// handlers of its states (its children: the screens, and states such as the loading screen), top first.
+// handlers of its states (its children: the screens, and states such as the loading screen), top first, then to its own
+// (an action sent from outside the screens, such as one with no sender).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -94,9 +95,9 @@ public class GluiStackMachine : MonoBehaviour
 
 	private bool OfferToStates(string action, GameObject sender, object data)
 	{
-		for (int i = transform.childCount - 1; i >= 0; i--)
+		for (int i = transform.childCount - 1; i >= -1; i--)
 		{
-			Transform state = transform.GetChild(i);
+			Transform state = i >= 0 ? transform.GetChild(i) : transform;
 			if (!state.gameObject.activeInHierarchy || (sender != null && sender.transform.IsChildOf(state)))
 			{
 				continue;

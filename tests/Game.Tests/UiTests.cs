@@ -29,6 +29,8 @@ namespace Game.Tests
 		public void BootOpensTheLoadingScreenOntoTheStartMenu()
 		{
 			PlayerLoop.Reset();
+			// With events off the start menu sends the player straight on to the map.
+			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
 			Player.Boot.BuildBootScene();
 			Assert.StartsWith("screen LoadingScreen", Run("wait 0.1", "screen"));
 			string shown = Run("wait 2", "screen");
