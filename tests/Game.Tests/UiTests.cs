@@ -30,6 +30,7 @@ namespace Game.Tests
 		{
 			PlayerLoop.Reset();
 			// With events off the start menu sends the player straight on to the map.
+			DataBundleRuntime.Initialize();
 			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
 			Player.Boot.BuildBootScene();
 			Assert.StartsWith("screen LoadingScreen", Run("wait 0.1", "screen"));
