@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using MobsterShootout.UI;
@@ -91,9 +92,9 @@ namespace Player
 
 			Resources.Register("Menu_Shootout", BuildHud);
 			Resources.Register("Popup_Pause", BuildPausePopup);
-			Screens.Register("Popup_Awards", new[] { typeof(Popup_AwardsController) });
-			Screens.Register("Popup_LevelUp", new[] { typeof(Popup_LevelUpController) });
-			Screens.Register("Popup_Congratulations", new[] { typeof(Popup_CongratulationsController) });
+			RegisterPopup("Popup_Awards", typeof(Popup_AwardsController), new Dictionary<string, Type[]> { { "ItemAwardIconPrefab", new[] { typeof(InventoryIconController) } } });
+			RegisterPopup("Popup_LevelUp", typeof(Popup_LevelUpController), null);
+			RegisterPopup("Popup_Congratulations", typeof(Popup_CongratulationsController), null);
 			Resources.Register("Guns/FirstPersonGun", BuildFirstPersonGun);
 			Resources.Register("Guns/MuzzleFlash", () => new GameObject("MuzzleFlash"));
 			Resources.Register("Guns/Reticle", () => new GameObject("Reticle", typeof(GunReticle)));
@@ -116,20 +117,31 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The boot scene's fight objects: the manager, the input, the camera rig (shake over aim over the environment
+		/// The boot scene's fight objects: the manager, the camera rig (shake over aim over the environment
 		/// and gun cameras; the rig turns itself off until a fight scene turns it on) and the gun's screen locator.
 		/// </summary>
 		public static void BuildBootObjects()
 		{
 			sPitch = 40f;
 			Input.gyro.attitude = Attitude(sPitch);
-			new GameObject("InputManager", typeof(InputManager));
 			// On the screens' root, so the actions of the fight's screens (the pause popup's quit) reach it.
 			UnityEngine.Object.FindObjectOfType<GluiStackMachine>().gameObject.AddComponent<ShootoutManager>();
-			new GameObject("GlobalActions", typeof(GlobalActions));
 			new GameObject("PlayerUIBloodManager", typeof(PlayerUIBloodManager));
 			new GameObject("GameSpecificAudioListener", typeof(GameSpecificAudioListener));
 			new GameObject("GunUILocator", typeof(GunUILocator));
+			// The awards popup's controller stays in the scene, turned off, for the fight's end to queue its awards on;
+			// the first one opens the popup.
+			GameObject awards = new GameObject("Popup_AwardsQueue");
+			awards.SetActive(false);
+			awards.AddComponent<Popup_AwardsController>().enabled = false;
+			awards.SetActive(true);
+			// The camera the screens draw with (GluiCore's): screen pixels about the centre, as the HUD measures its pause
+			// button.
+			Camera ui = new GameObject("UICamera").AddComponent<Camera>();
+			ui.tag = "MainCamera";
+			ui.orthographic = true;
+			ui.orthographicSize = Screen.height / 2f;
+			ui.transform.position = new Vector3(0f, 0f, -10f);
 
 			GameObject shaker = new GameObject("CameraShaker");
 			GameObject controller = Child(shaker, "EnvironmentCameraController");
@@ -186,12 +198,26 @@ namespace Player
 			GameObject hud = Screens.Build("Menu_Shootout", new[] { typeof(Menu_ShootoutController) });
 			Menu_ShootoutController controller = hud.GetComponent<Menu_ShootoutController>();
 			controller.PauseButton.name = "button_pause";
-			controller.PauseButton.AddComponent<GluiStandardButtonContainer>().onReleaseActions = new[] { "PAUSE_GAME" };
+			controller.PauseButton.transform.localPosition = new Vector3(430f, 270f, 0f);
+			GluiStandardButtonContainer pause = controller.PauseButton.AddComponent<GluiStandardButtonContainer>();
+			pause.onReleaseActions = new[] { "PAUSE_GAME" };
+			pause.Size = new Vector2(60f, 60f);
 			GameObject meter = new GameObject("EnemyHealthMeter");
 			Child(meter, "meter_health").AddComponent<GluiMeter>();
 			Child(meter, "meter_ease").AddComponent<ProgressBarEaser>().Meter = meter.transform.Find("meter_ease").gameObject.AddComponent<GluiMeter>();
 			controller.EnemyHealthMeterPrefab = meter;
 			return hud;
+		}
+
+		/// <summary>A popup of the fight's end: its controller, and an OK button that closes it.</summary>
+		private static void RegisterPopup(string name, Type controller, Dictionary<string, Type[]> items)
+		{
+			Resources.Register(name, () =>
+			{
+				GameObject popup = Screens.Build(name, new[] { controller }, items);
+				Child(popup, "button_ok").AddComponent<GluiStandardButtonContainer>().onReleaseActions = new[] { "Popup_Back" };
+				return popup;
+			});
 		}
 
 		/// <summary>The pause popup: resume, and quit the fight.</summary>

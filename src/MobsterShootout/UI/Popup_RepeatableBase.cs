@@ -13,10 +13,13 @@ namespace MobsterShootout.UI
 
 		protected abstract string ActionToOpen { get; }
 
+		private static bool showing;
+
 		/// <summary>
-		/// True from the first ShowItem until the last item is closed.
+		/// True from the first ShowItem until the last item is closed, whichever controller is asked: the scene's or the open
+		/// popup's.
 		/// </summary>
-		public bool ShowingPopup { get; private set; }
+		public bool ShowingPopup { get { return showing; } private set { showing = value; } }
 
 		public void ShowItem(T item)
 		{
