@@ -117,13 +117,15 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The boot scene's fight objects: the manager, the camera rig (shake over aim over the environment
+		/// The boot scene's fight objects: the input, the pause actions, the manager, the camera rig (shake over aim over the environment
 		/// and gun cameras; the rig turns itself off until a fight scene turns it on) and the gun's screen locator.
 		/// </summary>
 		public static void BuildBootObjects()
 		{
 			sPitch = 40f;
 			Input.gyro.attitude = Attitude(sPitch);
+			new GameObject("InputManager", typeof(InputManager));
+			new GameObject("GlobalActions", typeof(GlobalActions));
 			// On the screens' root, so the actions of the fight's screens (the pause popup's quit) reach it.
 			UnityEngine.Object.FindObjectOfType<GluiStackMachine>().gameObject.AddComponent<ShootoutManager>();
 			new GameObject("PlayerUIBloodManager", typeof(PlayerUIBloodManager));
