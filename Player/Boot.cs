@@ -23,6 +23,7 @@ namespace Player
 			Screens.Register("BottomPersistentMenu", new[] { typeof(BottomPersistentMenuController), typeof(BottomPersistentMenuBankController) }, new Dictionary<string, Type[]> { { "ScrollList.itemTemplate", new[] { typeof(PersistentMenuItem) } } });
 			Screens.Register("TopPersistentMenu", new Type[0]);
 			Screens.Register("Popup_Generic", new[] { typeof(Popup_GenericController) });
+			Screens.Register("Popup_NewEvents", new[] { typeof(Popup_NewEventsController) }, new Dictionary<string, Type[]> { { "EventPrefab", new[] { typeof(EventDetailsController) } } });
 			new GameObject("GameEventBroker", typeof(GameEventBroker));
 			// The time server's answer: the device clock stands in for it.
 			ServerTime.SetServerTime(DateTime.UtcNow);

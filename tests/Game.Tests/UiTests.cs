@@ -29,16 +29,46 @@ namespace Game.Tests
 		public void BootOpensTheLoadingScreenOntoTheStartMenu()
 		{
 			PlayerLoop.Reset();
-			// With events off the start menu sends the player straight on to the map.
-			DataBundleRuntime.Initialize();
-			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
 			Player.Boot.BuildBootScene();
 			Assert.StartsWith("screen LoadingScreen", Run("wait 0.1", "screen"));
+			// A new player has no events yet, so the start menu sends the player on to the map.
 			string shown = Run("wait 2", "screen");
 			Assert.DoesNotContain("LoadingScreen", shown);
-			Assert.Contains("screen Menu_Main(Clone)", shown);
+			Assert.Contains("screen Menu_RegionMap(Clone)", shown);
 			Assert.Contains("MenuItemText: Inventory", shown);
-			Assert.True(SingletonMonoBehaviour<GlobalGamestateManager>.Instance.enabled);
+			Assert.NotEqual(System.DateTime.MaxValue, SaveData.Instance.LastEnergyRegenUpdateTime);
+		}
+
+		[Fact]
+		public void StartMenuListsEventsAndAMysteryBox()
+		{
+			Boot();
+			// A player who has unlocked the events (by winning far enough into the campaign).
+			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
+			try
+			{
+				string shown = Run("action Menu_Main", "screen");
+				string menu = shown.Substring(shown.IndexOf("screen Menu_Main(Clone)"));
+				Assert.Contains("TitleText: Daily Shootout", menu);
+				Assert.Contains("TitleText: The Big Showdown", menu);
+				Assert.StartsWith("screen Popup_NewEvents(Clone)\n  EventTypeText: Daily Event\n  TitleText: Daily Shootout", shown.Replace("\r", ""));
+				Assert.DoesNotContain("Popup_NewEvents", Run("action CloseButton", "screen"));
+			}
+			finally
+			{
+				Singleton<CombatContextManager>.Instance.EventsDisabled = true;
+			}
+		}
+
+		[Fact]
+		public void PersistentMenuSwitchesScreens()
+		{
+			Boot();
+			string shown = Run("action Menu_Inventory_Request", "screen");
+			Assert.Contains("screen Menu_Inventory(Clone)", shown);
+			shown = Run("action Menu_EnterMap_Request", "screen");
+			Assert.Contains("screen Menu_RegionMap(Clone)", shown);
+			Assert.DoesNotContain("Menu_Inventory(Clone)", shown);
 		}
 
 		[Fact]
