@@ -15,7 +15,12 @@ public class SandboxInit : MonoBehaviour
 		e = SceneBundleLoader.LoadBundles();
 		while (e.MoveNext()) { yield return e.Current; }
 		DataBundleRuntime.Initialize();
+		// The local save is loaded after the data, since a new save takes its starting items from it.
+		GripSaveLoad.DefaultSaveLoadObject = SaveLoadHelper.LoadAndValidateLocalSaveData("player.sav");
+		SaveData.Pull();
+		new GameObject("GripSaveLoad_AutoSaver").AddComponent<GripSaveLoad_AutoSaver>().SaveLoadObject = () => GripSaveLoad.DefaultSaveLoadObject;
 		SingletonMonoBehaviour<GlobalGamestateManager>.Instance.Initialize();
+		SingletonSpawningMonoBehaviour<EnergyManager>.Instance.ForceUpdate();
 		MobsterShootout.UI.BottomPersistentMenuController.SetMenuGroupKey((DataBundleRecordKey)"PersistentMenuGroups.Main");
 		// A frame for the loading screen to boot, covering the screen while the menu comes up under it.
 		yield return null;
