@@ -109,5 +109,34 @@ namespace Game.Tests
 			PlayerLoop.RunFor(610f);
 			Assert.Equal(9, SaveData.Instance.Energy);
 		}
+
+		[Fact]
+		public void UnlockedModifierOfTheEquippedGunAddsFightXP()
+		{
+			Start();
+			// Modifier 3 (+10% XP) is the gun's first, unlocked by its second upgrade.
+			var gun = (CombatItemData)SaveData.Instance.playerSave.AddItemToInventory("1.100.1.1.0.3.1");
+			for (int i = 0; i < 2; i++)
+			{
+				gun.UpgradeOnce();
+				gun.DeliverUpgradeNow();
+			}
+			gun.Equip(LoadoutSlotEnum.Weapon);
+			XPRewardManager.GivePlayerFightReward(1, 1, true);
+			Assert.Equal(66, XPRewardManager.GetXPGivenLastMatch());
+		}
+
+		[Fact]
+		public void TimerStartedWhileServerTimeIsUnknownStartsWhenItIsTrusted()
+		{
+			Start();
+			CombatItemData gun = SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon);
+			ServerTime.InvalidateServerTime();
+			gun.UpgradeOnce();
+			Assert.Equal(TimeSpan.MaxValue, gun.TimeUntilUpgradeDone);
+			ServerTime.SetServerTime(new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+			PlayerLoop.RunFrame();
+			Assert.Equal(TimeSpan.FromSeconds(60), gun.TimeUntilUpgradeDone);
+		}
 	}
 }
