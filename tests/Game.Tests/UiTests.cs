@@ -53,6 +53,8 @@ namespace Game.Tests
 			{
 				string shown = Run("action Menu_Main", "screen");
 				string menu = shown.Substring(shown.IndexOf("screen Menu_Main(Clone)"));
+				Assert.Contains("[OpenButton]", menu);
+				Assert.Contains("SubHeaderText: Level 1 items inside", menu);
 				Assert.Contains("TitleText: Daily Shootout", menu);
 				Assert.Contains("TitleText: The Big Showdown", menu);
 				Assert.StartsWith("screen Popup_NewEvents(Clone)\n  EventTypeText: Daily Event\n  TitleText: Daily Shootout", shown.Replace("\r", ""));
