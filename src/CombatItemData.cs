@@ -181,9 +181,10 @@ public class CombatItemData : ItemData
 		get { return (LoadoutSlotEnum)(int)category.LoadoutSlotType; }
 	}
 
+	/// <summary>False for the slot the item is already in.</summary>
 	public bool CanEquipInSlot(LoadoutSlotEnum slot)
 	{
-		return DefaultLoadoutSlot == slot;
+		return DefaultLoadoutSlot == slot && EquippedSlot != slot;
 	}
 
 	public bool IsEquipped
