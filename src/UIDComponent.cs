@@ -4,14 +4,14 @@
 public class UIDComponent
 {
 	/// <summary>
-	/// The meaning of a component by its place in the UID.
+	/// The meaning of a component by its place in the UID; the modifiers follow rarity and skin, as in GunUIDIndex.
 	/// </summary>
 	public enum Type
 	{
 		TYPE,
 		SUB_TYPE,
 		LVL,
-		MOD_1,
+		MOD_1 = 5,
 	}
 
 	public int Value { get; private set; }

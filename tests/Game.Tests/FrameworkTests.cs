@@ -58,7 +58,7 @@ namespace Game.Tests
 			Assert.Equal(7, uid.GetComponent(UIDComponent.Type.SUB_TYPE).Value);
 			Assert.False(uid.GetComponent(UIDComponent.Type.LVL).IsValid);
 			Assert.Equal(-1, uid.TryGetValue((int)UIDComponent.Type.LVL, -1));
-			Assert.Equal(12, uid.TryGetValue((int)UIDComponent.Type.MOD_1, -1));
+			Assert.Equal(12, uid.TryGetValue(3, -1));
 			Assert.Null(uid.GetComponent(4));
 			Assert.Equal("3.1.2.5", new UIDData(new[] { 3, 1, 2, 5 }).UID);
 		}
