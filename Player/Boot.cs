@@ -33,6 +33,9 @@ namespace Player
 			Fight.BuildBootObjects();
 			MetaScreens.BuildBootObjects();
 			new GameObject("UpdateHandler", typeof(UpdateSystem), typeof(UpdateHandler));
+			Screens.Register("Popup_CheckingForUpdates", new[] { typeof(Popup_CheckingForUpdates) });
+			Screens.Register("Popup_DynamicUpdate", new[] { typeof(Popup_DynamicUpdate) });
+			Screens.Register("Popup_AdColony", new[] { typeof(Popup_AdColonyController) });
 			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));
 			Resources.Register("MultiplayerLobby", () => new GameObject("MultiplayerLobby", typeof(NetworkView), typeof(AlertScreenData), typeof(ShootoutEnemyData), typeof(PopupMultiplayerStatus)));
 			new GameObject("MultiplayerStartup", typeof(MultiplayerStartup)).GetComponent<MultiplayerStartup>().multiplayerLobby = (GameObject)Resources.Load("MultiplayerLobby");

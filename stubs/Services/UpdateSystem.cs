@@ -1,6 +1,7 @@
 // Stand-in for the update system: fills the bundle cache from the app's own bundles (StreamingAssets/AssetBundles) and
 // from the update server (AWSServerConfig.DownloadUrl), each a folder with bundles.txt ("name version" a line) beside
-// the bundle files; a newer version replaces the cached one. Shows the update popups while it checks and downloads.
+// the bundle files; a newer version replaces the cached one. Shows the update popups while it checks and downloads;
+// each request to the server takes at least a frame.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -58,10 +59,11 @@ public class UpdateSystem : MonoBehaviour
 			GluiActionSender.SendGluiAction("Popup_CheckingForUpdates", gameObject, null);
 		}
 		WWW list = new WWW(AWSServerConfig.DownloadUrl + "bundles.txt");
-		while (!list.isDone)
+		do
 		{
 			yield return null;
 		}
+		while (!list.isDone);
 		List<KeyValuePair<string, int>> newer = new List<KeyValuePair<string, int>>();
 		if (!string.IsNullOrEmpty(list.error))
 		{
@@ -90,10 +92,11 @@ public class UpdateSystem : MonoBehaviour
 		{
 			Debug.Log("UpdateSystem: downloading " + bundle.Key + " version " + bundle.Value);
 			WWW www = new WWW(AWSServerConfig.DownloadUrl + bundle.Key);
-			while (!www.isDone)
+			do
 			{
 				yield return null;
 			}
+			while (!www.isDone);
 			if (!string.IsNullOrEmpty(www.error))
 			{
 				Error = new UpdateError { type = ErrorType.DownloadFailed, bundleName = bundle.Key, bundleVersion = bundle.Value };

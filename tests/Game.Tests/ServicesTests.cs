@@ -47,20 +47,22 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_UPDATE_DIR", server);
 			try
 			{
+				// The download shows its popup over the loading screen; the scene bundles load from the cache after it.
 				Player.Boot.BuildBootScene();
 				PlayerLoop.RunFrame();
+				Assert.Equal("Downloading update... 0/100", Popup_DynamicUpdate.Instance.UpdateText.Text);
+				RunUntil(() => BundleLoader.IsLoaded("Shootout.unity3d"));
+				Assert.Null(Popup_DynamicUpdate.Instance);
 				Assert.Equal("version 2", File.ReadAllText(Path.Combine(BundleLoader.CacheFolder, "Shootout.unity3d")));
 				Assert.Equal(GeneralConfig.Version, PlayerPrefs.GetString("CachedVersion"));
-				Assert.True(BundleLoader.IsLoaded("Shootout.unity3d"));
-				Assert.NotNull(DataBundleRuntime.Instance);
 
 				// With the server gone the update fails, and the boot still goes on to the data and the menu.
 				PlayerLoop.Reset();
 				Environment.SetEnvironmentVariable("GAME_UPDATE_DIR", Path.Combine(dir, "nowhere"));
+				DataBundleRuntime.Clear();
 				Player.Boot.BuildBootScene();
-				PlayerLoop.RunFrame();
+				RunUntil(() => DataBundleRuntime.Instance != null);
 				Assert.Equal(UpdateSystem.ErrorType.ServerUnreachable, UnityEngine.Object.FindObjectOfType<UpdateHandler>().Error.type);
-				Assert.NotNull(DataBundleRuntime.Instance);
 			}
 			finally
 			{
@@ -123,20 +125,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PlacementsAndOfferWallReachTheAdStandIns()
+		public void FreeCurrencyAndMoreGamesReachTheAdStandInsFromTheStart()
 		{
 			PlayerLoop.Reset();
 			ServiceReport.Requests.Clear();
 			Player.Boot.BuildBootScene();
-			Singleton<GSPlayHavenManager>.Instance.InvokeEvent(PlayHavenPlacements.OnBankLaunch);
-			Singleton<GSPlayHavenManager>.Instance.InvokeEvent(PlayHavenPlacements.OnMoreGames);
-			TapJoyManager.InvokeGetFreeCredits();
-			PlayerLoop.RunFrame();
-			// Placements wait while the offer wall is open; its close shows the Tapjoy-closed placement.
+			PlayerLoop.RunFor(1f);
+			// The free-currency popup offers a video (it plays, unrewarded) and the offer wall; placements wait while
+			// the wall is open, and its close shows the Tapjoy-closed placement.
+			foreach (string command in new[] { "action Menu_MoreGames", "action Menu_OpenTapjoy", "action AdColonyButton", "action Menu_OpenTapjoy", "action TapJoyButton" })
+			{
+				Player.Commands.Run(command, Console.Out);
+			}
 			Singleton<GSPlayHavenManager>.Instance.InvokeEvent(PlayHavenPlacements.OnMissionCompleted);
 			PlayerLoop.RunFor(0.2f);
-			Assert.Equal(new[] { "PlayHaven.Show bank_launch", "Advertising.LaunchGetMoreGames", "Advertising.LaunchGetFreeCredits", "Tapjoy.OpenOfferWall", "PlayHaven.Show tj_closed" },
-				ServiceReport.Requests.FindAll(r => (r.StartsWith("PlayHaven") || r.StartsWith("Advertising") || r.StartsWith("Tapjoy")) && r != "Tapjoy.GetPoints"));
+			Assert.Equal(new[] { "Advertising.LaunchGetMoreGames", "AdColony.ShowV4VC False", "Advertising.LaunchGetFreeCredits", "Tapjoy.OpenOfferWall", "PlayHaven.Show tj_closed" },
+				ServiceReport.Requests.FindAll(r => r != "Tapjoy.GetPoints"));
+			Assert.Null(GameObject.Find("Popup_AdColony(Clone)"));
 		}
 
 		[Fact]
