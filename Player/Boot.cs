@@ -37,6 +37,7 @@ namespace Player
 			Screens.Register("Popup_DynamicUpdate", new[] { typeof(Popup_DynamicUpdate) });
 			Screens.Register("Popup_AdColony", new[] { typeof(Popup_AdColonyController) });
 			new GameObject("ApplicationUtilities", typeof(ApplicationUtilities), typeof(TapJoyManager));
+			new GameObject("SocialSaveLoadStartup", typeof(SocialSaveLoadStartup));
 			Resources.Register("MultiplayerLobby", () => new GameObject("MultiplayerLobby", typeof(NetworkView), typeof(AlertScreenData), typeof(ShootoutEnemyData), typeof(PopupMultiplayerStatus)));
 			new GameObject("MultiplayerStartup", typeof(MultiplayerStartup)).GetComponent<MultiplayerStartup>().multiplayerLobby = (GameObject)Resources.Load("MultiplayerLobby");
 		}

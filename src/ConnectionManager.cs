@@ -8,8 +8,8 @@ using UnityEngine;
 /// <summary>
 /// The cloud side of the save: the main table of the save (its fields and their defaults), the device's identity
 /// and the login that the cloud save uses. A save linked to a social player is kept in the cloud file named as that
-/// player's local save file; the first check of a save for that player finds another save there, and the player's
-/// choice takes the other save or keeps this one (which then goes up over it).
+/// player's local save file; a check of a save for that player finds another save there when one under another login
+/// is there, and the player's choice takes the other save (and its login) or keeps this one (which then goes up over it).
 /// </summary>
 public class ConnectionManager : Singleton<ConnectionManager>
 {
@@ -71,11 +71,11 @@ public class ConnectionManager : Singleton<ConnectionManager>
 	}
 
 	/// <summary>
-	/// Credentials made on the device when the save holds none: the device ID as the name and a new random password.
+	/// Credentials made on the device when the save holds none: a new account, its name and password random.
 	/// </summary>
 	public void GetDynamicLoginNameAndPassword(out string loginName, out string loginPassword)
 	{
-		loginName = GetUniqueDeviceID();
+		loginName = Guid.NewGuid().ToString("N");
 		loginPassword = Guid.NewGuid().ToString("N");
 	}
 
@@ -137,9 +137,15 @@ public class ConnectionManager : Singleton<ConnectionManager>
 			{
 				if (download.Result == Gamespy.Common.Result.CloudSpecificSuccess)
 				{
-					OtherSaveLoadObject = FromBytes(download.Data);
-					RecordOfOtherSaveGame = new Record();
-					RecordOfOtherSaveGame.SetFromGripFields(OtherSaveLoadObject.GetSingleRecord(MainTableName) ?? new GripField[0]);
+					var saveLoadObject = FromBytes(download.Data);
+					var record = new Record();
+					record.SetFromGripFields(saveLoadObject.GetSingleRecord(MainTableName) ?? new GripField[0]);
+					// A cloud save under this save's own login is its own copy, not another save.
+					if (record.GamespyLoginName != loginName)
+					{
+						OtherSaveLoadObject = saveLoadObject;
+						RecordOfOtherSaveGame = record;
+					}
 				}
 				download = null;
 			}

@@ -3,10 +3,10 @@ using MobsterShootout.UI;
 using UnityEngine;
 
 /// <summary>
-/// Starts the cloud side of the save once the boot has loaded the local save and a social player is signed in: signs
-/// in to the cloud with the save's login, runs SaveLoadConflictManager, asks its two questions with the generic popup
-/// (link this save to the player, once; play the other save of the player found in the cloud, or this one), and puts
-/// the chosen save in place. Pushes to the cloud are on from then.
+/// Starts the cloud side of the save once the boot has loaded the local save and opened the menu, and a social player
+/// is signed in: signs in to the cloud with the save's login, runs SaveLoadConflictManager, asks its two questions with
+/// the generic popup (link this save to the player, once; play the other save of the player found in the cloud, or this
+/// one), and puts the chosen save in place. Pushes to the cloud are on from then.
 /// </summary>
 public class SocialSaveLoadStartup : MonoBehaviour
 {
@@ -17,7 +17,8 @@ public class SocialSaveLoadStartup : MonoBehaviour
 		{
 			yield break;
 		}
-		while (GripSaveLoad.DefaultSaveLoadObject == null || !SaveData.Instance.DidFirstPull)
+		// The questions wait for the boot's loading screen to open onto the menu, whose change would close them.
+		while (GripSaveLoad.DefaultSaveLoadObject == null || !SaveData.Instance.DidFirstPull || (SingletonMonoBehaviour<LoadingScreen>.Exists && SingletonMonoBehaviour<LoadingScreen>.Instance.gameObject.activeSelf))
 		{
 			yield return null;
 		}

@@ -1,8 +1,8 @@
 // Stand-in for the GameSpy cloud storage's file: uploads and downloads bytes by file id to the folder that the
-// GAME_CLOUD_DIR setting names (default: Cloud beside the program), on a worker thread, polled through RequestState.
+// GAME_CLOUD_DIR setting names (default: Cloud beside the program), polled through RequestState: the first poll sends
+// the request, the next finds it complete.
 using System;
 using System.IO;
-using System.Threading.Tasks;
 using Gamespy.Common;
 
 namespace Gamespy.CloudStorage
@@ -10,7 +10,7 @@ namespace Gamespy.CloudStorage
 	public class CloudFile
 	{
 		private readonly string mFileId;
-		private Task mRequest;
+		private bool mSent;
 
 		/// <summary>For an upload of the given bytes. Throws when no account is signed in.</summary>
 		public CloudFile(SecurityToken token, byte[] data, string fileId) : this(token, fileId)
@@ -70,24 +70,21 @@ namespace Gamespy.CloudStorage
 
 		private RequestState Poll(Action request)
 		{
-			if (mRequest == null)
+			if (mSent)
 			{
-				ServiceReport.Report("CloudFile." + (Data == null ? "Download" : "Upload"), mFileId);
-				Result = Gamespy.Common.Result.CloudSpecificError;
-				mRequest = Task.Run(() =>
-				{
-					try
-					{
-						request();
-					}
-					catch (IOException)
-					{
-						Result = Gamespy.Common.Result.CloudSpecificError;
-					}
-				});
-				return RequestState.Pending;
+				return RequestState.Complete;
 			}
-			return mRequest.IsCompleted ? RequestState.Complete : RequestState.Pending;
+			mSent = true;
+			ServiceReport.Report("CloudFile." + (Data == null ? "Download" : "Upload"), mFileId);
+			try
+			{
+				request();
+			}
+			catch (IOException)
+			{
+				Result = Gamespy.Common.Result.CloudSpecificError;
+			}
+			return RequestState.Pending;
 		}
 	}
 }

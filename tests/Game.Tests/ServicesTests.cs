@@ -47,12 +47,11 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_UPDATE_DIR", server);
 			try
 			{
-				// The download shows its popup over the loading screen; the scene bundles load from the cache after it.
+				// The download shows its popup over the loading screen, and the newer bundle goes into the cache.
 				Player.Boot.BuildBootScene();
 				PlayerLoop.RunFrame();
 				Assert.Equal("Downloading update... 0/100", Popup_DynamicUpdate.Instance.UpdateText.Text);
-				RunUntil(() => BundleLoader.IsLoaded("Shootout.unity3d"));
-				Assert.Null(Popup_DynamicUpdate.Instance);
+				RunUntil(() => Popup_DynamicUpdate.Instance == null);
 				Assert.Equal("version 2", File.ReadAllText(Path.Combine(BundleLoader.CacheFolder, "Shootout.unity3d")));
 				Assert.Equal(GeneralConfig.Version, PlayerPrefs.GetString("CachedVersion"));
 
@@ -71,55 +70,61 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>One device links its save to the player and pushes it; another device's new save then meets it.</summary>
-		private static SaveLoadConflictManager LinkDeviceSave(string dir, string device, string progress)
+		/// <summary>A start on another device, signed in as the same player: its new save is linked to the player (the
+		/// boot's first question), then the given answers are tapped.</summary>
+		private static void StartDevice(string dir, string device, params string[] answers)
 		{
 			PlayerLoop.Reset();
-			SystemInfo.deviceUniqueIdentifier = device;
 			Application.persistentDataPath = Path.Combine(dir, device);
-			GripSaveLoad.SaveLoadObject save = SaveLoadHelper.LoadAndValidateLocalSaveDataFromSocialUserID("alice");
-			save.SetString("SaveData", "Data", progress);
-			SaveLoadHelper.DoDynamicLogin(save);
-			SaveLoadConflictManager manager = SaveLoadConflictManager.Instance;
-			manager.DoSocialBasedSaveLoadInitialization(new SaveLoadConflictManager.Init { socialUserID = "alice", saveLoadObject = save });
-			RunUntil(() => manager.ShouldAskOneTimeLinkToSocialAccountQuestion);
-			manager.Set_LinkToSocialAccount(true);
-			RunUntil(() => manager.IsDone || manager.OtherMainTableRecord != null);
-			if (manager.IsDone)
+			Player.Boot.BuildBootScene();
+			PlayerLoop.RunFor(2f);
+			Player.Commands.Run("action YesButton", Console.Out);
+			foreach (string answer in answers)
 			{
-				ConnectionManager.Instance.DoCloudPush(save, true);
-				RunUntil(() => !ConnectionManager.Instance.IsDoingCloudPush);
+				PlayerLoop.RunFor(0.1f);
+				Player.Commands.Run("action " + answer, Console.Out);
 			}
-			return manager;
+			PlayerLoop.RunFor(0.1f);
+		}
+
+		private static string CloudSaveData(string dir)
+		{
+			GripSaveLoad.SaveLoadObject cloud = new GripSaveLoad.SaveLoadObject();
+			cloud.Load(Path.Combine(dir, "cloud", "files", GripSaveLoad.CreateFilename("alice")));
+			return cloud.GetString("SaveData", "Data");
 		}
 
 		[Fact]
-		public void CloudSaveOfAnotherDeviceMeetsTheConflictChoiceAndTheChoiceWins()
+		public void CloudSaveOfAnotherStartMeetsTheConflictChoiceAndTheChoiceWins()
 		{
 			string dir = NewFolder();
 			Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", Path.Combine(dir, "cloud"));
+			Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "alice");
 			try
 			{
-				Assert.True(LinkDeviceSave(dir, "deviceA", "A's progress").IsDone);
+				// Device A finds no other save; its spending goes up with its next autosave.
+				StartDevice(dir, "deviceA");
+				SaveData.Instance.ModifySoftCurrency(-300, "test", "test");
+				SaveData.Instance.Push();
+				PlayerLoop.RunFor(6f);
+				int spent = SaveData.Instance.SoftCurrency;
+				string aSave = CloudSaveData(dir);
 
-				SaveLoadConflictManager manager = LinkDeviceSave(dir, "deviceB", "B's progress");
-				Assert.Equal("deviceA", manager.OtherMainTableRecord.DeviceID);
-				manager.ChooseSaveGame(ConnectionManager.EChoice.Other);
-				RunUntil(() => manager.IsDone);
-				Assert.Equal("A's progress", manager.OtherSaveLoadObject.GetString("SaveData", "Data"));
+				// Device B plays A's save instead of its own.
+				StartDevice(dir, "deviceB", "YesButton");
+				Assert.Equal(spent, SaveData.Instance.SoftCurrency);
+				Assert.Equal(aSave, CloudSaveData(dir));
 
-				// Keeping this device's save instead sends it up over the other one.
-				manager = LinkDeviceSave(dir, "deviceC", "C's progress");
-				manager.ChooseSaveGame(ConnectionManager.EChoice.Ours);
-				RunUntil(() => manager.IsDone);
-				Assert.Null(manager.OtherSaveLoadObject);
-				ConnectionManager.Instance.DoCloudPush(SaveLoadHelper.LoadAndValidateLocalSaveDataFromSocialUserID("alice"), true);
-				RunUntil(() => !ConnectionManager.Instance.IsDoingCloudPush);
-				Assert.True(LinkDeviceSave(dir, "deviceD", "D's progress").OtherMainTableRecord.DeviceID == "deviceC");
+				// Device C keeps its own, which goes up over A's.
+				StartDevice(dir, "deviceC", "NoButton");
+				Assert.NotEqual(spent, SaveData.Instance.SoftCurrency);
+				PlayerLoop.RunFor(6f);
+				Assert.NotEqual(aSave, CloudSaveData(dir));
 			}
 			finally
 			{
 				Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", null);
+				Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", null);
 				Restore(dir);
 			}
 		}
