@@ -15,7 +15,7 @@ public class SandboxInit : MonoBehaviour
 		e = SceneBundleLoader.LoadBundles();
 		while (e.MoveNext()) { yield return e.Current; }
 		DataBundleRuntime.Initialize();
-		// The local save (the signed-in social player's) is loaded after the data, since a new save takes its starting items from it.
+		// The signed-in player's local save is loaded after the data, since a new save takes its starting items from it.
 		GripSaveLoad.DefaultSaveLoadObject = SaveLoadHelper.LoadAndValidateLocalSaveDataFromSocialUserID(Zenmetor.Plugins.ASocial.PlayGameServices.PlayerId);
 		SaveData.Pull();
 		new GameObject("GripSaveLoad_AutoSaver").AddComponent<GripSaveLoad_AutoSaver>().SaveLoadObject = () => GripSaveLoad.DefaultSaveLoadObject;
