@@ -41,10 +41,19 @@ namespace Player
 			Resources.Register("Menu_ChangeItem", () =>
 			{
 				GameObject go = Screens.Build("Menu_ChangeItem", new[] { typeof(Menu_ChangeItemController) }, new Dictionary<string, Type[]> { { "MysteryBoxPrefab", new[] { typeof(MysteryBoxItemController) } }, { "CombatItemPrefab", new[] { typeof(InventoryItemController) } }, { "InventoryIconPrefab", new[] { typeof(InventoryIconController) } } });
-				HidePlaceholder(go.GetComponent<Menu_ChangeItemController>().CombatItemPrefab.GetComponent<InventoryItemController>().adaptor.InventoryIconController);
+				DataAdaptor_InventoryItemController item = go.GetComponent<Menu_ChangeItemController>().CombatItemPrefab.GetComponent<InventoryItemController>().adaptor;
+				HidePlaceholder(item.InventoryIconController);
+				item.EquippedText.Text = "Equipped";
 				return go;
 			});
-			Screens.Register("Popup_ItemUpgrade", new[] { typeof(Popup_ItemUpgradeController) }, new Dictionary<string, Type[]> { { "InventoryIconPrefab", new[] { typeof(InventoryIconController) } }, { "ModifierScrollList.itemTemplate", new[] { typeof(ModifierInfoController) } } });
+			Resources.Register("Popup_ItemUpgrade", () =>
+			{
+				GameObject go = Screens.Build("Popup_ItemUpgrade", new[] { typeof(Popup_ItemUpgradeController) }, new Dictionary<string, Type[]> { { "InventoryIconPrefab", new[] { typeof(InventoryIconController) } }, { "ModifierScrollList.itemTemplate", new[] { typeof(ModifierInfoController) } } });
+				Popup_ItemUpgradeController popup = go.GetComponent<Popup_ItemUpgradeController>();
+				popup.UpgradeButtonBreathAnim = popup.UpgradeButton.gameObject.AddComponent<Animation>();
+				popup.TokenTypeRarityAbbreviation.gameObject.AddComponent<ColorByRarity>();
+				return go;
+			});
 			Resources.Register("Popup_EventDifficulty", EventDifficulty);
 			Resources.Register("Popup_EventPrizes", () =>
 			{
@@ -57,12 +66,10 @@ namespace Player
 			Screens.Register("Popup_MysteryBoxPrizes", new[] { typeof(Popup_MysteryBoxPrizesController) }, new Dictionary<string, Type[]> { { "ScrollItemPrefab", new[] { typeof(InventoryIconController) } } });
 		}
 
-		/// <summary>The boot scene's objects for these screens: the comic strips' manager, and the camera that draws the
-		/// menus (GluiCore.Camera), which the comic strips over the menus stand before.</summary>
+		/// <summary>The boot scene's objects for these screens: the comic strips' manager.</summary>
 		public static void BuildBootObjects()
 		{
 			new GameObject("ComicStripManager", typeof(ComicStripManager));
-			new GameObject("UICamera", typeof(Camera)).tag = "MainCamera";
 		}
 
 		/// <summary>A comic strip: its scene plays one clip of the given length, and shows the boss's prize in an

@@ -1,0 +1,192 @@
+using System;
+using System.IO;
+using MobsterShootout.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The screens around the fights, driven by the start's commands on a new player.</summary>
+	public class ScreensTests : IDisposable
+	{
+		/// <summary>The next test finds a new player's campaign: no region chosen, events off.</summary>
+		public void Dispose()
+		{
+			new CombatContextManager();
+		}
+
+		private static string Run(params string[] lines)
+		{
+			StringWriter output = new StringWriter();
+			foreach (string line in lines)
+			{
+				Player.Commands.Run(line, output);
+			}
+			return output.ToString();
+		}
+
+		/// <summary>A new player on a new device; with events off the boot ends on the region map, else on the start menu.</summary>
+		private static void Boot(bool events = false)
+		{
+			PlayerLoop.Reset();
+			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "screens-tests", Guid.NewGuid().ToString("N"));
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			ServerTime.SetServerTime(DateTime.UtcNow);
+			DataBundleRuntime.Initialize();
+			new CombatContextManager().EventsDisabled = !events;
+			Player.Boot.BuildBootScene();
+			Run("wait 3");
+		}
+
+		/// <summary>From the region map into the alley, past its boss intro, to the fight's mission preview.</summary>
+		private static string Preview()
+		{
+			return Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "screen");
+		}
+
+		[Fact]
+		public void RegionMapOpensARegionsFightsWithTheirLocksAndCompletion()
+		{
+			Boot();
+			string map = Run("screen");
+			Assert.Contains("RegionName: The Alley", map);
+			Assert.Contains("[RegionIcon] locked", map);
+			Assert.Contains("screen Menu_RegionMap", Run("action RegionIcon 2", "screen"));
+			string fights = Run("action RegionIcon", "wait 4", "screen");
+			Assert.Contains("[Menu_MissionPreview] locked", fights);
+			Assert.DoesNotContain("Menu_MissionPreview(Clone)", Run("action Menu_MissionPreview 2", "screen"));
+			Singleton<CombatContextManager>.Instance.FightDataList[0].Wins = 1;
+			SaveData.Instance.Push();
+			fights = Run("action Menu_EnterMap_Request", "screen");
+			Assert.Contains("Marker: Normal_CompleteMarker", fights);
+			Assert.DoesNotContain("locked", fights);
+		}
+
+		[Fact]
+		public void BossIntroPlaysItsComicStripOnTheFirstVisitOnly()
+		{
+			Boot();
+			Run("action RegionIcon", "wait 1.5");
+			Assert.True(SingletonMonoBehaviour<ComicStripManager>.Instance.IsPlayingFromASet("BossMapIntro"));
+			Run("wait 3");
+			Assert.False(Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro);
+			Assert.Equal(1, SaveData.Instance.playerSave.MapStory.GetSequencePlayCount("AlleyBoss"));
+			Run("action Menu_EnterMap_Request", "wait 0.1");
+			Assert.False(Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro);
+		}
+
+		[Fact]
+		public void FightButtonSpendsEnergyAndLoadsTheFightsScene()
+		{
+			Boot();
+			int energy = SaveData.Instance.Energy;
+			Assert.Contains("EnergyCostText: x1", Preview());
+			Assert.StartsWith("screen LoadingScreen", Run("action Menu_Shootout", "screen"));
+			Assert.Equal(energy - 1, SaveData.Instance.Energy);
+			Assert.Equal("Alley", GluiPersistentDataCache.Instance.GetData(LoadingScreen.EnvironmentToLoadKey));
+		}
+
+		[Fact]
+		public void NeedEnergyPopupRefillsForHardCurrency()
+		{
+			Boot();
+			Preview();
+			SaveData.Instance.Energy = 0;
+			Assert.Contains("BuyEnergyHCCostText: <IMG=HC_Icon>1", Run("action Menu_Shootout", "screen"));
+			int hardCurrency = SaveData.Instance.HardCurrency;
+			Run("action BuyEnergyButton");
+			Assert.Equal(SaveData.Instance.MaxEnergy, SaveData.Instance.Energy);
+			Assert.Equal(hardCurrency - 1, SaveData.Instance.HardCurrency);
+		}
+
+		[Fact]
+		public void NeedEnergyWithTooLittleHardCurrencyAsksForMore()
+		{
+			Boot();
+			Preview();
+			SaveData.Instance.Energy = 0;
+			SaveData.Instance.ModifyHardCurrency(-SaveData.Instance.HardCurrency, "TEST", "TEST");
+			Assert.Contains("screen Popup_Generic", Run("action Menu_Shootout", "action BuyEnergyButton", "screen"));
+			Assert.Equal(0, SaveData.Instance.Energy);
+		}
+
+		[Fact]
+		public void InventoryChangesTheWeaponInItsSlot()
+		{
+			Boot();
+			Assert.Contains("[Trinket1Button] locked", Run("action Menu_Inventory_Request", "screen"));
+			Assert.Contains("Menu_Inventory(Clone)", Run("action Trinket1Button", "screen"));
+			string list = Run("action WeaponButton", "screen");
+			Assert.Contains("ItemNameText: Shotgun", list);
+			list = Run("action SelectButton 2", "action EquipButton", "screen");
+			Assert.Equal("Shotgun", SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon).ItemName);
+			// Nothing is sold until the armor tutorial is done.
+			int softCurrency = SaveData.Instance.SoftCurrency;
+			Assert.Contains("[SellButton] locked", Run("action SelectButton 3", "action SellButton", "screen"));
+			Assert.Equal(softCurrency, SaveData.Instance.SoftCurrency);
+		}
+
+		[Fact]
+		public void UpgradePopupFinishesAnUpgradeForHardCurrency()
+		{
+			Boot();
+			CombatItemData gun = SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon);
+			gun.UpgradeOnce();
+			Assert.Contains("[FinishNowButton]", Run("action Menu_Inventory_Request", "action WeaponButton", "action DetailsButton", "screen"));
+			int cost = gun.HurryUpgradeCostHC;
+			SaveData.Instance.ModifyHardCurrency(cost - 1 - SaveData.Instance.HardCurrency, "TEST", "TEST");
+			Assert.Contains("screen Popup_Generic", Run("action FinishNowButton", "screen"));
+			Assert.True(gun.IsUpgrading);
+			SaveData.Instance.ModifyHardCurrency(1, "TEST", "TEST");
+			Run("action Popup_Back", "action FinishNowButton");
+			Assert.False(gun.IsUpgrading);
+			Assert.Equal(1, gun.UpgradeCount);
+			Assert.Equal(0, SaveData.Instance.HardCurrency);
+		}
+
+		[Fact]
+		public void MysteryBoxIsBoughtForHardCurrency()
+		{
+			Boot(true);
+			int items = SaveData.Instance.playerSave.CombatItems.Count;
+			string prizes = Run("action OpenButton", "screen");
+			Assert.Contains("BoxCostText: 10<IMG=HC_Icon>", prizes);
+			Run("action BuyBoxButton");
+			Assert.Equal(10, SaveData.Instance.HardCurrency);
+			Assert.Equal(items + 1, SaveData.Instance.playerSave.CombatItems.Count);
+			SaveData.Instance.ModifyHardCurrency(-1, "TEST", "TEST");
+			Assert.Contains("screen Popup_Generic", Run("action BuyBoxButton", "screen"));
+			Assert.Equal(items + 1, SaveData.Instance.playerSave.CombatItems.Count);
+		}
+
+		[Fact]
+		public void BankPurchaseEndsUnpaid()
+		{
+			Boot();
+			Assert.Contains("CurrencyTitle: Pile of Gold", Run("action Menu_ChooseCurrency", "action Bank_GetGold", "screen"));
+			ICInAppPurchase store = SingletonSpawningMonoBehaviour<GluIap>.Instance.Plugin;
+			Application.internetReachability = NetworkReachability.NotReachable;
+			Run("action PurchaseButton");
+			Assert.Equal(ICInAppPurchase.TRANSACTION_STATE.NONE, store.GetPurchaseTransactionStatus());
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Run("action PurchaseButton");
+			Assert.Equal(ICInAppPurchase.TRANSACTION_STATE.FAILED, store.GetPurchaseTransactionStatus());
+			Assert.Equal(20, SaveData.Instance.HardCurrency);
+		}
+
+		[Fact]
+		public void EventFightsOpenFromTheEventsMapAndAnExpiredEventGoesBackToTheList()
+		{
+			Boot(true);
+			Assert.Contains("RegionTitle: Daily Shootout", Run("action Menu_EnterMap_Request", "action CombatContextEvent", "screen"));
+			Assert.Contains("screen Menu_EventsMap", Run("action RegionIcon", "action Difficulty_Cancel", "screen"));
+			Assert.Contains("[Difficulty_Veteran]", Run("action RegionIcon", "screen"));
+			string prizes = Run("action Difficulty_Standard", "screen");
+			Assert.Contains("screen Popup_EventPrizes", prizes);
+			Assert.Contains("screen Menu_LocalEventsMap", Run("action Menu_EnterMap", "screen"));
+			ServerTime.SetServerTime(DateTime.UtcNow.AddDays(1));
+			Assert.Contains("screen Menu_EventsMap", Run("wait 0.1", "screen"));
+			Assert.Equal(true, GluiPersistentDataCache.Instance.GetData("EventNoLongerActive"));
+		}
+	}
+}
