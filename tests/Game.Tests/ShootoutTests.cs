@@ -10,8 +10,16 @@ namespace Game.Tests
 	/// The shootout from the start: the alley's first fight entered from its mission preview's fight button, then what
 	/// the player does on the device.
 	/// </summary>
-	public class ShootoutTests
+	public class ShootoutTests : IDisposable
 	{
+		/// <summary>
+		/// The campaign manager outlives a test's device; the next device starts with no region picked, as a new one does.
+		/// </summary>
+		public void Dispose()
+		{
+			CombatContextManager.Instance.CurrentRegion = null;
+		}
+
 		private static string Run(params string[] lines)
 		{
 			StringWriter output = new StringWriter();
