@@ -13,11 +13,12 @@ namespace Game.Tests
 	public class ShootoutTests : IDisposable
 	{
 		/// <summary>
-		/// The campaign manager outlives a test's device; the next device starts with no region picked, as a new one does.
+		/// The campaign manager outlives a test's device; the next device starts with a new player's campaign (no region
+		/// picked, no fight won), as a new one does.
 		/// </summary>
 		public void Dispose()
 		{
-			CombatContextManager.Instance.CurrentRegion = null;
+			new CombatContextManager();
 		}
 
 		private static string Run(params string[] lines)
