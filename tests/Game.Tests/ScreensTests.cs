@@ -50,6 +50,7 @@ namespace Game.Tests
 			Boot();
 			string map = Run("screen");
 			Assert.Contains("RegionName: The Alley", map);
+			Assert.Contains("RegionName: The Docks", map);
 			Assert.Contains("[RegionIcon] locked", map);
 			Assert.Contains("screen Menu_RegionMap", Run("action RegionIcon 2", "screen"));
 			string fights = Run("action RegionIcon", "wait 4", "screen");
@@ -118,6 +119,7 @@ namespace Game.Tests
 			Assert.Contains("Menu_Inventory(Clone)", Run("action Trinket1Button", "screen"));
 			string list = Run("action WeaponButton", "screen");
 			Assert.Contains("ItemNameText: Shotgun", list);
+			Assert.Contains("SortedByText: Sorted by power", list);
 			list = Run("action SelectButton 2", "action EquipButton", "screen");
 			Assert.Equal("Shotgun", SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon).ItemName);
 			// Nothing is sold until the armor tutorial is done.
