@@ -14,7 +14,6 @@ namespace MobsterShootout.UI
 		private void Awake()
 		{
 			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.SetPopup(this);
-			Hide();
 		}
 
 		public void Show(string footer, string body, Vector3 position)
