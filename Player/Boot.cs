@@ -27,6 +27,7 @@ namespace Player
 			new GameObject("GameEventBroker", typeof(GameEventBroker));
 			// The time server's answer: the device clock stands in for it.
 			ServerTime.SetServerTime(DateTime.UtcNow);
+			Screens.Build("Popup_Tutorial", new[] { typeof(Popup_TutorialController) });
 			new GameObject("SandboxInit", typeof(SandboxInit));
 			Fight.Register();
 			MetaScreens.Register();

@@ -84,11 +84,16 @@ namespace Player
 			return type == typeof(GameObject) || type == typeof(Transform) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != "UnityEngine");
 		}
 
-		/// <summary>The open screens, top first: popups, persistent screens, the menu, and the loading screen while up.</summary>
+		/// <summary>The open screens, top first: the loading screen while up, popups, persistent screens, the menu; then the tutorial's popup while shown.</summary>
 		private static IEnumerable<GameObject> Open()
 		{
 			GluiStackMachine machine = UnityEngine.Object.FindObjectOfType<GluiStackMachine>();
 			IEnumerable<GameObject> open = machine == null ? new GameObject[0] : machine.OpenScreens.Reverse();
+			GameObject tutorial = GameObject.Find("Popup_Tutorial");
+			if (tutorial != null && tutorial.GetComponentsInChildren<GluiText>().Any(t => t.Shown && !string.IsNullOrEmpty(t.Text)))
+			{
+				open = open.Concat(new[] { tutorial });
+			}
 			GameObject loading = GameObject.Find("LoadingScreen");
 			return loading == null ? open : new[] { loading }.Concat(open);
 		}

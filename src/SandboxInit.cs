@@ -19,6 +19,7 @@ public class SandboxInit : MonoBehaviour
 		GripSaveLoad.DefaultSaveLoadObject = SaveLoadHelper.LoadAndValidateLocalSaveDataFromSocialUserID(Zenmetor.Plugins.ASocial.PlayGameServices.PlayerId);
 		SaveData.Pull();
 		new GameObject("GripSaveLoad_AutoSaver").AddComponent<GripSaveLoad_AutoSaver>().SaveLoadObject = () => GripSaveLoad.DefaultSaveLoadObject;
+		SingletonSpawningMonoBehaviour<TutorialManager>.Instance.Init();
 		SingletonMonoBehaviour<GlobalGamestateManager>.Instance.Initialize();
 		SingletonSpawningMonoBehaviour<EnergyManager>.Instance.ForceUpdate();
 		MobsterShootout.UI.BottomPersistentMenuController.SetMenuGroupKey((DataBundleRecordKey)"PersistentMenuGroups.Main");

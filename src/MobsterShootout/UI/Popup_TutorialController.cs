@@ -33,7 +33,12 @@ namespace MobsterShootout.UI
 
 		public override bool HandleGlobalAction(string action, GameObject sender, object data)
 		{
-			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.HandleAction(action, sender, data);
+			// The boot's update check sends actions before TutorialManager.Init has read the tutorial's data.
+			TutorialManager tutorial = SingletonSpawningMonoBehaviour<TutorialManager>.Instance;
+			if (tutorial.TriggerTypes.Count > 0)
+			{
+				tutorial.HandleAction(action, sender, data);
+			}
 			return false;
 		}
 	}
