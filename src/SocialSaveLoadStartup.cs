@@ -55,6 +55,10 @@ public class SocialSaveLoadStartup : MonoBehaviour
 			manager.OtherSaveLoadObject.Load(filename);
 			GripSaveLoad.DefaultSaveLoadObject = manager.OtherSaveLoadObject;
 			SaveData.Pull();
+			// The tutorial started on the save that was dropped: it starts again on the one kept.
+			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.SetCurrentActiveBranch(null);
+			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.Popup.Hide();
+			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.ReInit();
 		}
 		if (SingletonMonoBehaviour<GripSaveLoad_AutoSaver>.Exists)
 		{
