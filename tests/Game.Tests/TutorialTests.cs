@@ -60,10 +60,11 @@ namespace Game.Tests
 			PlayerLoop.Reset();
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tutorial-tests", Guid.NewGuid().ToString("N"));
 			Player.Boot.BuildBootScene();
-			while (GameObject.Find("Menu_Main(Clone)") == null)
+			for (int frame = 0; frame < 300 && GameObject.Find("Menu_Main(Clone)") == null; frame++)
 			{
 				PlayerLoop.RunFrame();
 			}
+			Assert.NotNull(GameObject.Find("Menu_Main(Clone)"));
 			// The start menu's action came while the player was not on the map: the first step is held back.
 			Assert.Null(Popup());
 			PlayerLoop.RunFor(2f);
