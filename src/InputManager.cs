@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Reads the fingers on the screen for the game world (the trigger, the reload taps and swipes). The screens register
-/// containers on input layers, which keep the screens' input to them while registered, and the object the tutorial
-/// points the player at; the world's fingers are not theirs.
+/// Reads the fingers on the screen for the game world (the trigger, the reload taps and swipes). Containers that the
+/// screens register on an input layer (the loading screen, a generic popup, the tutorial's focus, the map intro's
+/// blocker) take the input while they are registered, so the world sees no finger then; the focused object is the one
+/// the tutorial points the player at.
 /// </summary>
 public class InputManager : SingletonMonoBehaviour<InputManager>
 {
@@ -18,12 +19,12 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 	}
 
 	/// <summary>
-	/// Never null: a finger that is not on the screen reads as up.
+	/// Never null: a finger that is not on the screen, or whose input a container takes, reads as up.
 	/// </summary>
 	public FingerInfo GetFingerInfo(int iFinger)
 	{
 		FingerInfo info = new FingerInfo();
-		if (iFinger < Input.touchCount)
+		if (iFinger < Input.touchCount && !HasExclusiveContainer())
 		{
 			Touch touch = Input.GetTouch(iFinger);
 			info.IsFingerDown = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled;
@@ -77,5 +78,19 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 	public void SetFocusedObject(GameObject focusedObject)
 	{
 		FocusedObject = focusedObject;
+	}
+
+	private bool HasExclusiveContainer()
+	{
+		foreach (List<GameObject> containers in mExclusiveLayers.Values)
+		{
+			// A destroyed container no longer takes the input.
+			containers.RemoveAll(c => c == null);
+			if (containers.Count > 0)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }

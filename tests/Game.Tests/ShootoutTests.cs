@@ -53,7 +53,7 @@ namespace Game.Tests
 			Player.Boot.BuildBootScene();
 			Run("wait 3");
 			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
-			Run("action RegionIcon", "wait 2", "action Menu_MissionPreview", "wait 1", "action Menu_Shootout", "wait 8");
+			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1", "action Menu_Shootout", "wait 8");
 		}
 
 		[Fact]

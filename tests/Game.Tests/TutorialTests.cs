@@ -6,8 +6,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class TutorialTests
+	public class TutorialTests : IDisposable
 	{
+		/// <summary>The next test finds a new player's campaign: no region chosen.</summary>
+		public void Dispose()
+		{
+			new CombatContextManager();
+		}
+
 		private static string Start(string folder = null)
 		{
 			folder = folder ?? Path.Combine(Path.GetTempPath(), "tutorial-tests", Guid.NewGuid().ToString("N"));
@@ -16,6 +22,24 @@ namespace Game.Tests
 			Player.Boot.BuildBootScene();
 			PlayerLoop.RunFor(2f);
 			return folder;
+		}
+
+		/// <summary>The actions in turn, as the player taps them; the tutorial popup's title after the last.</summary>
+		private static string Actions(params string[] actions)
+		{
+			foreach (string action in actions)
+			{
+				Action(action);
+			}
+			return Popup();
+		}
+
+		/// <summary>Into the alley, past its boss intro (MapIntro's step shows then), and the first fight's tap.</summary>
+		private static void MapIntro()
+		{
+			Action("RegionIcon");
+			PlayerLoop.RunFor(4f);
+			Action("Menu_MissionPreview");
 		}
 
 		/// <summary>The tutorial popup's title after the player taps the button that sends the action; null while hidden.</summary>
@@ -33,15 +57,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NewSaveRunsTheFirstBranchOncePaysAndSavesIt()
+		public void NewSaveRunsTheFirstStepsOncePaysAndSavesThem()
 		{
 			string folder = Start();
 			TutorialManager tutorial = SingletonSpawningMonoBehaviour<TutorialManager>.Instance;
+			MapIntro();
 			Assert.Equal("FirstSteps", tutorial.CurrentActiveBranchName);
+			// Back on the alley's map from the fight's preview.
+			Assert.Equal("Welcome to the family", Action("Menu_EnterMap_Request"));
 			int sc = SaveData.Instance.SoftCurrency;
 			Assert.Equal("Your first job", Action("Menu_Inventory_Request"));
 			Assert.True(tutorial.IsRunningATutorial);
-			Assert.Null(Action("Menu_EnterMap_Request"));
+			Assert.Equal("Your guns", Action("Menu_EnterMap_Request"));
 			Assert.True(tutorial.IsTutorialBranchComplete("FirstSteps"));
 			Assert.Equal(sc + 200, SaveData.Instance.SoftCurrency);
 			Assert.NotNull(SaveData.Instance.playerSave.Consumables.GetItem(ConsumableItemData.ConsumableTypeEnum.UpgradeToken, 1));
@@ -49,28 +76,50 @@ namespace Game.Tests
 			Start(folder);
 			tutorial = SingletonSpawningMonoBehaviour<TutorialManager>.Instance;
 			Assert.True(tutorial.IsTutorialBranchComplete("FirstSteps"));
-			Assert.Null(tutorial.CurrentActiveBranchName);
-			Assert.Null(Action("Menu_Inventory_Request"));
+			Assert.Equal("InventoryIntro", tutorial.CurrentActiveBranchName);
+			Assert.Equal("Your guns", Action("Menu_Inventory_Request"));
 			Assert.Equal(sc + 200, SaveData.Instance.SoftCurrency);
 		}
 
 		[Fact]
-		public void FirstStepWaitsForTheMapAndItsOwnButton()
+		public void MapIntroWaitsOutTheBossIntroAndItsFightTurnsTheInputBackOn()
 		{
-			PlayerLoop.Reset();
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tutorial-tests", Guid.NewGuid().ToString("N"));
-			Player.Boot.BuildBootScene();
-			for (int frame = 0; frame < 300 && GameObject.Find("Menu_Main(Clone)") == null; frame++)
-			{
-				PlayerLoop.RunFrame();
-			}
-			Assert.NotNull(GameObject.Find("Menu_Main(Clone)"));
-			// The start menu's action came while the player was not on the map: the first step is held back.
+			Start();
+			Action("RegionIcon");
 			Assert.Null(Popup());
-			PlayerLoop.RunFor(2f);
-			Assert.Equal("Welcome to the family", Popup());
-			Assert.Equal("Welcome to the family", Action("Menu_EnterMap_Request"));
-			Assert.False(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsRunningATutorial);
+			PlayerLoop.RunFor(4f);
+			Assert.False(Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro);
+			Assert.Equal("The boss is waiting", Popup());
+			// The intro's blocker is still up: the world hears no finger, and the locked fight does not count.
+			Player.Fight.Touch(new Vector2(480f, 320f));
+			Assert.False(InputManager.Instance.GetFinger());
+			Assert.Equal("The boss is waiting", Action("Menu_MissionPreview 2"));
+			Assert.NotEqual("The boss is waiting", Action("Menu_MissionPreview"));
+			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("MapIntro"));
+			Assert.True(InputManager.Instance.GetFinger());
+		}
+
+		[Fact]
+		public void TheUpgradeButtonOpensWithTheUpgradeTutorial()
+		{
+			Start();
+			MapIntro();
+			Actions("Menu_EnterMap_Request", "Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request");
+			StringWriter shown = new StringWriter();
+			Player.Commands.Run("action WeaponButton", shown);
+			Player.Commands.Run("screen", shown);
+			// The inventory intro is done: weapon boxes are offered.
+			Assert.Contains("HeaderText: Weapon Box", shown.ToString());
+			Assert.Equal("Upgrade", Action("DetailsButton"));
+			Player.Screens.Print(shown = new StringWriter());
+			Assert.Contains("[UpgradeButton]" + Environment.NewLine, shown.ToString());
+			Action("UpgradeButton");
+			Assert.True(SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon).IsUpgrading);
+			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("UpgradeTutorial"));
+			// Another gun's upgrade is open from now on.
+			Actions("CloseButton", "SelectButton 2", "DetailsButton");
+			Player.Screens.Print(shown = new StringWriter());
+			Assert.Contains("[UpgradeButton]" + Environment.NewLine, shown.ToString());
 		}
 	}
 }
