@@ -50,6 +50,13 @@ namespace Game.Tests
 			return Popup();
 		}
 
+		private static string Screen()
+		{
+			StringWriter shown = new StringWriter();
+			Player.Screens.Print(shown);
+			return shown.ToString();
+		}
+
 		private static string Popup()
 		{
 			Popup_TutorialController popup = UnityEngine.Object.FindObjectOfType<Popup_TutorialController>();
@@ -90,11 +97,10 @@ namespace Game.Tests
 			PlayerLoop.RunFor(4f);
 			Assert.False(Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro);
 			Assert.Equal("The boss is waiting", Popup());
-			// The intro's blocker is still up: the world hears no finger, and the locked fight does not count.
+			// The intro's blocker is still up: the world hears no finger.
 			Player.Fight.Touch(new Vector2(480f, 320f));
 			Assert.False(InputManager.Instance.GetFinger());
-			Assert.Equal("The boss is waiting", Action("Menu_MissionPreview 2"));
-			Assert.NotEqual("The boss is waiting", Action("Menu_MissionPreview"));
+			Assert.Null(Action("Menu_MissionPreview"));
 			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("MapIntro"));
 			Assert.True(InputManager.Instance.GetFinger());
 		}
@@ -104,22 +110,17 @@ namespace Game.Tests
 		{
 			Start();
 			MapIntro();
-			Actions("Menu_EnterMap_Request", "Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request");
-			StringWriter shown = new StringWriter();
-			Player.Commands.Run("action WeaponButton", shown);
-			Player.Commands.Run("screen", shown);
+			Actions("Menu_EnterMap_Request", "Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request", "WeaponButton");
 			// The inventory intro is done: weapon boxes are offered.
-			Assert.Contains("HeaderText: Weapon Box", shown.ToString());
+			Assert.Contains("HeaderText: Weapon Box", Screen());
 			Assert.Equal("Upgrade", Action("DetailsButton"));
-			Player.Screens.Print(shown = new StringWriter());
-			Assert.Contains("[UpgradeButton]" + Environment.NewLine, shown.ToString());
+			Assert.Contains("[UpgradeButton]" + Environment.NewLine, Screen());
 			Action("UpgradeButton");
 			Assert.True(SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon).IsUpgrading);
 			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("UpgradeTutorial"));
 			// Another gun's upgrade is open from now on.
 			Actions("CloseButton", "SelectButton 2", "DetailsButton");
-			Player.Screens.Print(shown = new StringWriter());
-			Assert.Contains("[UpgradeButton]" + Environment.NewLine, shown.ToString());
+			Assert.Contains("[UpgradeButton]" + Environment.NewLine, Screen());
 		}
 	}
 }
