@@ -48,12 +48,14 @@ namespace Game.Tests
 		private static void EnterFight(int gunCategory = 100)
 		{
 			PlayerLoop.Reset();
-			UnityEngine.Random.InitState(5);
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "shootout-tests", Guid.NewGuid().ToString("N"));
 			Player.Boot.BuildBootScene();
 			Run("wait 3");
 			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
-			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1", "action Menu_Shootout", "wait 8");
+			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
+			// The fights map reseeds Random from the device clock when it lays out, so the fight's seed comes after it.
+			UnityEngine.Random.InitState(1);
+			Run("action Menu_Shootout", "wait 8");
 		}
 
 		[Fact]
@@ -135,7 +137,8 @@ namespace Game.Tests
 			Assert.Equal(ShootoutManager.MatchResult.PlayerWon, ShootoutManager.Instance.LastMatchResult);
 			Assert.Contains("screen Popup_LevelUp(Clone)", shown);
 			Assert.Equal(2, SaveData.Instance.playerSave.PlayerLevel.Level);
-			for (int i = 0; i < 5 && shown.Contains("Popup_"); i++)
+			// The level-up, then up to five awards: cash, gold, tokens of two rarities and an item.
+			for (int i = 0; i < 6 && shown.Contains("Popup_"); i++)
 			{
 				shown = Run("action Popup_Back", "wait 0.5", "screen");
 			}
