@@ -3,6 +3,7 @@ using System.IO;
 using MobsterShootout.UI;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Device;
 
 namespace Game.Tests
 {
@@ -13,16 +14,6 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			new CombatContextManager();
-		}
-
-		private static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines)
-			{
-				Player.Commands.Run(line, output);
-			}
-			return output.ToString();
 		}
 
 		/// <summary>A new player on a new device; with events off the boot ends on the region map, else on the start menu.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Device;
 
 namespace Game.Tests
 {
@@ -19,16 +20,6 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			new CombatContextManager();
-		}
-
-		private static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines)
-			{
-				Player.Commands.Run(line, output);
-			}
-			return output.ToString();
 		}
 
 		private static AICharacter Enemy

@@ -3,21 +3,12 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Device;
 
 namespace Game.Tests
 {
 	public class ToolsTests
 	{
-		private static string Run(params string[] lines)
-		{
-			var output = new StringWriter();
-			foreach (string line in lines)
-			{
-				Player.Commands.Run(line, output);
-			}
-			return output.ToString();
-		}
-
 		[Fact]
 		public void BillboardTurnsWithTheCamera()
 		{

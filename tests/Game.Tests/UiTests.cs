@@ -3,21 +3,12 @@ using System.IO;
 using MobsterShootout.UI;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Device;
 
 namespace Game.Tests
 {
 	public class UiTests
 	{
-		private static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines)
-			{
-				Player.Commands.Run(line, output);
-			}
-			return output.ToString();
-		}
-
 		private static void Boot()
 		{
 			PlayerLoop.Reset();
