@@ -36,7 +36,7 @@ namespace Game.Tests
 		/// A new device boots, equips the gun of the category (100 revolver, 101 shotgun, 102 tommy gun) and enters the
 		/// first fight; the enemy has walked in and the fight is on.
 		/// </summary>
-		private static void EnterFight(int gunCategory = 100)
+		private static void EnterFight(int gunCategory = 100, int seed = 1)
 		{
 			PlayerLoop.Reset();
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "shootout-tests", Guid.NewGuid().ToString("N"));
@@ -45,7 +45,7 @@ namespace Game.Tests
 			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
 			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
 			// The fights map reseeds Random from the device clock when it lays out, so the fight's seed comes after it.
-			UnityEngine.Random.InitState(1);
+			UnityEngine.Random.InitState(seed);
 			Run("action Menu_Shootout", "wait 8");
 		}
 
@@ -57,6 +57,19 @@ namespace Game.Tests
 			string hud = Run("touch 480 320", "release", "screen");
 			Assert.True(Enemy.GetHealth() < health);
 			Assert.Contains("BulletNumberText: 5", hud);
+		}
+
+		[Fact]
+		public void AtTheCritLevelAHitCanStartCritModeAndItsShotsDealTwiceTheDamage()
+		{
+			// Seed 49: the first hit rolls under the base chance (CritBasePercentChance 0.02).
+			EnterFight(100, 49);
+			SaveData.Instance.playerSave.PlayerLevel.AddXP(60);
+			Run("touch 480 320", "release", "wait 0.5");
+			Assert.True(Gun.CriticalActive);
+			float health = Enemy.GetHealth();
+			Run("touch 480 320", "release");
+			Assert.True(health - Enemy.GetHealth() > 20);
 		}
 
 		[Fact]
