@@ -1,10 +1,23 @@
+using System;
 using System.IO;
+using UnityEngine;
 
 namespace Game.Tests
 {
-	/// <summary>The start's commands as a player types them; what they print.</summary>
+	/// <summary>The start as a player uses it: a device that boots, and the commands a player types.</summary>
 	public static class Device
 	{
+		/// <summary>Boots the start's scene on a device whose persistent data is in the folder (a new one when null);
+		/// runs no frame yet. Returns the folder, for a later start on the same device.</summary>
+		public static string Start(string folder = null)
+		{
+			folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			PlayerLoop.Reset();
+			Application.persistentDataPath = folder;
+			Player.Boot.BuildBootScene();
+			return folder;
+		}
+
 		public static string Run(params string[] lines)
 		{
 			StringWriter output = new StringWriter();

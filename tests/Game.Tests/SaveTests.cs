@@ -9,10 +9,7 @@ namespace Game.Tests
 	{
 		private static string Start(string folder = null)
 		{
-			folder = folder ?? Path.Combine(Path.GetTempPath(), "save-tests", Guid.NewGuid().ToString("N"));
-			PlayerLoop.Reset();
-			Application.persistentDataPath = folder;
-			Player.Boot.BuildBootScene();
+			folder = Device.Start(folder);
 			PlayerLoop.RunFor(1f);
 			return folder;
 		}

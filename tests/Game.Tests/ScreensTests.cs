@@ -19,13 +19,11 @@ namespace Game.Tests
 		/// <summary>A new player on a new device; with events off the boot ends on the region map, else on the start menu.</summary>
 		private static void Boot(bool events = false)
 		{
-			PlayerLoop.Reset();
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "screens-tests", Guid.NewGuid().ToString("N"));
+			Start();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			ServerTime.SetServerTime(DateTime.UtcNow);
 			DataBundleRuntime.Initialize();
 			new CombatContextManager().EventsDisabled = !events;
-			Player.Boot.BuildBootScene();
 			Run("wait 3");
 		}
 

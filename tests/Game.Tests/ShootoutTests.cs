@@ -38,9 +38,7 @@ namespace Game.Tests
 		/// </summary>
 		private static void EnterFight(int gunCategory = 100, int seed = 1)
 		{
-			PlayerLoop.Reset();
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "shootout-tests", Guid.NewGuid().ToString("N"));
-			Player.Boot.BuildBootScene();
+			Start();
 			Run("wait 3");
 			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
 			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");

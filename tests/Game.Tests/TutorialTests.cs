@@ -16,10 +16,7 @@ namespace Game.Tests
 
 		private static string Start(string folder = null)
 		{
-			folder = folder ?? Path.Combine(Path.GetTempPath(), "tutorial-tests", Guid.NewGuid().ToString("N"));
-			PlayerLoop.Reset();
-			Application.persistentDataPath = folder;
-			Player.Boot.BuildBootScene();
+			folder = Device.Start(folder);
 			PlayerLoop.RunFor(2f);
 			return folder;
 		}

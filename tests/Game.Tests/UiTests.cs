@@ -11,20 +11,16 @@ namespace Game.Tests
 	{
 		private static void Boot()
 		{
-			PlayerLoop.Reset();
 			// A new device: no save from another test.
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ui-tests", System.Guid.NewGuid().ToString("N"));
-			Player.Boot.BuildBootScene();
+			Start();
 			Run("wait 1");
 		}
 
 		[Fact]
 		public void BootOpensTheLoadingScreenOntoTheStartMenu()
 		{
-			PlayerLoop.Reset();
 			// A new device: no save from another test.
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ui-tests", System.Guid.NewGuid().ToString("N"));
-			Player.Boot.BuildBootScene();
+			Start();
 			Assert.StartsWith("screen LoadingScreen", Run("wait 0.1", "screen"));
 			// A new player has no events yet, so the start menu sends the player on to the map.
 			string shown = Run("wait 2", "screen");
