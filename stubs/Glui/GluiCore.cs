@@ -32,7 +32,7 @@ public static class GluiCore
 	{
 		if (sStrings == null)
 		{
-			string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "DataBundle", "TaggedString", "LocalizedStrings.tsv");
+			string path = Path.Combine(DataBundleRuntime.TablesFolder, "TaggedString", "LocalizedStrings.tsv");
 			sStrings = File.Exists(path) ? DataBundle.DataBundleTable.Load(path) : new DataBundle.DataBundleTable("LocalizedStrings", new[] { "Tag\tEnglish" });
 		}
 		string[] row = sStrings.GetRow(key);
