@@ -67,8 +67,12 @@ public enum AvatarAnimationEnum
     /// Equals the number of members above it, 56, and works as a count rather than an animation.
     /// </summary>
     COUNT,
-    movement_idle = shootout_idle, movement_walkleft = moveLeft, movement_walkright = moveRight,
-    fire = shoot, reloading_start = transition_to_reload, reloading_loop = reloading,
+    movement_idle = shootout_idle,
+    movement_walkleft = moveLeft,
+    movement_walkright = moveRight,
+    fire = shoot,
+    reloading_start = transition_to_reload,
+    reloading_loop = reloading,
 }
 
 /// <summary>

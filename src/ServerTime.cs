@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The time the server vouches for. Until a server time is set (or after it is invalidated) the time
+/// The time the server vouches for. Until a server time is set the time
 /// is unknown and read as DateTime.MinValue; once set it runs on with the real time of the game.
-/// Handlers hear each change between trusted and unknown.
+/// Handlers hear when it becomes trusted.
 /// </summary>
 public static class ServerTime
 {
@@ -32,15 +32,14 @@ public static class ServerTime
 	{
 		sServerUTCTime = utcTime.ToUniversalTime();
 		sfSetAtRealTime = Time.realtimeSinceStartup;
-		SetTrusted(true);
-	}
-
-	/// <summary>
-	/// The server time can no longer be vouched for.
-	/// </summary>
-	public static void InvalidateServerTime()
-	{
-		SetTrusted(false);
+		if (!sbTrusted)
+		{
+			sbTrusted = true;
+			if (sHandlers != null)
+			{
+				sHandlers(true);
+			}
+		}
 	}
 
 	public static DateTime GetCurrentUTCTime()
@@ -56,15 +55,5 @@ public static class ServerTime
 	{
 		DateTime utc = GetCurrentUTCTime();
 		return utc == DateTime.MinValue ? DateTime.MinValue : utc.ToLocalTime();
-	}
-
-	private static void SetTrusted(bool trusted)
-	{
-		bool changed = trusted != sbTrusted;
-		sbTrusted = trusted;
-		if (changed && sHandlers != null)
-		{
-			sHandlers(trusted);
-		}
 	}
 }

@@ -62,27 +62,5 @@ namespace Game.Tests
 			Assert.Null(uid.GetComponent(4));
 			Assert.Equal("3.1.2.5", new UIDData(new[] { 3, 1, 2, 5 }).UID);
 		}
-
-		[Fact]
-		public void ServerTimeIsUnknownUntilSetAndTellsHandlersOfTrust()
-		{
-			PlayerLoop.Reset();
-			var heard = new List<bool>();
-			ServerTime.OnServerTimeValidationChanged handler = trusted => heard.Add(trusted);
-			ServerTime.InvalidateServerTime();
-			ServerTime.AddOnServerTimeValidationChangedHandler(handler);
-			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentUTCTime());
-			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentLocalTime());
-			var start = new DateTime(2014, 5, 1, 8, 0, 0, DateTimeKind.Utc);
-			ServerTime.SetServerTime(start);
-			PlayerLoop.RunFor(2f);
-			Assert.Equal(2.0, (ServerTime.GetCurrentUTCTime() - start).TotalSeconds, 1);
-			ServerTime.InvalidateServerTime();
-			ServerTime.RemoveOnServerTimeValidationChangedHandler(handler);
-			ServerTime.SetServerTime(start);
-			ServerTime.InvalidateServerTime();
-			Assert.Equal(DateTime.MinValue, ServerTime.GetCurrentUTCTime());
-			Assert.Equal(new[] { true, false }, heard);
-		}
 	}
 }

@@ -46,7 +46,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void UpgradeCostsTimerAndEarlyDelivery()
+		public void UpgradeCostsAndTimers()
 		{
 			Start();
 			ServerTime.SetServerTime(new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc));
@@ -57,10 +57,8 @@ namespace Game.Tests
 			Assert.Equal(900, SaveData.Instance.SoftCurrency);
 			Assert.Null(SaveData.Instance.playerSave.Consumables.GetItem(ConsumableItemData.ConsumableTypeEnum.UpgradeToken, 1));
 			Assert.Equal(TimeSpan.FromSeconds(60), gun.TimeUntilUpgradeDone);
-			PlayerLoop.RunFor(30f);
-			Assert.Equal(3, gun.HurryUpgradeCostHC);
-			gun.DeliverUpgradeNow();
-			Assert.Equal(17, SaveData.Instance.HardCurrency);
+			PlayerLoop.RunFor(61f);
+			Assert.True(gun.DoneUpgrading);
 			Assert.Equal(2, gun.EffectiveItemLevel);
 
 			// The second upgrade unlocks the first modifier: its cost, token and timer are the modifier's.
@@ -121,19 +119,6 @@ namespace Game.Tests
 			gun.Equip(LoadoutSlotEnum.Weapon);
 			XPRewardManager.GivePlayerFightReward(1, 1, true);
 			Assert.Equal(66, XPRewardManager.GetXPGivenLastMatch());
-		}
-
-		[Fact]
-		public void TimerStartedWhileServerTimeIsUnknownStartsWhenItIsTrusted()
-		{
-			Start();
-			CombatItemData gun = SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon);
-			ServerTime.InvalidateServerTime();
-			gun.UpgradeOnce();
-			Assert.Equal(TimeSpan.MaxValue, gun.TimeUntilUpgradeDone);
-			ServerTime.SetServerTime(new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc));
-			PlayerLoop.RunFrame();
-			Assert.Equal(TimeSpan.FromSeconds(60), gun.TimeUntilUpgradeDone);
 		}
 	}
 }

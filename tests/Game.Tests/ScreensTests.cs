@@ -21,8 +21,6 @@ namespace Game.Tests
 		{
 			Start();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			ServerTime.SetServerTime(DateTime.UtcNow);
-			DataBundleRuntime.Initialize();
 			new CombatContextManager().EventsDisabled = !events;
 			Run("wait 3");
 		}

@@ -9,13 +9,6 @@ namespace Game.Tests
 {
 	public class UiTests
 	{
-		private static void Boot()
-		{
-			// A new device: no save from another test.
-			Start();
-			Run("wait 1");
-		}
-
 		[Fact]
 		public void BootOpensTheLoadingScreenOntoTheStartMenu()
 		{
@@ -33,7 +26,8 @@ namespace Game.Tests
 		[Fact]
 		public void StartMenuListsEventsAndAMysteryBox()
 		{
-			Boot();
+			Start();
+			Run("wait 1");
 			// A player who has unlocked the events (by winning far enough into the campaign).
 			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
 			try
@@ -56,7 +50,8 @@ namespace Game.Tests
 		[Fact]
 		public void PersistentMenuSwitchesScreens()
 		{
-			Boot();
+			Start();
+			Run("wait 1");
 			string shown = Run("action Menu_Inventory_Request", "screen");
 			Assert.Contains("screen Menu_Inventory(Clone)", shown);
 			shown = Run("action Menu_EnterMap_Request", "screen");
@@ -67,7 +62,8 @@ namespace Game.Tests
 		[Fact]
 		public void GenericPopupsQueueAndAnswer()
 		{
-			Boot();
+			Start();
+			Run("wait 1");
 			List<Popup.PopupResult> results = new List<Popup.PopupResult>();
 			Popup.Show("First", "one", Popup.ButtonOptions.Ok, results.Add);
 			Popup.Show("Second", "two", Popup.ButtonOptions.YesNo, results.Add);
