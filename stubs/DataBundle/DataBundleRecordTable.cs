@@ -27,9 +27,4 @@ public class DataBundleRecordTable
 	{
 		return ReferenceEquals(table, null) ? null : table.RecordTable;
 	}
-
-	public static explicit operator DataBundleRecordTable(string recordTable)
-	{
-		return recordTable == null ? null : new DataBundleRecordTable(recordTable);
-	}
 }

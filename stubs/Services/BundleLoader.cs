@@ -56,11 +56,6 @@ public static class BundleLoader
 		File.WriteAllLines(Path.Combine(CacheFolder, "bundles.txt"), lines);
 	}
 
-	public static bool IsLoaded(string bundleName)
-	{
-		return sBundles.ContainsKey(bundleName);
-	}
-
 	public static IEnumerator LoadBundle(string bundleName)
 	{
 		if (sBundles.ContainsKey(bundleName))

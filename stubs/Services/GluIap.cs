@@ -1,4 +1,4 @@
-// Stand-in for the billing SDK's store object (GluIap): the products of the IAPSchema table and purchases through ICInAppPurchase. A purchase ends unpaid on the next frame unless a test's own call to Pay ends it first.
+// Stand-in for the billing SDK's store object (GluIap): the products of the IAPSchema table and purchases through ICInAppPurchase. A purchase ends unpaid on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,22 +42,11 @@ public class GluIap : MonoBehaviour
 		Report();
 	}
 
-	/// <summary>Only a test calls this: the purchase under way is paid.</summary>
-	public void Pay()
-	{
-		Finish(true);
-	}
-
 	private void Update()
-	{
-		Finish(false);
-	}
-
-	private void Finish(bool paid)
 	{
 		if (Plugin.State == ICInAppPurchase.TRANSACTION_STATE.ACTIVE)
 		{
-			Plugin.State = paid ? ICInAppPurchase.TRANSACTION_STATE.SUCCESS : ICInAppPurchase.TRANSACTION_STATE.FAILED;
+			Plugin.State = ICInAppPurchase.TRANSACTION_STATE.FAILED;
 			Report();
 		}
 	}

@@ -33,7 +33,6 @@ namespace UnityEngine
 	public partial class AnimationClip : Object
 	{
 		public float length;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 
 		public AnimationClip() { }
@@ -58,16 +57,6 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 
 		public float length { get { return mClip != null ? mClip.length : 0f; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
-		}
 
 		public bool enabled
 		{
@@ -130,7 +119,6 @@ namespace UnityEngine
 		internal static readonly HashSet<Animation> sPlaying = new HashSet<Animation>();
 
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		[SerializeField] private List<AnimationState> mStates = new List<AnimationState>();
 		private readonly List<KeyValuePair<string, PlayMode>> mQueue = new List<KeyValuePair<string, PlayMode>>();
@@ -163,7 +151,6 @@ namespace UnityEngine
 		}
 
 		public void RemoveClip(string clipName) { mStates.RemoveAll(s => s.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { mStates.RemoveAll(s => s.clip == clip); }
 
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode) { return clip != null && Play(FindName(clip), mode); }
@@ -186,8 +173,6 @@ namespace UnityEngine
 			state.enabled = true;
 			return true;
 		}
-
-		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
 		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
 
 		/// <summary>Fades the state in and the others (of its layer) out over fadeLength; faded-out states stop.</summary>
@@ -216,26 +201,11 @@ namespace UnityEngine
 			state.enabled = true;
 		}
 
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState state = this[animation];
-			if (state != null)
-			{
-				FadeTo(state, targetWeight, fadeLength);
-				state.enabled = true;
-			}
-		}
-
 		private static void FadeTo(AnimationState s, float target, float fadeLength)
 		{
 			s.mFadeTarget = target;
 			s.mFadeSpeed = fadeLength > 0f ? 1f / fadeLength : float.MaxValue;
 		}
-
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
 
 		/// <summary>PlayNow plays at once; CompleteOthers plays when nothing else plays.</summary>
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
@@ -266,13 +236,6 @@ namespace UnityEngine
 				s.Stop();
 			}
 		}
-
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.Stop(); }
-		public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-
-		/// <summary>Poses the object at the states' times: there is no pose here.</summary>
-		public void Sample() { }
 
 		private string FindName(AnimationClip c)
 		{
@@ -340,22 +303,9 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
-		public WrapMode preWrapMode;
-		public WrapMode postWrapMode;
 
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public AnimationCurve() : this(new Keyframe[0]) { }
-
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int index] { get { return keys[index]; } }
-
-		public int AddKey(float time, float value)
-		{
-			List<Keyframe> list = keys.ToList();
-			list.Add(new Keyframe(time, value));
-			keys = list.OrderBy(k => k.time).ToArray();
-			return Array.FindIndex(keys, k => k.time == time);
-		}
 
 		public float Evaluate(float t)
 		{
@@ -390,17 +340,6 @@ namespace UnityEngine
 			float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
 			return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * dt * a.outTangent
 				+ (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 		}
 	}
 }

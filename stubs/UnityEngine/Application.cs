@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Application (level loading of the scenes the start registers, paths,
-// platform facts, Quit, OpenURL) and PlayerPrefs (kept in a file under Application.persistentDataPath).
+// platform facts) and PlayerPrefs (kept in a file under Application.persistentDataPath).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,13 +32,8 @@ namespace UnityEngine
 
 		public static string loadedLevelName { get; private set; } = string.Empty;
 		public static int loadedLevel { get; private set; } = -1;
-		public static int levelCount { get { return sLevels.Count; } }
-		public static bool isLoadingLevel { get { return sLoads.Count > 0; } }
 
 		public static void LoadLevel(string name) { Queue(name, false); }
-		public static void LoadLevel(int index) { Queue(sLevels[index].Key, false); }
-		public static void LoadLevelAdditive(string name) { Queue(name, true); }
-		public static AsyncOperation LoadLevelAsync(string name) { return Queue(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Queue(name, true); }
 
 		/// <summary>A load happens at the start of the next frame (an async one once allowSceneActivation is true).</summary>
@@ -87,8 +82,6 @@ namespace UnityEngine
 			sLoads.Clear();
 			loadedLevelName = string.Empty;
 			loadedLevel = -1;
-			quitRequested = false;
-			openedURLs.Clear();
 		}
 
 		/// <summary>Where saves go. Defaults to a folder under the user's temp folder; the start and tests may set another.</summary>
@@ -106,47 +99,9 @@ namespace UnityEngine
 		public static string temporaryCachePath { get { return Path.Combine(Path.GetTempPath(), "unity-standin", "cache"); } }
 		public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static bool isEditor;
 		public static bool isPlaying = true;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static string version = "1.0";
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-
-		/// <summary>Set by Quit; the start ends when it sees it.</summary>
-		public static bool quitRequested;
-
-		/// <summary>Sends OnApplicationQuit to the running scripts, as the engine does before it ends.</summary>
-		public static void Quit()
-		{
-			if (!quitRequested)
-			{
-				quitRequested = true;
-				PlayerLoop.Broadcast("OnApplicationQuit", null);
-			}
-		}
-
-		/// <summary>The start's hook: the device sends the game to the background (true) or back (false); the running
-		/// scripts get OnApplicationPause.</summary>
-		public static void SetPaused(bool paused) { PlayerLoop.Broadcast("OnApplicationPause", paused); }
-
-		/// <summary>The URLs the game asked to open, in order (for the start to show).</summary>
-		public static readonly List<string> openedURLs = new List<string>();
-		public static void OpenURL(string url) { openedURLs.Add(url); }
-	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
 	}
 
 	public enum SystemLanguage
@@ -245,13 +200,8 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key) { return Get(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, string.Empty); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Prefs[key] = value; }
-		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static void SetString(string key, string value) { Prefs[key] = value ?? string.Empty; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }

@@ -13,10 +13,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public float depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public RenderTexture targetTexture;
 
 		/// <summary>The old name of fieldOfView.</summary>
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
@@ -97,32 +93,11 @@ namespace UnityEngine
 			return transform.position + transform.rotation * new Vector3(n.x * h.x * scale, n.y * h.y * scale, position.z);
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			Rect r = pixelRect;
-			return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
-		}
-
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return ScreenToWorldPoint(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z));
 		}
-
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return ScreenPointToRay(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, 0f));
-		}
-	}
-
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
 	}
 
 	/// <summary>The device's screen; the start sets width and height.</summary>
@@ -132,7 +107,6 @@ namespace UnityEngine
 		public static int height = 640;
 		public static float dpi = 160f;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 	}
 
 	public static class SleepTimeout
@@ -141,25 +115,11 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum ScreenOrientation
-	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
-		AutoRotation
-	}
-
 	/// <summary>The device's facts; the start may set them.</summary>
 	public static partial class SystemInfo
 	{
 		public static string deviceName = System.Environment.MachineName;
-		public static string deviceModel = "Headless";
 		public static string deviceUniqueIdentifier = "0000000000000000";
-		public static string operatingSystem = System.Environment.OSVersion.ToString();
-		public static int systemMemorySize = 1024;
 		public static bool supportsGyroscope = true;
-		public static bool supportsAccelerometer = true;
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return mTransform; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag = "Untagged";
 		public int layer;
 
@@ -44,12 +43,6 @@ namespace UnityEngine
 		public bool activeInHierarchy
 		{
 			get { return mActiveSelf && !mDestroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-		}
-
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActive(bool value)
@@ -78,8 +71,6 @@ namespace UnityEngine
 			}
 			SetActive(state);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal Component AttachComponent(Type type)
 		{
@@ -119,7 +110,6 @@ namespace UnityEngine
 			Collect(this, type, includeInactive, found);
 			return found.ToArray();
 		}
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -149,9 +139,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -169,9 +156,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy)
@@ -234,13 +218,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return PlayerLoop.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-		}
 	}
 
 	public enum SendMessageOptions
@@ -269,23 +246,11 @@ namespace UnityEngine
 		}
 
 		public bool CompareTag(string t) { return mGameObject.tag == t; }
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return mGameObject.GetComponents(type); }
 		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return mGameObject.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return mGameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { mGameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { mGameObject.BroadcastMessage(methodName, value); }
 	}
 
 	public partial class Behaviour : Component

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's UnityEngine.Input (touches, mouse, keys, gyro, acceleration), Touch, TouchPhase,
-// Gyroscope and KeyCode. The device is the start: it sets the state through the Set* hooks below, and the frame loop
-// (PlayerLoop) takes the changes in at the start of the next frame, so "down/up this frame" holds for exactly one frame.
+// Gyroscope and KeyCode. The device is the start: it sets the touches through SetTouch and the gyro's readings, and the
+// frame loop (PlayerLoop) takes the touches in at the start of the next frame. It has no keys or mouse, and lies still.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,30 +8,9 @@ namespace UnityEngine
 {
 	public static partial class Input
 	{
-		private static readonly HashSet<KeyCode> sHeld = new HashSet<KeyCode>();
-		private static HashSet<KeyCode> sPendingDown = new HashSet<KeyCode>(), sPendingUp = new HashSet<KeyCode>();
-		private static HashSet<KeyCode> sDown = new HashSet<KeyCode>(), sUp = new HashSet<KeyCode>();
 		private static List<Touch> sTouches = new List<Touch>();
 		private static readonly List<Touch> sPendingTouches = new List<Touch>();
-		private static Vector3 sMousePosition, sPendingMouse;
 		private static readonly Gyroscope sGyro = new Gyroscope();
-
-		// ---- the start's hooks ----
-
-		/// <summary>The start's hook: presses or releases a key (mouse buttons are KeyCode.Mouse0..2) from the next frame.</summary>
-		public static void SetKey(KeyCode key, bool down)
-		{
-			if (down && !sHeld.Contains(key))
-			{
-				sHeld.Add(key);
-				sPendingDown.Add(key);
-			}
-			else if (!down && sHeld.Contains(key))
-			{
-				sHeld.Remove(key);
-				sPendingUp.Add(key);
-			}
-		}
 
 		/// <summary>The start's hook: a finger's touch for the next frame (Began, Moved, Stationary, Ended). Began and Moved
 		/// turn Stationary and Ended ones go away after the frame that reports them.</summary>
@@ -41,21 +20,11 @@ namespace UnityEngine
 			sPendingTouches.Add(new Touch { fingerId = fingerId, position = position, phase = phase, tapCount = 1 });
 		}
 
-		/// <summary>The start's hook: where the mouse points from the next frame.</summary>
-		public static void SetMousePosition(Vector3 position) { sPendingMouse = position; }
-
-		/// <summary>The start's hook: the accelerometer's reading (gravity alone reads (0, 0, -1) when the device lies flat, face up).</summary>
-		public static void SetAcceleration(Vector3 value) { acceleration = value; }
-
 		// ---- the engine's side ----
 
 		/// <summary>Called by the frame loop at the start of each frame.</summary>
 		internal static void NextFrame()
 		{
-			sDown = sPendingDown;
-			sUp = sPendingUp;
-			sPendingDown = new HashSet<KeyCode>();
-			sPendingUp = new HashSet<KeyCode>();
 			var touches = new List<Touch>();
 			foreach (Touch t in sTouches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled))
 			{
@@ -78,42 +47,27 @@ namespace UnityEngine
 			}
 			sPendingTouches.Clear();
 			sTouches = touches;
-			sMousePosition = sPendingMouse;
 		}
 
 		/// <summary>Clears all input (a fresh device, for tests).</summary>
 		internal static void Reset()
 		{
-			sHeld.Clear();
-			sPendingDown.Clear();
-			sPendingUp.Clear();
-			sDown.Clear();
-			sUp.Clear();
 			sTouches.Clear();
 			sPendingTouches.Clear();
-			sMousePosition = sPendingMouse = Vector3.zero;
-			acceleration = new Vector3(0f, 0f, -1f);
 			sGyro.Reset();
 		}
 
-		public static Vector3 acceleration { get; private set; } = new Vector3(0f, 0f, -1f);
+		public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
 		public static Gyroscope gyro { get { return sGyro; } }
-		public static bool multiTouchEnabled = true;
 
 		public static int touchCount { get { return sTouches.Count; } }
-		public static Touch[] touches { get { return sTouches.ToArray(); } }
 		public static Touch GetTouch(int index) { return sTouches[index]; }
 
-		public static Vector3 mousePosition { get { return sMousePosition; } }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static bool GetMouseButton(int button) { return false; }
 
-		public static bool GetKey(KeyCode key) { return sHeld.Contains(key) || sDown.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return sDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return sUp.Contains(key); }
-		public static bool anyKey { get { return sHeld.Count > 0 || sDown.Count > 0; } }
-		public static bool anyKeyDown { get { return sDown.Count > 0; } }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 
 	public enum TouchPhase
@@ -140,10 +94,8 @@ namespace UnityEngine
 	public sealed class Gyroscope
 	{
 		public bool enabled;
-		public float updateInterval = 1f / 60f;
 		public Quaternion attitude { get; set; } = Quaternion.identity;
 		public Vector3 rotationRate { get; set; }
-		public Vector3 rotationRateUnbiased { get { return rotationRate; } }
 		public Vector3 gravity { get; set; } = new Vector3(0f, 0f, -1f);
 		public Vector3 userAcceleration { get; set; }
 

@@ -16,9 +16,6 @@ namespace UnityEngine
 
 	public partial class NetworkView : Behaviour
 	{
-		public Component observed;
-		public bool isMine { get { return true; } }
-
 		/// <summary>Calls the [RPC] method of that name on this object's scripts when the mode includes this player.</summary>
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{

@@ -22,8 +22,6 @@ namespace UnityEngine
 			set { mName = value; }
 		}
 
-		public int GetInstanceID() { return mId; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.mDestroyed; }
@@ -46,7 +44,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 
 		public static void Destroy(Object obj) { PlayerLoop.DestroyLater(obj, 0f); }
-		public static void Destroy(Object obj, float t) { PlayerLoop.DestroyLater(obj, t); }
 		public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{

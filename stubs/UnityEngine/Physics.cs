@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Physics ray casts against collider bounds, with Ray, RaycastHit, Bounds,
-// LayerMask, Collider (BoxCollider, SphereCollider, CapsuleCollider) and Rigidbody (a data holder).
+// LayerMask, Collider (BoxCollider, SphereCollider, CapsuleCollider).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)
 		{
@@ -18,9 +16,6 @@ namespace UnityEngine
 			hit = hits.Length > 0 ? hits[0] : default(RaycastHit);
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float distance) { RaycastHit hit; return Raycast(ray, out hit, distance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(new Ray(origin, direction), out hit, distance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, distance, layerMask); }
 
 		/// <summary>Every enabled collider of an active object on a layer of the mask that the ray meets within distance,
 		/// nearest first.</summary>
@@ -37,8 +32,6 @@ namespace UnityEngine
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
 	}
 
 	public struct Ray
@@ -60,9 +53,6 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct Bounds
@@ -71,18 +61,11 @@ namespace UnityEngine
 		public Vector3 extents;
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public bool Contains(Vector3 p)
-		{
-			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-		}
 
 		/// <summary>Slab test; distance is where the ray enters (0 when it starts inside).</summary>
 		public bool IntersectRay(Ray ray, out float distance)
@@ -111,7 +94,6 @@ namespace UnityEngine
 			distance = near;
 			return true;
 		}
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 
 		public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
 	}
@@ -122,22 +104,15 @@ namespace UnityEngine
 		public static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
 			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 
-		public int value;
-
 		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(layerNames, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? layerNames[layer] : string.Empty; }
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
 
 	/// <summary>A collider: its world bounds follow the transform. Ray casts meet those bounds (a sphere for SphereCollider).</summary>
 	public partial class Collider : Component
 	{
 		[SerializeField] private bool mEnabled = true;
-		public bool isTrigger;
 
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		public virtual bool Raycast(Ray ray, out RaycastHit hit, float distance)
@@ -242,17 +217,5 @@ namespace UnityEngine
 				return WorldBox(center, size);
 			}
 		}
-	}
-
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity;
-		public Vector3 angularVelocity;
-		public float mass = 1f;
-		public float drag;
-		public bool useGravity = true;
-		public bool isKinematic;
-
-		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
 	}
 }

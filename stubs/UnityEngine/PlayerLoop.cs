@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the scene's objects, the MonoBehaviour life cycle (Awake, OnEnable,
-// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy), coroutines, Invoke and delayed Destroy, one fixed
+// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy), coroutines and delayed Destroy, one fixed
 // frame at a time. The start (Player) and the tests drive it with RunFrame.
 using System;
 using System.Collections;
@@ -14,17 +14,8 @@ namespace UnityEngine
 		private static readonly List<GameObject> sObjects = new List<GameObject>();
 		private static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
 		private static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
-		private static readonly List<PendingInvoke> sInvokes = new List<PendingInvoke>();
 		private static readonly List<KeyValuePair<Object, float>> sDestroys = new List<KeyValuePair<Object, float>>();
 		private static readonly Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
-
-		private class PendingInvoke
-		{
-			public MonoBehaviour Owner;
-			public string Method;
-			public float At;
-			public float Repeat;
-		}
 
 		/// <summary>Calls after each frame's LateUpdate and end-of-frame coroutines (the start hooks its drawing here).</summary>
 		public static event Action FrameEnded;
@@ -75,7 +66,6 @@ namespace UnityEngine
 			}
 			Each("FixedUpdate");
 			Each("Update");
-			RunInvokes();
 			RunCoroutines(false);
 			Animation.Tick(Time.deltaTime);
 			Each("LateUpdate");
@@ -108,7 +98,6 @@ namespace UnityEngine
 			sObjects.Clear();
 			sBehaviours.Clear();
 			sCoroutines.Clear();
-			sInvokes.Clear();
 			sDestroys.Clear();
 			Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0f;
 			Time.frameCount = 0;
@@ -314,7 +303,6 @@ namespace UnityEngine
 					Invoke(mb, "OnDisable", null);
 				}
 				StopCoroutines(mb, co => true);
-				CancelInvoke(mb, null);
 				if (mb.mAwoken)
 				{
 					Invoke(mb, "OnDestroy", null);
@@ -463,44 +451,5 @@ namespace UnityEngine
 			co.AtEndOfFrame = y is WaitForEndOfFrame;
 		}
 
-		// ---- Invoke ----
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			sInvokes.Add(new PendingInvoke { Owner = owner, Method = method, At = Time.time + time, Repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			sInvokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return sInvokes.Any(i => i.Owner == owner && (method == null || i.Method == method));
-		}
-
-		private static void RunInvokes()
-		{
-			foreach (PendingInvoke inv in sInvokes.ToArray())
-			{
-				if (!sInvokes.Contains(inv) || inv.At > Time.time + 1E-5f)
-				{
-					continue;
-				}
-				if (inv.Repeat > 0f)
-				{
-					inv.At += inv.Repeat;
-				}
-				else
-				{
-					sInvokes.Remove(inv);
-				}
-				if (!inv.Owner.mDestroyed)
-				{
-					Invoke(inv.Owner, inv.Method, null);
-				}
-			}
-		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's rendering types as plain data holders (nothing is drawn): Renderer, MeshRenderer,
 // SkinnedMeshRenderer, LineRenderer, TrailRenderer, Material, Shader, Texture, Texture2D, RenderTexture, Mesh,
-// MeshFilter, LightmapData/LightmapSettings, QualitySettings, RenderSettings.
+// MeshFilter, LightmapData/LightmapSettings, QualitySettings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,12 +14,8 @@ namespace UnityEngine
 		[SerializeField] private bool mEnabled = true;
 		private bool mInstanced;
 		public Material[] sharedMaterials = { new Material((Shader)null) { name = "Default-Material" } };
-		public bool castShadows = true;
-		public bool receiveShadows = true;
-		public int lightmapIndex = -1;
 
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public bool isVisible { get { return mEnabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -57,14 +53,11 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
-		public Mesh sharedMesh;
 		public bool updateWhenOffscreen;
 	}
 
 	public class LineRenderer : Renderer
 	{
-		public bool useWorldSpace = true;
 		public Color startColor = Color.white, endColor = Color.white;
 		public float startWidth = 1f, endWidth = 1f;
 		public Vector3[] positions = new Vector3[0];
@@ -78,9 +71,6 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
-		public bool autodestruct;
 	}
 
 	public partial class Material : Object
@@ -103,23 +93,8 @@ namespace UnityEngine
 			name = source.name;
 			mProperties = new Dictionary<string, object>(source.mProperties);
 		}
-
-		private T Get<T>(string property, T fallback)
-		{
-			object v;
-			return mProperties.TryGetValue(property, out v) && v is T ? (T)v : fallback;
-		}
-
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-		public bool HasProperty(string property) { return mProperties.ContainsKey(property); }
 		public void SetColor(string property, Color value) { mProperties[property] = value; }
-		public Color GetColor(string property) { return Get(property, Color.white); }
 		public void SetFloat(string property, float value) { mProperties[property] = value; }
-		public float GetFloat(string property) { return Get(property, 0f); }
-		public void SetTexture(string property, Texture value) { mProperties[property] = value; }
-		public Texture GetTexture(string property) { return Get<Texture>(property, null); }
 	}
 
 	public class Shader : Object
@@ -132,22 +107,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
-		public int anisoLevel = 1;
-	}
-
-	public enum FilterMode
-	{
-		Point,
-		Bilinear,
-		Trilinear
-	}
-
-	public enum TextureWrapMode
-	{
-		Repeat,
-		Clamp
 	}
 
 	public enum TextureFormat
@@ -173,11 +132,7 @@ namespace UnityEngine
 		}
 
 		public TextureFormat format { get; private set; }
-
-		public Color GetPixel(int x, int y) { return mPixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) mPixels[y * width + x] = color; }
-		public Color[] GetPixels() { return mPixels.ToArray(); }
-		public void SetPixels(Color[] colors) { mPixels = colors.ToArray(); }
 		public void Apply() { }
 
 		/// <summary>Reads from the active render target; nothing is drawn here, so what it reads is clear.</summary>
@@ -268,25 +223,6 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Bounds bounds;
 
-		public int vertexCount { get { return vertices.Length; } }
-
-		public void Clear()
-		{
-			vertices = normals = new Vector3[0];
-			uv = new Vector2[0];
-			colors = new Color[0];
-			triangles = new int[0];
-		}
-
-		public void RecalculateBounds()
-		{
-			bounds = vertices.Length == 0 ? new Bounds() : new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices)
-			{
-				bounds.Encapsulate(v);
-			}
-		}
-
 		internal Mesh Copy()
 		{
 			return new Mesh { name = name + " Instance", vertices = vertices.ToArray(), normals = normals.ToArray(), uv = uv.ToArray(),
@@ -317,8 +253,6 @@ namespace UnityEngine
 
 	public class LightmapData
 	{
-		public Texture2D lightmapFar;
-		public Texture2D lightmapNear;
 	}
 
 	public static class LightmapSettings
@@ -332,13 +266,5 @@ namespace UnityEngine
 		private static int sLevel = 3;
 
 		public static int GetQualityLevel() { return sLevel; }
-		public static void SetQualityLevel(int index) { sLevel = Mathf.Clamp(index, 0, names.Length - 1); }
-	}
-
-	public static class RenderSettings
-	{
-		public static bool fog;
-		public static Color fogColor = Color.gray;
-		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f);
 	}
 }

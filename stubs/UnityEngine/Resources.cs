@@ -27,7 +27,6 @@ namespace UnityEngine
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		/// <summary>A registered asset of the type, else a text asset of the type from the Resources folder, else null.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
@@ -82,8 +81,6 @@ namespace UnityEngine
 
 		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] bytes) { mBytes = bytes; }
-
-		public byte[] bytes { get { return mBytes; } }
 		public string text { get { return new UTF8Encoding(false).GetString(mBytes).TrimStart('\uFEFF'); } }
 		public override string ToString() { return text; }
 	}
@@ -129,11 +126,6 @@ namespace UnityEngine
 	/// <summary>A bundle read from disk. Its contents are engine-packed data that is not read here: it holds no assets.</summary>
 	public class AssetBundle : Object
 	{
-		public Object mainAsset { get { return null; } }
-		public bool Contains(string name) { return false; }
-		public Object Load(string name) { return null; }
-		public Object Load(string name, Type type) { return null; }
-		public Object[] LoadAll() { return new Object[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }

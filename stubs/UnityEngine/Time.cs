@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad;
 		public static int frameCount;
 		public static float deltaTime { get { return frameStep * timeScale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get { return frameStep; } set { frameStep = value; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 
@@ -48,16 +47,6 @@ namespace UnityEngine
 		/// <summary>Int range: min included, max excluded (min when max &lt;= min).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do { v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
-
 		public static Vector2 insideUnitCircle
 		{
 			get
@@ -76,18 +65,10 @@ namespace UnityEngine
 		public static bool isDebugBuild { get { return true; } }
 
 		public static void Log(object message) { logger(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Log("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Log("Exception: " + e); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c, float duration) { }
-		public static void Break() { }
 	}
 }

@@ -21,8 +21,12 @@ namespace Game.Tests
 		{
 			Start();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			new CombatContextManager().EventsDisabled = !events;
 			Run("wait 3");
+			if (events)
+			{
+				Singleton<CombatContextManager>.Instance.EventsDisabled = false;
+				Run("action Menu_Main");
+			}
 		}
 
 		/// <summary>From the region map into the alley, past its boss intro, to the fight's mission preview.</summary>

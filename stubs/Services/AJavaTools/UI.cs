@@ -18,10 +18,5 @@ namespace AJavaTools
 		{
 			ServiceReport.Report("UI.ShowExitPrompt", title, message);
 		}
-
-		public static void StopIndeterminateProgress()
-		{
-			ServiceReport.Report("UI.StopIndeterminateProgress");
-		}
 	}
 }
