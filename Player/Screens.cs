@@ -99,7 +99,8 @@ namespace Player
 		}
 
 		/// <summary>action &lt;name&gt; [n]: taps the shown button that sends it (the n-th of them, top screen first), or
-		/// sends it as a scene button would when no shown button sends it. A locked button does nothing.</summary>
+		/// sends it as a scene button would when no shown button sends it. A locked button, or one that a screen's input
+		/// layer keeps the finger from (InputManager), does nothing.</summary>
 		public static void Action(string action)
 		{
 			string[] words = action.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -110,7 +111,7 @@ namespace Player
 			{
 				GluiActionSender.SendGluiAction(words[0], null, null);
 			}
-			else
+			else if (InputManager.Instance == null || InputManager.Instance.Reaches(button.gameObject))
 			{
 				button.Release();
 			}

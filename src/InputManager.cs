@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Reads the fingers on the screen for the game world (the trigger, the reload taps and swipes). Containers that the
 /// screens register on an input layer (the loading screen, a generic popup, the tutorial's focus, the map intro's
-/// blocker) take the input while they are registered, so the world sees no finger then; the focused object is the one
+/// blocker) take the input while they are registered, so the world sees no finger then, and a button only under the top
+/// layer's containers does; the focused object is the one
 /// the tutorial points the player at.
 /// </summary>
 public class InputManager : SingletonMonoBehaviour<InputManager>
@@ -24,7 +25,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 	public FingerInfo GetFingerInfo(int iFinger)
 	{
 		FingerInfo info = new FingerInfo();
-		if (iFinger < Input.touchCount && !HasExclusiveContainer())
+		if (iFinger < Input.touchCount && Reaches(null))
 		{
 			Touch touch = Input.GetTouch(iFinger);
 			info.IsFingerDown = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled;
@@ -80,17 +81,19 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 		FocusedObject = focusedObject;
 	}
 
-	private bool HasExclusiveContainer()
+	/// <summary>
+	/// True when a finger on the object (null: on the world) reaches it: no container takes the input, or the object is
+	/// under a container of the top layer that holds one.
+	/// </summary>
+	public bool Reaches(GameObject target)
 	{
+		List<GameObject> top = null;
 		foreach (List<GameObject> containers in mExclusiveLayers.Values)
 		{
 			// A destroyed container no longer takes the input.
 			containers.RemoveAll(c => c == null);
-			if (containers.Count > 0)
-			{
-				return true;
-			}
+			top = containers.Count > 0 ? containers : top;
 		}
-		return false;
+		return top == null || (target != null && top.Exists(c => target.transform.IsChildOf(c.transform)));
 	}
 }

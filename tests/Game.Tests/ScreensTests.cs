@@ -47,7 +47,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("Menu_MissionPreview(Clone)", Run("action Menu_MissionPreview 2", "screen"));
 			Singleton<CombatContextManager>.Instance.FightDataList[0].Wins = 1;
 			SaveData.Instance.Push();
-			fights = Run("action Menu_EnterMap_Request", "screen");
+			fights = Run("action Menu_MissionPreview", "action Menu_EnterMap_Request", "screen");
 			Assert.Contains("Marker: Normal_CompleteMarker", fights);
 			Assert.DoesNotContain("locked", fights);
 		}
