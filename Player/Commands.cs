@@ -74,7 +74,7 @@ namespace Player
 					Fight.Swipe(new Vector2(Number(arg, 0), Number(arg, 1)), new Vector2(Number(arg, 2), Number(arg, 3)));
 					break;
 				case "tilt":
-					Fight.Tilt(Number(arg, 0));
+					Fight.Tilt(Number(arg, 0), arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Length > 1 ? Number(arg, 1) : 0f);
 					break;
 				default:
 					output.WriteLine("unknown command: " + words[0]);

@@ -38,9 +38,6 @@ namespace Player
 		};
 
 
-		/// <summary>The device's pitch in degrees below level; held 40 down the aim is level (the controller's pitch offset).</summary>
-		private static float sPitch = 40f;
-
 		/// <summary>A finger touches the screen at the point (pixels from the bottom left) and stays; one frame runs.</summary>
 		public static void Touch(Vector2 point)
 		{
@@ -66,23 +63,25 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Tilts the device to the pitch (degrees below level): the gyro's attitude is set and, for one frame, its rate is
-		/// the turn from the last pitch, about the device's x axis, which the camera controller integrates.
+		/// Tilts the device to the pitch (degrees below level; 40 aims level) and the heading (degrees to the right): the
+		/// gyro's attitude is set and, for one frame, its rate is the turn from the last attitude, which the camera
+		/// controller integrates.
 		/// </summary>
-		public static void Tilt(float pitch)
+		public static void Tilt(float pitch, float heading)
 		{
-			Input.gyro.attitude = Attitude(pitch);
-			Input.gyro.rotationRate = new Vector3((sPitch - pitch) * Mathf.Deg2Rad / Time.fixedDeltaTime, 0f, 0f);
-			sPitch = pitch;
+			Quaternion attitude = Attitude(pitch, heading);
+			Vector3 turn = (Quaternion.Inverse(Input.gyro.attitude) * attitude).eulerAngles;
+			Input.gyro.attitude = attitude;
+			Input.gyro.rotationRate = new Vector3(Mathf.DeltaAngle(0f, turn.x), Mathf.DeltaAngle(0f, turn.y), Mathf.DeltaAngle(0f, turn.z)) * (Mathf.Deg2Rad / Time.fixedDeltaTime);
 			PlayerLoop.RunFrame();
 			Input.gyro.rotationRate = Vector3.zero;
 		}
 
-		/// <summary>The attitude of a device held at the pitch, facing straight ahead (the gyro's axes as the camera
-		/// controller reads them: the back of the device along y and z swapped).</summary>
-		private static Quaternion Attitude(float pitch)
+		/// <summary>The attitude of a device held at the pitch and heading (the gyro's axes as the camera controller reads
+		/// them: the back of the device along y and z swapped, so the turn to the right is about -z).</summary>
+		private static Quaternion Attitude(float pitch, float heading)
 		{
-			return Quaternion.Euler(-90f - pitch, 0f, 0f);
+			return Quaternion.AngleAxis(-heading, Vector3.forward) * Quaternion.Euler(-90f - pitch, 0f, 0f);
 		}
 
 		/// <summary>Registers the fight scenes and the fight's prefabs with the engine.</summary>
@@ -122,8 +121,7 @@ namespace Player
 		/// </summary>
 		public static void BuildBootObjects()
 		{
-			sPitch = 40f;
-			Input.gyro.attitude = Attitude(sPitch);
+			Input.gyro.attitude = Attitude(40f, 0f);
 			new GameObject("InputManager", typeof(InputManager));
 			new GameObject("GlobalActions", typeof(GlobalActions));
 			// On the screens' root, so the actions of the fight's screens (the pause popup's quit) reach it.
