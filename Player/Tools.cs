@@ -90,33 +90,42 @@ namespace Player
 		}
 
 		/// <summary>get/call &lt;object&gt; &lt;member path&gt; [arguments]: prints a member of the object's
-		/// components, or calls a method (a tool's button) and prints what it returns.</summary>
+		/// components, or calls a method (a tool's button) and prints what it returns; null when a member along the path
+		/// is null, and the exception's message when it throws, as the engine logs a script's exception.</summary>
 		public static void Call(string arg, TextWriter output)
 		{
 			string[] words = arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			object owner;
 			MemberInfo member;
-			if (words.Length < 2 || !Resolve(words[0], words[1], out owner, out member, output))
+			try
 			{
-				return;
-			}
-			string[] args = words.Skip(2).ToArray();
-			object value;
-			if (member is MethodInfo)
-			{
-				MethodInfo method = owner.GetType().GetMethods(Flags).First(m => m.Name == member.Name && m.GetParameters().Length == args.Length);
-				ParameterInfo[] parameters = method.GetParameters();
-				value = method.Invoke(owner, args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray());
-				if (method.ReturnType == typeof(void))
+				if (words.Length < 2 || !Resolve(words[0], words[1], out owner, out member, output))
 				{
 					return;
 				}
+				string[] args = words.Skip(2).ToArray();
+				object value = null;
+				if (owner != null && member is MethodInfo)
+				{
+					MethodInfo method = owner.GetType().GetMethods(Flags).First(m => m.Name == member.Name && m.GetParameters().Length == args.Length);
+					ParameterInfo[] parameters = method.GetParameters();
+					value = method.Invoke(owner, args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray());
+					if (method.ReturnType == typeof(void))
+					{
+						return;
+					}
+				}
+				else if (owner != null)
+				{
+					value = Read(owner, member);
+				}
+				output.WriteLine(words[0] + " " + words[1] + ": " + Show(value));
 			}
-			else
+			catch (Exception e)
 			{
-				value = Read(owner, member);
+				Exception thrown = e is TargetInvocationException ? e.InnerException : e;
+				output.WriteLine(words[0] + " " + words[1] + ": " + thrown.GetType().Name + ": " + thrown.Message);
 			}
-			output.WriteLine(words[0] + " " + words[1] + ": " + Show(value));
 		}
 
 		/// <summary>tree &lt;object&gt;: the object's children as the hierarchy shows them, each with its position and
