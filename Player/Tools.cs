@@ -17,19 +17,19 @@ namespace Player
 		/// <summary>Registers the debug scenes with the engine.</summary>
 		public static void Register()
 		{
-			Application.RegisterLevel("FXViewer", () =>
+			Level("FXViewer", () =>
 			{
 				FXViewer viewer = new GameObject("FXViewer").AddComponent<FXViewer>();
 				viewer.SpawnPoint = new GameObject("SpawnPoint");
 				viewer.FXKey = (DataBundleRecordKey)"HitFX.BulletHit";
 			});
-			Application.RegisterLevel("CharacterAnimationViewer", () =>
+			Level("CharacterAnimationViewer", () =>
 			{
 				CharacterAnimationViewer viewer = new GameObject("CharacterAnimationViewer").AddComponent<CharacterAnimationViewer>();
 				viewer.CharacterSpawnPoint = new GameObject("CharacterSpawnPoint");
 				viewer.Character_UID = "1.1.1";
 			});
-			Application.RegisterLevel("TargetDummy", () =>
+			Level("TargetDummy", () =>
 			{
 				GameObject dummy = new GameObject("TargetDummy");
 				Animation animation = dummy.AddComponent<Animation>();
@@ -39,15 +39,30 @@ namespace Player
 				}
 				dummy.AddComponent<TargetDummy>();
 			});
-			Application.RegisterLevel("AIUnitTest_Load", () =>
+			Level("AIUnitTest_Load", () =>
 			{
 				new GameObject("AIUnitTest").AddComponent<AIUnitTest_Load>().AISpawnPoint = new GameObject("AISpawnPoint");
 			});
-			Application.RegisterLevel("AIUnitTest_Rail", () => new GameObject("AIUnitTest", typeof(AIUnitTest_Rail)));
-			Application.RegisterLevel("TestAIScript", () => new GameObject("TestAI", typeof(TestAIScript)));
-			Application.RegisterLevel("SaveTexture", () =>
+			Level("AIUnitTest_Rail", () => new GameObject("AIUnitTest", typeof(AIUnitTest_Rail)));
+			Level("TestAIScript", () => new GameObject("TestAI", typeof(TestAIScript)));
+			Level("SaveTexture", () =>
 			{
 				new GameObject("SaveTexture").AddComponent<SaveTexture>().renderTexture = new RenderTexture(64, 64, 24);
+			});
+		}
+
+		/// <summary>A debug scene, as the editor opens it: without what the boot keeps across loads (its managers
+		/// expect the boot scene), with the data loaded as the boot loads it.</summary>
+		private static void Level(string name, Action build)
+		{
+			Application.RegisterLevel(name, () =>
+			{
+				foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+				{
+					UnityEngine.Object.DestroyImmediate(root.gameObject);
+				}
+				DataBundleRuntime.Initialize();
+				build();
 			});
 		}
 

@@ -21,8 +21,6 @@ namespace Game.Tests
 		private static string Scene(params string[] lines)
 		{
 			PlayerLoop.Reset();
-			// The start's boot has loaded the data before a scene is opened.
-			DataBundleRuntime.Initialize();
 			Player.Fight.Register();
 			Player.Tools.Register();
 			return Run(lines);
