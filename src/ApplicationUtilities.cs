@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The application's own object: it sets up the ad placements at launch, fetches the Tapjoy points on resume,
+/// The application's own object: it sets up the ad placements at launch, fetches the Tapjoy points and asks for the
+/// launch placement on resume,
 /// receives the native dialogs' answers by name, and remembers the app's shutdown and the Play Games icon position.
 /// </summary>
 public class ApplicationUtilities : SingletonSpawningMonoBehaviour<ApplicationUtilities>
@@ -37,6 +38,10 @@ public class ApplicationUtilities : SingletonSpawningMonoBehaviour<ApplicationUt
 		if (!paused && !mDelayTapjoyAnalytics)
 		{
 			AAds.Tapjoy.GetPoints();
+		}
+		if (!paused)
+		{
+			PlayHavenEvents.OnGameResume();
 		}
 	}
 

@@ -20,6 +20,7 @@ public class SandboxInit : MonoBehaviour
 		SaveData.Pull();
 		new GameObject("GripSaveLoad_AutoSaver").AddComponent<GripSaveLoad_AutoSaver>().SaveLoadObject = () => GripSaveLoad.DefaultSaveLoadObject;
 		SingletonSpawningMonoBehaviour<TutorialManager>.Instance.Init();
+		PlayHavenEvents.OnGameStart();
 		SingletonMonoBehaviour<GlobalGamestateManager>.Instance.Initialize();
 		SingletonSpawningMonoBehaviour<EnergyManager>.Instance.ForceUpdate();
 		MobsterShootout.UI.BottomPersistentMenuController.SetMenuGroupKey((DataBundleRecordKey)"PersistentMenuGroups.Main");

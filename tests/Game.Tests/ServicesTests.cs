@@ -150,6 +150,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OnceAllTutorialsAreDoneTheLaunchAndAResumeAskForTheLaunchPlacement()
+		{
+			string dir = NewFolder();
+			try
+			{
+				ServiceReport.Requests.Clear();
+				Device.Start(dir);
+				PlayerLoop.RunFor(2f);
+				Application.SetPaused(true);
+				Application.SetPaused(false);
+				Assert.DoesNotContain("PlayHaven.Show game_launch", ServiceReport.Requests);
+				Device.Run("call TutorialManager CompleteAllBranches");
+				Device.Start(dir);
+				PlayerLoop.RunFor(2f);
+				Assert.Single(ServiceReport.Requests, r => r == "PlayHaven.Show game_launch");
+				Application.SetPaused(true);
+				Application.SetPaused(false);
+				Assert.Equal(2, ServiceReport.Requests.FindAll(r => r == "PlayHaven.Show game_launch").Count);
+			}
+			finally
+			{
+				Restore(dir);
+			}
+		}
+
+		[Fact]
 		public void LobbyOpensAndSetsThePlayerBusyUntilItCloses()
 		{
 			PlayerLoop.Reset();
