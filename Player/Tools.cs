@@ -17,19 +17,19 @@ namespace Player
 		/// <summary>Registers the debug scenes with the engine.</summary>
 		public static void Register()
 		{
-			Application.RegisterLevel("FXViewer", () =>
+			Level("FXViewer", () =>
 			{
 				FXViewer viewer = new GameObject("FXViewer").AddComponent<FXViewer>();
 				viewer.SpawnPoint = new GameObject("SpawnPoint");
 				viewer.FXKey = (DataBundleRecordKey)"HitFX.BulletHit";
 			});
-			Application.RegisterLevel("CharacterAnimationViewer", () =>
+			Level("CharacterAnimationViewer", () =>
 			{
 				CharacterAnimationViewer viewer = new GameObject("CharacterAnimationViewer").AddComponent<CharacterAnimationViewer>();
 				viewer.CharacterSpawnPoint = new GameObject("CharacterSpawnPoint");
 				viewer.Character_UID = "1.1.1";
 			});
-			Application.RegisterLevel("TargetDummy", () =>
+			Level("TargetDummy", () =>
 			{
 				GameObject dummy = new GameObject("TargetDummy");
 				Animation animation = dummy.AddComponent<Animation>();
@@ -39,15 +39,30 @@ namespace Player
 				}
 				dummy.AddComponent<TargetDummy>();
 			});
-			Application.RegisterLevel("AIUnitTest_Load", () =>
+			Level("AIUnitTest_Load", () =>
 			{
 				new GameObject("AIUnitTest").AddComponent<AIUnitTest_Load>().AISpawnPoint = new GameObject("AISpawnPoint");
 			});
-			Application.RegisterLevel("AIUnitTest_Rail", () => new GameObject("AIUnitTest", typeof(AIUnitTest_Rail)));
-			Application.RegisterLevel("TestAIScript", () => new GameObject("TestAI", typeof(TestAIScript)));
-			Application.RegisterLevel("SaveTexture", () =>
+			Level("AIUnitTest_Rail", () => new GameObject("AIUnitTest", typeof(AIUnitTest_Rail)));
+			Level("TestAIScript", () => new GameObject("TestAI", typeof(TestAIScript)));
+			Level("SaveTexture", () =>
 			{
 				new GameObject("SaveTexture").AddComponent<SaveTexture>().renderTexture = new RenderTexture(64, 64, 24);
+			});
+		}
+
+		/// <summary>A debug scene, as the editor opens it: without what the boot keeps across loads (its managers
+		/// expect the boot scene), with the data loaded as the boot loads it.</summary>
+		private static void Level(string name, Action build)
+		{
+			Application.RegisterLevel(name, () =>
+			{
+				foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+				{
+					UnityEngine.Object.DestroyImmediate(root.gameObject);
+				}
+				DataBundleRuntime.Initialize();
+				build();
 			});
 		}
 
@@ -90,33 +105,42 @@ namespace Player
 		}
 
 		/// <summary>get/call &lt;object&gt; &lt;member path&gt; [arguments]: prints a member of the object's
-		/// components, or calls a method (a tool's button) and prints what it returns.</summary>
+		/// components, or calls a method (a tool's button) and prints what it returns; null when a member along the path
+		/// is null, and the exception's message when it throws, as the engine logs a script's exception.</summary>
 		public static void Call(string arg, TextWriter output)
 		{
 			string[] words = arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			object owner;
 			MemberInfo member;
-			if (words.Length < 2 || !Resolve(words[0], words[1], out owner, out member, output))
+			try
 			{
-				return;
-			}
-			string[] args = words.Skip(2).ToArray();
-			object value;
-			if (member is MethodInfo)
-			{
-				MethodInfo method = owner.GetType().GetMethods(Flags).First(m => m.Name == member.Name && m.GetParameters().Length == args.Length);
-				ParameterInfo[] parameters = method.GetParameters();
-				value = method.Invoke(owner, args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray());
-				if (method.ReturnType == typeof(void))
+				if (words.Length < 2 || !Resolve(words[0], words[1], out owner, out member, output))
 				{
 					return;
 				}
+				string[] args = words.Skip(2).ToArray();
+				object value = null;
+				if (owner != null && member is MethodInfo)
+				{
+					MethodInfo method = owner.GetType().GetMethods(Flags).First(m => m.Name == member.Name && m.GetParameters().Length == args.Length);
+					ParameterInfo[] parameters = method.GetParameters();
+					value = method.Invoke(owner, args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray());
+					if (method.ReturnType == typeof(void))
+					{
+						return;
+					}
+				}
+				else if (owner != null)
+				{
+					value = Read(owner, member);
+				}
+				output.WriteLine(words[0] + " " + words[1] + ": " + Show(value));
 			}
-			else
+			catch (Exception e)
 			{
-				value = Read(owner, member);
+				Exception thrown = e is TargetInvocationException ? e.InnerException : e;
+				output.WriteLine(words[0] + " " + words[1] + ": " + thrown.GetType().Name + ": " + thrown.Message);
 			}
-			output.WriteLine(words[0] + " " + words[1] + ": " + Show(value));
 		}
 
 		/// <summary>tree &lt;object&gt;: the object's children as the hierarchy shows them, each with its position and
