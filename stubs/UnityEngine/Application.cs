@@ -102,6 +102,10 @@ namespace UnityEngine
 		public static bool isEditor;
 		public static bool isPlaying = true;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
+
+		/// <summary>The start's hook: the device sends the game to the background (true) or back (false); the running
+		/// scripts get OnApplicationPause.</summary>
+		public static void SetPaused(bool paused) { PlayerLoop.Broadcast("OnApplicationPause", paused); }
 	}
 
 	public enum SystemLanguage
