@@ -24,9 +24,12 @@ public class DesignerVariables : SingletonSpawningMonoBehaviour<DesignerVariable
 		return TryGetVariable(DefaultTable, name, out value, defaultValue, warnIfMissing);
 	}
 
+	/// <summary>
+	/// Asks without a warning: the health bar's keys are read up to the first missing one (Menu_ShootoutController).
+	/// </summary>
 	public bool TryGetVariable<T>(string table, string name, out T value)
 	{
-		return TryGetVariable(table, name, out value, default(T), true);
+		return TryGetVariable(table, name, out value, default(T), false);
 	}
 
 	public bool TryGetVariable<T>(string table, string name, out T value, T defaultValue, bool warnIfMissing = true)
