@@ -108,6 +108,7 @@ namespace Player
 			Resources.Register("FX/Tracer", () => new GameObject("Tracer", typeof(TrailRenderer), typeof(TracerBullet)));
 			Resources.Register("FX/DamageNumber", BuildDamageNumber);
 			Resources.Register("Avatar/male_skeleton", BuildSkeleton);
+			Resources.Register(CameraSequence.RailPath + CameraSequence.CameraRailPrefix + "Boss", BuildBossCameraRail);
 			// The enemy's clips, one a value of AvatarAnimationEnum, as "male@name".
 			foreach (FieldInfo value in typeof(AvatarAnimationEnum).GetFields(BindingFlags.Public | BindingFlags.Static).TakeWhile(f => f.Name != "COUNT"))
 			{
@@ -180,6 +181,16 @@ namespace Player
 			AIDataNode node = Child(root, "AIDataNode").AddComponent<AIDataNode>();
 			node.IntroAnimation = AvatarAnimationEnum.intro_walkin;
 			node.PreIntroWaitTime = 0.5f;
+			// The boss fights' node (their AIDataNodeGroupIndex 1): its intro set flies the intro camera along the rail
+			// that the boss's AI record names.
+			AIDataNode bossNode = Child(root, "BossAIDataNode").AddComponent<AIDataNode>();
+			bossNode.GroupIndex = 1;
+			bossNode.IntroAnimation = node.IntroAnimation;
+			bossNode.PreIntroWaitTime = node.PreIntroWaitTime;
+			CameraSequence introCamera = Child(bossNode.gameObject, "BossIntroCamera").AddComponent<CameraSequence>();
+			introCamera.mCamera = introCamera.gameObject.AddComponent<Camera>();
+			bossNode.IntroSceneObjectSet = bossNode.gameObject.AddComponent<SceneObjectSet>();
+			bossNode.IntroSceneObjectSet.sceneObjects = new SceneObject[] { introCamera };
 
 			GameObject wall = Child(root, "BrickWall");
 			wall.transform.position = new Vector3(14f, 2f, 0f);
@@ -189,6 +200,20 @@ namespace Player
 			SceneObjectSet master = Child(root, "MasterSet").AddComponent<SceneObjectSet>();
 			master.mType = SceneObjectSet.Type.Master;
 			master.sceneObjects = new SceneObject[] { brick };
+		}
+
+		/// <summary>The boss's intro camera rail, placed at the enemy's rail: from the left of the line of sight to in front of the
+		/// enemy, looking at it.</summary>
+		private static UnityEngine.Object BuildBossCameraRail()
+		{
+			GameObject railObject = new GameObject("CameraRail_Boss");
+			Locator start = Child(railObject, "Start").AddComponent<Locator>();
+			start.transform.localPosition = new Vector3(-4f, 1.7f, -2f);
+			Locator end = Child(railObject, "End").AddComponent<Locator>();
+			end.transform.localPosition = new Vector3(-2.5f, 1.7f, 0f);
+			start.transform.rotation = end.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			railObject.AddComponent<LineRail>().Locators = new[] { start, end };
+			return railObject;
 		}
 
 		/// <summary>

@@ -152,6 +152,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheBossFightFliesItsIntroCameraAlongItsRailThenTheFightStarts()
+		{
+			Start();
+			Run("wait 3", "action RegionIcon", "wait 4");
+			CombatContextManager.Instance.FightDataList[0].Wins = 1;
+			SaveData.Instance.Push();
+			Run("action Menu_EnterMap_Request", "action Menu_MissionPreview 2", "action Menu_Shootout", "wait 4");
+			CameraSequence intro = UnityEngine.Object.FindObjectOfType<CameraSequence>();
+			Assert.True(intro.mCamera.enabled);
+			Assert.True(Enemy.IsPlayingFancyIntroAnimation());
+			Vector3 at = intro.mCamera.transform.position;
+			Run("wait 0.2");
+			Assert.NotEqual(at, intro.mCamera.transform.position);
+			Run("wait 4");
+			Assert.False(intro.mCamera.enabled);
+			Assert.False(Enemy.IsPlayingFancyIntroAnimation());
+		}
+
+		[Fact]
 		public void DyingLosesTheFight()
 		{
 			EnterFight();
