@@ -27,7 +27,8 @@ namespace Player
 			new GameObject("GameEventBroker", typeof(GameEventBroker));
 			// The time server's answer: the device clock stands in for it.
 			ServerTime.SetServerTime(DateTime.UtcNow);
-			Screens.Build("Popup_Tutorial", new[] { typeof(Popup_TutorialController) });
+			// A tap anywhere on the tutorial's popup tells the tutorial so (a step that waits for TouchAnywhere).
+			Screens.Build("Popup_Tutorial", new[] { typeof(Popup_TutorialController) }).AddComponent<GluiStandardButtonContainer>().onReleaseActions = new[] { "TUTORIAL_POPUP_PRESSED" };
 			new GameObject("SandboxInit", typeof(SandboxInit));
 			Fight.Register();
 			MetaScreens.Register();

@@ -42,9 +42,16 @@ namespace Game.Tests
 			Run("wait 3");
 			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
 			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
+			FirstFightTutorialDone();
 			// The fights map reseeds Random from the device clock when it lays out, so the fight's seed comes after it.
 			UnityEngine.Random.InitState(seed);
 			Run("action Menu_Shootout", "wait 8");
+		}
+
+		/// <summary>The player has been through the first fight's tutorial (WelcomeToTheGame; its own test plays it).</summary>
+		private static void FirstFightTutorialDone()
+		{
+			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.GetBranch("WelcomeToTheGame").CompleteBranch();
 		}
 
 		[Fact]
@@ -158,7 +165,9 @@ namespace Game.Tests
 			Run("wait 3", "action RegionIcon", "wait 4");
 			CombatContextManager.Instance.FightDataList[0].Wins = 1;
 			SaveData.Instance.Push();
-			Run("action Menu_EnterMap_Request", "action Menu_MissionPreview 2", "action Menu_Shootout", "wait 4");
+			Run("action Menu_EnterMap_Request", "action Menu_MissionPreview 2");
+			FirstFightTutorialDone();
+			Run("action Menu_Shootout", "wait 4");
 			CameraSequence intro = UnityEngine.Object.FindObjectOfType<CameraSequence>();
 			Assert.True(intro.mCamera.enabled);
 			Assert.True(Enemy.IsPlayingFancyIntroAnimation());

@@ -31,12 +31,14 @@ namespace Game.Tests
 			return Popup();
 		}
 
-		/// <summary>Into the alley, past its boss intro (MapIntro's step shows then), and the first fight's tap.</summary>
+		/// <summary>Into the alley, past its boss intro (MapIntro's step shows then), and the first fight's tap; the first
+		/// fight's tutorial is then taken as done (WelcomeToTheGame's own test plays it).</summary>
 		private static void MapIntro()
 		{
 			Action("RegionIcon");
 			PlayerLoop.RunFor(4f);
 			Action("Menu_MissionPreview");
+			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.GetBranch("WelcomeToTheGame").CompleteBranch();
 		}
 
 		/// <summary>The tutorial popup's title after the player taps the button that sends the action; null while hidden.</summary>
@@ -83,6 +85,45 @@ namespace Game.Tests
 			Assert.Equal("InventoryIntro", tutorial.CurrentActiveBranchName);
 			Assert.Equal("Your guns", Action("Menu_Inventory_Request"));
 			Assert.Equal(sc + 200, SaveData.Instance.SoftCurrency);
+		}
+
+		[Fact]
+		public void NewSavesFirstFightRunsWelcomeToTheGameStepByStepAndSavesIt()
+		{
+			string folder = Start();
+			Device.Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "action Menu_Shootout", "wait 8");
+			Assert.Equal("Welcome to the game", Popup());
+			Assert.Equal("Aim", Action("TUTORIAL_POPUP_PRESSED"));
+			Device.Run("tilt 50", "tilt 40", "touch 480 320", "release");
+			Assert.Equal("Shoot", Popup());
+			Device.Run("wait 0.5", "touch 480 320", "release", "wait 0.5", "touch 480 320", "release", "wait 0.5");
+			Assert.Equal("Last round", Popup());
+			Device.Run("touch 480 320", "release", "wait 0.5");
+			Assert.Equal("Reload", Popup());
+			Device.Run("tilt 70", "wait 1");
+			Assert.Equal("Load", Popup());
+			for (int i = 0; i < 6; i++)
+			{
+				Device.Run("touch 480 320", "release");
+			}
+			Assert.Equal("Back to the fight", Popup());
+			Device.Run("tilt 40", "wait 1");
+			Assert.Equal("Finish him", Popup());
+			AICharacter enemy = ShootoutManager.Instance.GameModeInst.GetAICharacter();
+			for (int i = 0; i < 8 && enemy.IsAlive(); i++)
+			{
+				Device.Run("touch 480 320", "release", "wait 0.5");
+			}
+			Device.Run("wait 5");
+			for (int i = 0; i < 6 && SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CurrentActiveBranchName == "WelcomeToTheGame"; i++)
+			{
+				Device.Run("action Popup_Back", "wait 0.5");
+			}
+			Device.Run("wait 6");
+			Assert.Equal("FirstSteps", SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CurrentActiveBranchName);
+
+			Start(folder);
+			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("WelcomeToTheGame"));
 		}
 
 		[Fact]
