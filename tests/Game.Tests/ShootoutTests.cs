@@ -39,10 +39,9 @@ namespace Game.Tests
 		private static void EnterFight(int gunCategory = 100, int seed = 1)
 		{
 			Start();
-			Run("wait 3");
-			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
-			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
+			Run("wait 3", "action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
 			FirstFightTutorialDone();
+			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
 			// The fights map reseeds Random from the device clock when it lays out, so the fight's seed comes after it.
 			UnityEngine.Random.InitState(seed);
 			Run("action Menu_Shootout", "wait 8");
@@ -162,12 +161,12 @@ namespace Game.Tests
 		public void TheBossFightFliesItsIntroCameraAlongItsRailThenTheFightStarts()
 		{
 			Start();
-			Run("wait 3", "action RegionIcon", "wait 4");
+			// The boss intro's tutorial lets only the first fight be tapped; the first fight is then taken as won.
+			Run("wait 3", "action RegionIcon", "wait 4", "action Menu_MissionPreview");
+			FirstFightTutorialDone();
 			CombatContextManager.Instance.FightDataList[0].Wins = 1;
 			SaveData.Instance.Push();
-			Run("action Menu_EnterMap_Request", "action Menu_MissionPreview 2");
-			FirstFightTutorialDone();
-			Run("action Menu_Shootout", "wait 4");
+			Run("action Menu_EnterMap_Request", "action Menu_MissionPreview 2", "action Menu_Shootout", "wait 4");
 			CameraSequence intro = UnityEngine.Object.FindObjectOfType<CameraSequence>();
 			Assert.True(intro.mCamera.enabled);
 			Assert.True(Enemy.IsPlayingFancyIntroAnimation());

@@ -74,7 +74,7 @@ namespace Game.Tests
 			int sc = SaveData.Instance.SoftCurrency;
 			Assert.Equal("Your first job", Action("Menu_Inventory_Request"));
 			Assert.True(tutorial.IsRunningATutorial);
-			Assert.Equal("Your guns", Action("Menu_EnterMap_Request"));
+			Assert.Null(Action("Menu_EnterMap_Request"));
 			Assert.True(tutorial.IsTutorialBranchComplete("FirstSteps"));
 			Assert.Equal(sc + 200, SaveData.Instance.SoftCurrency);
 			Assert.NotNull(SaveData.Instance.playerSave.Consumables.GetItem(ConsumableItemData.ConsumableTypeEnum.UpgradeToken, 1));
