@@ -39,12 +39,18 @@ namespace Game.Tests
 		private static void EnterFight(int gunCategory = 100, int seed = 1)
 		{
 			Start();
-			Run("wait 3");
+			Run("wait 3", "action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
+			FirstFightTutorialDone();
 			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
-			Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
 			// The fights map reseeds Random from the device clock when it lays out, so the fight's seed comes after it.
 			UnityEngine.Random.InitState(seed);
 			Run("action Menu_Shootout", "wait 8");
+		}
+
+		/// <summary>The player has been through the first fight's tutorial (WelcomeToTheGame; its own test plays it).</summary>
+		private static void FirstFightTutorialDone()
+		{
+			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.GetBranch("WelcomeToTheGame").CompleteBranch();
 		}
 
 		[Fact]
@@ -149,6 +155,27 @@ namespace Game.Tests
 			Assert.False(ShootoutManager.Instance.InShootout);
 			Assert.True(SaveData.Instance.SoftCurrency > cash);
 			Assert.Equal(1, CombatContextManager.Instance.CurrentFightData.Wins);
+		}
+
+		[Fact]
+		public void TheBossFightFliesItsIntroCameraAlongItsRailThenTheFightStarts()
+		{
+			Start();
+			// The boss intro's tutorial lets only the first fight be tapped; the first fight is then taken as won.
+			Run("wait 3", "action RegionIcon", "wait 4", "action Menu_MissionPreview");
+			FirstFightTutorialDone();
+			CombatContextManager.Instance.FightDataList[0].Wins = 1;
+			SaveData.Instance.Push();
+			Run("action Menu_EnterMap_Request", "action Menu_MissionPreview 2", "action Menu_Shootout", "wait 4");
+			CameraSequence intro = UnityEngine.Object.FindObjectOfType<CameraSequence>();
+			Assert.True(intro.mCamera.enabled);
+			Assert.True(Enemy.IsPlayingFancyIntroAnimation());
+			Vector3 at = intro.mCamera.transform.position;
+			Run("wait 0.2");
+			Assert.NotEqual(at, intro.mCamera.transform.position);
+			Run("wait 4");
+			Assert.False(intro.mCamera.enabled);
+			Assert.False(Enemy.IsPlayingFancyIntroAnimation());
 		}
 
 		[Fact]
