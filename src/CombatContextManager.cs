@@ -308,6 +308,8 @@ public class CombatContextManager : Singleton<CombatContextManager>
     void CompleteFight()
     {
         this.CurrentFightData.Wins++;
+        // The map opens before the save is pushed, so the region's locks are worked out again now.
+        this.CurrentRegionData.RecomputeRegionData();
 
         if (this.CurrentFightData.IsMainBranch())
         {

@@ -146,6 +146,8 @@ namespace Game.Tests
 			}
 			shown = Run("wait 5", "screen");
 			Assert.Contains("screen Menu_LocalFightsMap(Clone)", shown);
+			// The boss fight after it is open.
+			Assert.DoesNotContain("locked", shown);
 			Assert.False(ShootoutManager.Instance.InShootout);
 			Assert.True(SaveData.Instance.SoftCurrency > cash);
 			Assert.Equal(1, CombatContextManager.Instance.CurrentFightData.Wins);
