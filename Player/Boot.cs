@@ -19,7 +19,7 @@ namespace Player
 			panel.AddClip(new AnimationClip { length = 0.5f }, "LoadingPanelIn");
 			panel.AddClip(new AnimationClip { length = 0.5f }, "LoadingPanelOut");
 			new GameObject("GlobalGamestateManager", typeof(GlobalGamestateManager));
-			Screens.Register("Menu_Main", new[] { typeof(Menu_StartController) }, new Dictionary<string, Type[]> { { "EventBannerItemControllerPrefab", new[] { typeof(EventDetailsController) } }, { "MysteryBoxPrefab", new[] { typeof(MysteryBoxItemController) } } });
+			Screens.Register("Menu_Main", new[] { typeof(Menu_StartController) }, new Dictionary<string, Type[]> { { "EventBannerItemControllerPrefab", new[] { typeof(EventDetailsController) } }, { "MysteryBoxPrefab", new[] { typeof(MysteryBoxItemController) } }, { "InventoryIconPrefab", new[] { typeof(InventoryIconController) } } });
 			Screens.Register("BottomPersistentMenu", new[] { typeof(BottomPersistentMenuController), typeof(BottomPersistentMenuBankController) }, new Dictionary<string, Type[]> { { "ScrollList.itemTemplate", new[] { typeof(PersistentMenuItem) } } });
 			Screens.Register("TopPersistentMenu", new Type[0]);
 			Screens.Register("Popup_Generic", new[] { typeof(Popup_GenericController) });

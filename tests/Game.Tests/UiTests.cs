@@ -41,6 +41,8 @@ namespace Game.Tests
 				string shown = Run("action Menu_Main", "screen");
 				string menu = shown.Substring(shown.IndexOf("screen Menu_Main(Clone)"));
 				Assert.Contains("[OpenButton]", menu);
+				// The box card made its chase item's icon from its prefab.
+				Assert.Equal("ChaseItemIconObject", UnityEngine.Object.FindObjectOfType<MysteryBoxItemController>().adaptor.ChaseItemIconController.name);
 				Assert.Contains("SubHeaderText: Level 1 items inside", menu);
 				Assert.Contains("TitleText: Daily Shootout", menu);
 				Assert.Contains("TitleText: The Big Showdown", menu);
