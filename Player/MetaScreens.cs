@@ -63,13 +63,30 @@ namespace Player
 				return go;
 			});
 			Resources.Register("Prefabs/EventDetails", () => Screens.Build("EventDetails", new[] { typeof(EventDetailsController) }));
-			Screens.Register("Popup_MysteryBoxPrizes", new[] { typeof(Popup_MysteryBoxPrizesController) }, new Dictionary<string, Type[]> { { "ScrollItemPrefab", new[] { typeof(InventoryIconController) } } });
+			Resources.Register("Popup_MysteryBoxPrizes", () =>
+			{
+				GameObject go = Screens.Build("Popup_MysteryBoxPrizes", new[] { typeof(Popup_MysteryBoxPrizesController) }, new Dictionary<string, Type[]> { { "ScrollItemPrefab", new[] { typeof(InventoryIconController) } } });
+				// Closing tells the screen under it that a box may have been opened, so its lists show the prizes.
+				Button(go, "Popup_Back").onReleaseActions = new[] { MysteryBoxItemController.MysteryBoxOpenedAction, "Popup_Back" };
+				return go;
+			});
+			Resources.Register("Popup_UpgradeComplete", () =>
+			{
+				GameObject go = Screens.Build("Popup_UpgradeComplete", new[] { typeof(Popup_UpgradeCompleteController) });
+				Button(go, "Popup_Back");
+				return go;
+			});
 		}
 
-		/// <summary>The boot scene's objects for these screens: the comic strips' manager.</summary>
+		/// <summary>The boot scene's objects for these screens: the comic strips' manager, and the upgrade-complete
+		/// popup's controller for finished upgrades to queue on (the first one opens the popup).</summary>
 		public static void BuildBootObjects()
 		{
 			new GameObject("ComicStripManager", typeof(ComicStripManager));
+			GameObject upgrades = new GameObject("Popup_UpgradeCompleteQueue");
+			upgrades.SetActive(false);
+			upgrades.AddComponent<Popup_UpgradeCompleteController>().enabled = false;
+			upgrades.SetActive(true);
 		}
 
 		/// <summary>A comic strip: its scene plays one clip of the given length, and shows the boss's prize in an

@@ -30,7 +30,7 @@ public static class UIUtilities
 		{
 			if (item.DoneUpgrading)
 			{
-				Popup.Show(StringUtils.GetStringFromStringTag("upgrade_complete_header"), string.Format(StringUtils.GetStringFromStringTag("upgrade_complete_body"), item.ItemName), Popup.ButtonOptions.Ok);
+				SingletonMonoBehaviour<Popup_RepeatableBase<CombatItemData>>.Instance.ShowItem(item);
 			}
 		}
 	}

@@ -136,6 +136,39 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FinishedUpgradeShowsItsItemsPopupOnTheInventoryAndAfterFinishNow()
+		{
+			Boot();
+			CombatItemData gun = SaveData.Instance.playerSave.GetEquippedItem(LoadoutSlotEnum.Weapon);
+			gun.UpgradeOnce();
+			string inventory = Run("action Menu_Inventory_Request", "wait 61", "screen");
+			Assert.Contains("BodyText: Your Revolver upgrade is finished.", inventory);
+			Assert.Contains("[Trinket1Button] locked", inventory);
+			gun.UpgradeOnce();
+			Assert.Contains("screen Popup_UpgradeComplete", Run("action Popup_Back", "action WeaponButton", "action FinishNowButton", "screen"));
+			Assert.Equal(2, gun.UpgradeCount);
+		}
+
+		[Fact]
+		public void BoxBoughtFromTheListShowsItsPrizeThereWhenClosedAndIsSaved()
+		{
+			Boot();
+			// A player past the tutorial, to whom the list offers boxes.
+			SaveData.Instance.playerSave.Tutorial.branches.list.ForEach(branch => branch.CompleteBranch());
+			string folder = Application.persistentDataPath;
+			int items = SaveData.Instance.playerSave.CombatItems.Count;
+			string list = Run("action Menu_Inventory_Request", "action WeaponButton", "screen");
+			string after = Run("action OpenButton", "action BuyBoxButton", "action Popup_Back", "action Popup_Back", "screen");
+			Assert.Equal(list.Split("[SelectButton]").Length + 1, after.Split("[SelectButton]").Length);
+			int hardCurrency = SaveData.Instance.HardCurrency;
+			Run("wait 6");
+			Start(folder);
+			Run("wait 1");
+			Assert.Equal(items + 1, SaveData.Instance.playerSave.CombatItems.Count);
+			Assert.Equal(hardCurrency, SaveData.Instance.HardCurrency);
+		}
+
+		[Fact]
 		public void MysteryBoxIsBoughtForHardCurrency()
 		{
 			Boot(true);

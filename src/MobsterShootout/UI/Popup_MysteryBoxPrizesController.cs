@@ -104,6 +104,7 @@ namespace MobsterShootout.UI
 					// HC is debited only after prizes are granted, and only when the cost is
 					// positive.
 					SaveData.Instance.playerSave.RegisterMysteryBoxPurcase(selectedBox.MysteryBoxId);
+					SaveData.Instance.Push();
 				}
 				
 				// Refresh removing the event message
