@@ -175,9 +175,19 @@ namespace Game.Tests
 			string prizes = Run("action Difficulty_Standard", "screen");
 			Assert.Contains("screen Popup_EventPrizes", prizes);
 			Assert.Contains("screen Menu_LocalEventsMap", Run("action Menu_EnterMap", "screen"));
+			// The next day's run: the events map tells once of the end and shows the new run, whose icon works.
 			ServerTime.SetServerTime(DateTime.UtcNow.AddDays(1));
-			Assert.Contains("screen Menu_EventsMap", Run("wait 0.1", "screen"));
-			Assert.Equal(true, GluiPersistentDataCache.Instance.GetData("EventNoLongerActive"));
+			string map = Run("wait 0.1", "screen");
+			Assert.Contains("screen Menu_EventsMap", map);
+			Assert.Contains("HeaderText: Event over", map);
+			Assert.DoesNotContain("RegionProgress: 00:00:00", map);
+			Assert.DoesNotContain("Event over", Run("action Popup_Back", "action CombatContextEvent", "screen"));
+			Assert.Contains("screen Popup_EventDifficulty", Run("action RegionIcon", "screen"));
+			// An icon tapped on a map left open past its run's end leaves no region selected.
+			Run("action Difficulty_Cancel");
+			ServerTime.SetServerTime(DateTime.UtcNow.AddDays(2));
+			Run("action RegionIcon");
+			Assert.Null(Singleton<CombatContextManager>.Instance.CurrentRegion);
 		}
 	}
 }

@@ -48,6 +48,11 @@ namespace MobsterShootout.UI
         {
           GluiActionSender.SendGluiAction("Popup_EventDifficulty", sender, null);
         }
+        else
+        {
+          // As on the event banners, an inactive event's region is not left selected.
+          Singleton<CombatContextManager>.Instance.CurrentRegion = null;
+        }
 
         return true;
       }
