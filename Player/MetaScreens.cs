@@ -55,6 +55,8 @@ namespace Player
 				return go;
 			});
 			Resources.Register("Popup_EventDifficulty", EventDifficulty);
+			// A menu of the machine: it closes itself with Menu_Back, back to the menu it was opened from.
+			UnityEngine.Object.FindObjectOfType<GluiStackMachine>().menuScreens.Add("Popup_EventDifficulty");
 			Resources.Register("Popup_EventPrizes", () =>
 			{
 				GameObject go = Screens.Build("Popup_EventPrizes", new[] { typeof(Popup_EventPrizesController) }, new Dictionary<string, Type[]> { { "ScrollItemPrefab", new[] { typeof(InventoryIconController) } } });

@@ -2,7 +2,8 @@
 // ("<name>(Clone)") of the prefab registered under that name (Resources): a menu replaces the menu, a popup opens over
 // it, and "<name>_Active" / "<name>_Inactive" show and hide a persistent screen. Any other action is offered to the
 // handlers of its states (its children: the screens, and states such as the loading screen), top first, then to its own
-// (an action sent from outside the screens, such as one with no sender).
+// (an action sent from outside the screens, such as one with no sender). A popup is a screen named "Popup_..." that is
+// not one of the menuScreens.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -15,6 +16,9 @@ public class GluiStackMachine : MonoBehaviour
 
 	/// <summary>Names of the screens that stay up across menus and are switched by the _Active and _Inactive actions.</summary>
 	public List<string> persistentScreens = new List<string>();
+
+	/// <summary>Names of the screens that are menus of the machine though named as popups.</summary>
+	public List<string> menuScreens = new List<string>();
 
 	private readonly List<string> mMenuHistory = new List<string>();
 	private GameObject mMenu;
@@ -78,7 +82,7 @@ public class GluiStackMachine : MonoBehaviour
 		{
 			return OfferToStates(action, sender, data);
 		}
-		if (action.StartsWith("Popup_"))
+		if (action.StartsWith("Popup_") && !menuScreens.Contains(action))
 		{
 			mPopups.Add(Open(action));
 			return true;

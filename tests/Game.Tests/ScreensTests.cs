@@ -169,6 +169,10 @@ namespace Game.Tests
 		public void EventFightsOpenFromTheEventsMapAndAnExpiredEventGoesBackToTheList()
 		{
 			Boot(true);
+			// The difficulty popup opened from the start menu hides its bars; cancelled, the start menu has them again.
+			string start = Run("action GoToEventButton", "action Difficulty_Cancel", "screen");
+			Assert.Contains("screen BottomPersistentMenu", start);
+			Assert.Contains("screen Menu_Main", start);
 			Assert.Contains("RegionTitle: Daily Shootout", Run("action Menu_EnterMap_Request", "action CombatContextEvent", "screen"));
 			Assert.Contains("screen Menu_EventsMap", Run("action RegionIcon", "action Difficulty_Cancel", "screen"));
 			Assert.Contains("[Difficulty_Veteran]", Run("action RegionIcon", "screen"));
