@@ -69,9 +69,9 @@ public class TutorialRequirement_UIButtonAvailable : TutorialRequirement {
             }
         }
 
-        // A locked or missing button counts as unavailable, which resets the frame count.
+        // A locked, hidden or missing button counts as unavailable, which resets the frame count.
         if (button != null) {
-            return !button.Locked;
+            return !button.Locked && button.gameObject.activeInHierarchy;
         }
 
         return false;

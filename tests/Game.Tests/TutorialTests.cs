@@ -103,6 +103,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheEventsStepWaitsForTheEventsTab()
+		{
+			Start();
+			MapIntro();
+			Actions("Menu_EnterMap_Request", "Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request", "WeaponButton", "DetailsButton", "UpgradeButton", "CloseButton", "Menu_Back", "ArmorButton", "SelectButton 2", "EquipButton");
+			Assert.Equal("EventsTutorial", SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CurrentActiveBranchName);
+			Assert.Null(Actions("Menu_EnterMap_Request", "CombatContextCampaign"));
+			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
+			Assert.Equal("Events", Action("CombatContextCampaign"));
+		}
+
+		[Fact]
 		public void TheUpgradeButtonOpensWithTheUpgradeTutorial()
 		{
 			Start();
