@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,17 @@ namespace Game.Tests
 		{
 			folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			PlayerLoop.Reset();
+			// A start is a new process: the game's singletons are made anew once asked for.
+			foreach (Type type in typeof(SaveData).Assembly.GetTypes())
+			{
+				for (Type b = type.BaseType; b != null && !b.ContainsGenericParameters; b = b.BaseType)
+				{
+					if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+					{
+						b.GetField("sInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+					}
+				}
+			}
 			Application.persistentDataPath = folder;
 			Player.Boot.BuildBootScene();
 			return folder;

@@ -8,14 +8,8 @@ using static Game.Tests.Device;
 namespace Game.Tests
 {
 	/// <summary>The screens around the fights, driven by the start's commands on a new player.</summary>
-	public class ScreensTests : IDisposable
+	public class ScreensTests
 	{
-		/// <summary>The next test finds a new player's campaign: no region chosen, events off.</summary>
-		public void Dispose()
-		{
-			new CombatContextManager();
-		}
-
 		/// <summary>A new player on a new device; with events off the boot ends on the region map, else on the start menu.</summary>
 		private static void Boot(bool events = false)
 		{

@@ -74,9 +74,7 @@ namespace Game.Tests
 		/// boot's first question), then the given answers are tapped.</summary>
 		private static void StartDevice(string dir, string device, params string[] answers)
 		{
-			PlayerLoop.Reset();
-			Application.persistentDataPath = Path.Combine(dir, device);
-			Player.Boot.BuildBootScene();
+			Device.Start(Path.Combine(dir, device));
 			PlayerLoop.RunFor(2f);
 			Player.Commands.Run("action YesButton", Console.Out);
 			foreach (string answer in answers)

@@ -11,17 +11,8 @@ namespace Game.Tests
 	/// The shootout from the start: the alley's first fight entered from its mission preview's fight button, then what
 	/// the player does on the device.
 	/// </summary>
-	public class ShootoutTests : IDisposable
+	public class ShootoutTests
 	{
-		/// <summary>
-		/// The campaign manager outlives a test's device; the next device starts with a new player's campaign (no region
-		/// picked, no fight won), as a new one does.
-		/// </summary>
-		public void Dispose()
-		{
-			new CombatContextManager();
-		}
-
 		private static AICharacter Enemy
 		{
 			get { return ShootoutManager.Instance.GameModeInst.GetAICharacter(); }

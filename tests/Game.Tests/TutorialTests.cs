@@ -6,14 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class TutorialTests : IDisposable
+	public class TutorialTests
 	{
-		/// <summary>The next test finds a new player's campaign: no region chosen.</summary>
-		public void Dispose()
-		{
-			new CombatContextManager();
-		}
-
 		private static string Start(string folder = null)
 		{
 			folder = Device.Start(folder);

@@ -30,23 +30,16 @@ namespace Game.Tests
 			Run("wait 1");
 			// A player who has unlocked the events (by winning far enough into the campaign).
 			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
-			try
-			{
-				string shown = Run("action Menu_Main", "screen");
-				string menu = shown.Substring(shown.IndexOf("screen Menu_Main(Clone)"));
-				Assert.Contains("[OpenButton]", menu);
-				// The box card made its chase item's icon from its prefab.
-				Assert.Equal("ChaseItemIconObject", UnityEngine.Object.FindObjectOfType<MysteryBoxItemController>().adaptor.ChaseItemIconController.name);
-				Assert.Contains("SubHeaderText: Level 1 items inside", menu);
-				Assert.Contains("TitleText: Daily Shootout", menu);
-				Assert.Contains("TitleText: The Big Showdown", menu);
-				Assert.StartsWith("screen Popup_NewEvents(Clone)\n  EventTypeText: Daily Event\n  TitleText: Daily Shootout", shown.Replace("\r", ""));
-				Assert.DoesNotContain("Popup_NewEvents", Run("action CloseButton", "screen"));
-			}
-			finally
-			{
-				Singleton<CombatContextManager>.Instance.EventsDisabled = true;
-			}
+			string shown = Run("action Menu_Main", "screen");
+			string menu = shown.Substring(shown.IndexOf("screen Menu_Main(Clone)"));
+			Assert.Contains("[OpenButton]", menu);
+			// The box card made its chase item's icon from its prefab.
+			Assert.Equal("ChaseItemIconObject", UnityEngine.Object.FindObjectOfType<MysteryBoxItemController>().adaptor.ChaseItemIconController.name);
+			Assert.Contains("SubHeaderText: Level 1 items inside", menu);
+			Assert.Contains("TitleText: Daily Shootout", menu);
+			Assert.Contains("TitleText: The Big Showdown", menu);
+			Assert.StartsWith("screen Popup_NewEvents(Clone)\n  EventTypeText: Daily Event\n  TitleText: Daily Shootout", shown.Replace("\r", ""));
+			Assert.DoesNotContain("Popup_NewEvents", Run("action CloseButton", "screen"));
 		}
 
 		[Fact]
