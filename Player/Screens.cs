@@ -100,18 +100,19 @@ namespace Player
 
 		/// <summary>action &lt;name&gt; [n]: taps the shown button that sends it (the n-th of them, top screen first), or
 		/// sends it as a scene button would when no shown button sends it. A locked button, or one that a screen's input
-		/// layer keeps the finger from (InputManager), does nothing.</summary>
+		/// layer (InputManager) or its scroll area's exclusive object keeps the finger from, does nothing.</summary>
 		public static void Action(string action)
 		{
 			string[] words = action.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			int n = words.Length > 1 ? int.Parse(words[1]) : 1;
 			GluiStandardButtonContainer button = Open().SelectMany(s => s.GetComponentsInChildren<GluiStandardButtonContainer>())
 				.Where(b => b.Shown && b.onReleaseActions.Contains(words[0])).Skip(n - 1).FirstOrDefault();
+			GluiScrollable area = button == null ? null : button.GetComponentInParent<GluiScrollable>();
 			if (button == null)
 			{
 				GluiActionSender.SendGluiAction(words[0], null, null);
 			}
-			else if (InputManager.Instance == null || InputManager.Instance.Reaches(button.gameObject))
+			else if ((InputManager.Instance == null || InputManager.Instance.Reaches(button.gameObject)) && (area == null || area.Reaches(button.gameObject)))
 			{
 				button.Release();
 			}

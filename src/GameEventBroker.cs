@@ -15,7 +15,11 @@ public class GameEventBroker : SingletonMonoBehaviour<GameEventBroker>
 	{
 		GameEventDelegate handlers;
 		mHandlers.TryGetValue(typeof(T), out handlers);
-		mHandlers[typeof(T)] = handlers + handler;
+		// A handler subscribes once: a screen subscribes on each refresh and unsubscribes once when it goes.
+		if (handlers == null || Array.IndexOf(handlers.GetInvocationList(), handler) < 0)
+		{
+			mHandlers[typeof(T)] = handlers + handler;
+		}
 	}
 
 	public void UnsubscribeForEvent<T>(GameEventDelegate handler) where T : GameEventData

@@ -30,8 +30,11 @@ public class SandboxInit : MonoBehaviour
 		// send request to start out in menu.
 		GluiActionSender.SendGluiAction("Menu_Main", gameObject, null);
 
-		// The menu is up under the loading screen, which now opens onto it.
-		SingletonMonoBehaviour<MobsterShootout.UI.LoadingScreen>.Instance.OnLoadedAllLevelResources();
+		// The menu is up under the loading screen, which now opens onto it (unless a tutorial step forced a fight's load, which opens it).
+		if (!SingletonMonoBehaviour<MobsterShootout.UI.LoadingScreen>.Instance.LoadInProgress)
+		{
+			SingletonMonoBehaviour<MobsterShootout.UI.LoadingScreen>.Instance.OnLoadedAllLevelResources();
+		}
 	}
 
 }

@@ -259,6 +259,12 @@ public class GluiScrollable : MonoBehaviour
 	{
 		mExclusiveInputObject = obj;
 	}
+
+	/// <summary>True when a finger on the object in the area reaches it (no exclusive object, or it is under that one).</summary>
+	public bool Reaches(GameObject obj)
+	{
+		return mExclusiveInputObject == null || obj.transform.IsChildOf(mExclusiveInputObject.transform);
+	}
 }
 
 public class GluiScrollList : GluiScrollable

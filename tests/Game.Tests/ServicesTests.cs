@@ -130,9 +130,8 @@ namespace Game.Tests
 		[Fact]
 		public void FreeCurrencyAndMoreGamesReachTheAdStandInsFromTheStart()
 		{
-			PlayerLoop.Reset();
+			Device.Start();
 			ServiceReport.Requests.Clear();
-			Player.Boot.BuildBootScene();
 			PlayerLoop.RunFor(1f);
 			// The free-currency popup offers a video (it plays, unrewarded) and the offer wall; placements wait while
 			// the wall is open, and its close shows the Tapjoy-closed placement.

@@ -31,17 +31,10 @@ namespace Game.Tests
 		{
 			Start();
 			Run("wait 3", "action RegionIcon", "wait 4", "action Menu_MissionPreview", "wait 1");
-			FirstFightTutorialDone();
 			SaveData.Instance.playerSave.EquipItem(SaveData.Instance.playerSave.CombatItems.Find(i => i.UID.StartsWith("1." + gunCategory + ".")), LoadoutSlotEnum.Weapon);
 			// The fights map reseeds Random from the device clock when it lays out, so the fight's seed comes after it.
 			UnityEngine.Random.InitState(seed);
 			Run("action Menu_Shootout", "wait 8");
-		}
-
-		/// <summary>The player has been through the first fight's tutorial (WelcomeToTheGame; its own test plays it).</summary>
-		private static void FirstFightTutorialDone()
-		{
-			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.GetBranch("WelcomeToTheGame").CompleteBranch();
 		}
 
 		[Fact]
@@ -154,9 +147,8 @@ namespace Game.Tests
 		public void TheBossFightFliesItsIntroCameraAlongItsRailThenTheFightStarts()
 		{
 			Start();
-			// The boss intro's tutorial lets only the first fight be tapped; the first fight is then taken as won.
-			Run("wait 3", "action RegionIcon", "wait 4", "action Menu_MissionPreview");
-			FirstFightTutorialDone();
+			// The first fight is taken as won.
+			Run("wait 3", "action RegionIcon", "wait 4");
 			CombatContextManager.Instance.FightDataList[0].Wins = 1;
 			SaveData.Instance.Push();
 			Run("action Menu_EnterMap_Request", "action Menu_MissionPreview 2", "action Menu_Shootout", "wait 4");

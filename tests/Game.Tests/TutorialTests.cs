@@ -8,9 +8,9 @@ namespace Game.Tests
 {
 	public class TutorialTests
 	{
-		private static string Start(string folder = null)
+		private static string Start(string folder = null, bool firstFight = false)
 		{
-			folder = Device.Start(folder);
+			folder = Device.Start(folder, firstFight);
 			PlayerLoop.RunFor(2f);
 			return folder;
 		}
@@ -25,14 +25,11 @@ namespace Game.Tests
 			return Popup();
 		}
 
-		/// <summary>Into the alley, past its boss intro (MapIntro's step shows then), and the first fight's tap; the first
-		/// fight's tutorial is then taken as done (WelcomeToTheGame's own test plays it).</summary>
-		private static void MapIntro()
+		/// <summary>Into the alley, past its boss intro (FirstSteps' step shows then).</summary>
+		private static void Alley()
 		{
 			Action("RegionIcon");
 			PlayerLoop.RunFor(4f);
-			Action("Menu_MissionPreview");
-			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.GetBranch("WelcomeToTheGame").CompleteBranch();
 		}
 
 		/// <summary>The tutorial popup's title after the player taps the button that sends the action; null while hidden.</summary>
@@ -61,10 +58,8 @@ namespace Game.Tests
 		{
 			string folder = Start();
 			TutorialManager tutorial = SingletonSpawningMonoBehaviour<TutorialManager>.Instance;
-			MapIntro();
-			Assert.Equal("FirstSteps", tutorial.CurrentActiveBranchName);
-			// Back on the alley's map from the fight's preview.
-			Assert.Equal("Welcome to the family", Action("Menu_EnterMap_Request"));
+			Alley();
+			Assert.Equal("Welcome to the family", Popup());
 			int sc = SaveData.Instance.SoftCurrency;
 			Assert.Equal("Your first job", Action("Menu_Inventory_Request"));
 			Assert.True(tutorial.IsRunningATutorial);
@@ -84,8 +79,10 @@ namespace Game.Tests
 		[Fact]
 		public void NewSavesFirstFightRunsWelcomeToTheGameStepByStepAndSavesIt()
 		{
-			string folder = Start();
-			Device.Run("action RegionIcon", "wait 4", "action Menu_MissionPreview", "action Menu_Shootout", "wait 8");
+			// The first boot goes into the first fight.
+			string folder = Start(null, true);
+			Device.Run("wait 3");
+			Assert.Contains("screen Menu_Shootout", Screen());
 			Assert.Equal("Welcome to the game", Popup());
 			Assert.Equal("Aim", Action("TUTORIAL_POPUP_PRESSED"));
 			Device.Run("tilt 50", "tilt 40", "touch 480 320", "release");
@@ -114,35 +111,29 @@ namespace Game.Tests
 				Device.Run("action Popup_Back", "wait 0.5");
 			}
 			Device.Run("wait 6");
-			Assert.Equal("FirstSteps", SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CurrentActiveBranchName);
 
-			Start(folder);
-			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("WelcomeToTheGame"));
-		}
-
-		[Fact]
-		public void MapIntroWaitsOutTheBossIntroAndItsFightTurnsTheInputBackOn()
-		{
-			Start();
-			Action("RegionIcon");
-			Assert.Null(Popup());
-			PlayerLoop.RunFor(4f);
+			// Back on the alley's map, MapIntro waits out the boss intro, then only the next fight (the boss's) takes a tap,
+			// which turns the input back on.
+			Assert.Contains("screen Menu_LocalFightsMap", Screen());
 			Assert.False(Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro);
 			Assert.Equal("The boss is waiting", Popup());
-			// The intro's blocker is still up: the world hears no finger.
 			Player.Fight.Touch(new Vector2(480f, 320f));
 			Assert.False(InputManager.Instance.GetFinger());
-			Assert.Null(Action("Menu_MissionPreview"));
-			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("MapIntro"));
+			Assert.Equal("The boss is waiting", Action("Menu_MissionPreview"));
+			Assert.Null(Action("Menu_MissionPreview 2"));
+			Assert.Equal("FirstSteps", SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CurrentActiveBranchName);
 			Assert.True(InputManager.Instance.GetFinger());
+
+			Start(folder, true);
+			Assert.True(SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("WelcomeToTheGame"));
 		}
 
 		[Fact]
 		public void TheEventsStepWaitsForTheEventsTab()
 		{
 			Start();
-			MapIntro();
-			Actions("Menu_EnterMap_Request", "Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request", "WeaponButton", "DetailsButton", "UpgradeButton", "CloseButton", "Menu_Back", "ArmorButton", "SelectButton 2", "EquipButton");
+			Alley();
+			Actions("Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request", "WeaponButton", "DetailsButton", "UpgradeButton", "CloseButton", "Menu_Back", "ArmorButton", "SelectButton 2", "EquipButton");
 			Assert.Equal("EventsTutorial", SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CurrentActiveBranchName);
 			Assert.Null(Actions("Menu_EnterMap_Request", "CombatContextCampaign"));
 			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
@@ -153,8 +144,8 @@ namespace Game.Tests
 		public void TheUpgradeButtonOpensWithTheUpgradeTutorial()
 		{
 			Start();
-			MapIntro();
-			Actions("Menu_EnterMap_Request", "Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request", "WeaponButton");
+			Alley();
+			Actions("Menu_Inventory_Request", "Menu_EnterMap_Request", "Menu_Inventory_Request", "WeaponButton");
 			// The inventory intro is done: weapon boxes are offered.
 			Assert.Contains("HeaderText: Weapon Box", Screen());
 			Assert.Equal("Upgrade", Action("DetailsButton"));
