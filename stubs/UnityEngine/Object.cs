@@ -43,7 +43,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 
-		public static void Destroy(Object obj) { PlayerLoop.DestroyLater(obj, 0f); }
+		public static void Destroy(Object obj) { PlayerLoop.DestroyLater(obj); }
 		public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the scene's objects, the MonoBehaviour life cycle (Awake, OnEnable,
-// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy), coroutines and delayed Destroy, one fixed
+// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy), coroutines and Destroy at the frame's end, one fixed
 // frame at a time. The start (Player) and the tests drive it with RunFrame.
 using System;
 using System.Collections;
@@ -14,7 +14,7 @@ namespace UnityEngine
 		private static readonly List<GameObject> sObjects = new List<GameObject>();
 		private static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
 		private static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
-		private static readonly List<KeyValuePair<Object, float>> sDestroys = new List<KeyValuePair<Object, float>>();
+		private static readonly List<Object> sDestroys = new List<Object>();
 		private static readonly Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
 
 		/// <summary>Calls after each frame's LateUpdate and end-of-frame coroutines (the start hooks its drawing here).</summary>
@@ -207,7 +207,7 @@ namespace UnityEngine
 				if (mb != null && mb.mEnableCalled)
 				{
 					mb.mEnableCalled = false;
-					StopCoroutines(mb, co => true);
+					StopCoroutines(mb);
 					Invoke(mb, "OnDisable", null);
 				}
 			}
@@ -232,23 +232,20 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void DestroyLater(Object obj, float delay)
+		internal static void DestroyLater(Object obj)
 		{
 			if (!ReferenceEquals(obj, null))
 			{
-				sDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+				sDestroys.Add(obj);
 			}
 		}
 
 		private static void RunDestroys()
 		{
-			foreach (KeyValuePair<Object, float> pair in sDestroys.ToArray())
+			foreach (Object obj in sDestroys.ToArray())
 			{
-				if (pair.Value <= Time.time + 1E-5f)
-				{
-					sDestroys.Remove(pair);
-					DestroyNow(pair.Key);
-				}
+				sDestroys.Remove(obj);
+				DestroyNow(obj);
 			}
 		}
 
@@ -302,7 +299,7 @@ namespace UnityEngine
 					mb.mEnableCalled = false;
 					Invoke(mb, "OnDisable", null);
 				}
-				StopCoroutines(mb, co => true);
+				StopCoroutines(mb);
 				if (mb.mAwoken)
 				{
 					Invoke(mb, "OnDestroy", null);
@@ -381,9 +378,9 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+		private static void StopCoroutines(MonoBehaviour owner)
 		{
-			foreach (Coroutine co in sCoroutines.Where(c => c.Owner == owner && which(c)).ToArray())
+			foreach (Coroutine co in sCoroutines.Where(c => c.Owner == owner).ToArray())
 			{
 				co.Done = true;
 				sCoroutines.Remove(co);
