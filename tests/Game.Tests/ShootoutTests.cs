@@ -144,7 +144,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheBossFightFliesItsIntroCameraAlongItsRailThenTheFightStarts()
+		public void TheBossFightFliesItsIntroCameraAlongItsRailThenTheFightStartsAndItsWinOpensTheNextRegion()
 		{
 			Start();
 			// The first fight is taken as won.
@@ -161,6 +161,19 @@ namespace Game.Tests
 			Run("wait 4");
 			Assert.False(intro.mCamera.enabled);
 			Assert.False(Enemy.IsPlayingFancyIntroAnimation());
+			// Won (a shot a tap, pointing down to reload when empty), the region map after it shows the Docks open.
+			for (int i = 0; i < 99 && Enemy.IsAlive(); i++)
+			{
+				Run(Gun.GetAmmoCount() == 0 ? "tilt 70" : Gun.GetAmmoCount() == 6 ? "tilt 40" : "wait 0", "wait 1", "touch 480 320", "release");
+			}
+			Run("wait 5");
+			for (int i = 0; i < 6; i++)
+			{
+				Run("action Popup_Back", "wait 0.5");
+			}
+			string shown = Run("wait 6", "screen");
+			Assert.Contains("screen Menu_RegionMap(Clone)", shown);
+			Assert.DoesNotContain("locked", shown);
 		}
 
 		[Fact]

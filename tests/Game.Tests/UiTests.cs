@@ -26,7 +26,7 @@ namespace Game.Tests
 		[Fact]
 		public void StartMenuListsEventsAndAMysteryBox()
 		{
-			Start();
+			string folder = Start();
 			Run("wait 1");
 			// A player who has unlocked the events (by winning far enough into the campaign).
 			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
@@ -40,6 +40,12 @@ namespace Game.Tests
 			Assert.Contains("TitleText: The Big Showdown", menu);
 			Assert.StartsWith("screen Popup_NewEvents(Clone)\n  EventTypeText: Daily Event\n  TitleText: Daily Shootout", shown.Replace("\r", ""));
 			Assert.DoesNotContain("Popup_NewEvents", Run("action CloseButton", "screen"));
+			// The check is saved: the next boot tells of no new events.
+			Run("wait 6");
+			Start(folder);
+			Run("wait 1");
+			Singleton<CombatContextManager>.Instance.EventsDisabled = false;
+			Assert.DoesNotContain("Popup_NewEvents", Run("action Menu_Main", "screen"));
 		}
 
 		[Fact]

@@ -201,6 +201,7 @@ namespace MobsterShootout.UI
 			// Advancing the timestamp means the next check reports only events that start after
 			// this one.
 			this.LastNewEventsCheck = ServerTime.GetCurrentLocalTime();
+			SaveData.Instance.Push();
 		}
 
 		private void OnServerTimeValidationChanged(bool isTimeTrusted)
