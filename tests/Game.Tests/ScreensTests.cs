@@ -153,9 +153,10 @@ namespace Game.Tests
 			SaveData.Instance.playerSave.Tutorial.branches.list.ForEach(branch => branch.CompleteBranch());
 			string folder = Application.persistentDataPath;
 			int items = SaveData.Instance.playerSave.CombatItems.Count;
-			string list = Run("action Menu_Inventory_Request", "action WeaponButton", "screen");
+			string list = Run("action Menu_Inventory_Request", "action HelmetButton", "screen");
 			string after = Run("action OpenButton", "action BuyBoxButton", "action Popup_Back", "action Popup_Back", "screen");
 			Assert.Equal(list.Split("[SelectButton]").Length + 1, after.Split("[SelectButton]").Length);
+			Assert.Equal(3, after.Split("ItemNameText: Helmet").Length);
 			int hardCurrency = SaveData.Instance.HardCurrency;
 			Run("wait 6");
 			Start(folder);

@@ -61,6 +61,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheTommyGunFiresWhileTheTriggerIsHeldAndStopsOnRelease()
+		{
+			EnterFight(102);
+			Run("touch 480 320", "wait 0.5", "release");
+			int ammo = Gun.GetAmmoCount();
+			Assert.True(ammo < 18);
+			Run("wait 0.5");
+			Assert.Equal(ammo, Gun.GetAmmoCount());
+		}
+
+		[Fact]
 		public void AShotAboveTheEnemyHitsTheWallAndLeavesItsHealth()
 		{
 			EnterFight();
