@@ -24,9 +24,8 @@ public class ArmorAssetSchema
 
     /// <summary>
     /// Scores each table key against the UID. Rarity must match or the key is skipped. That gives 1
-    /// point, a matching category and a matching skin add 1 each, and only after a skin match does
-    /// each table mod found among the gun's mods add 1. Rarity, category, skin and two shared mods
-    /// score 5.
+    /// point, a matching skin adds 1, and only after a skin match does each table mod found among
+    /// the gun's mods add 1. Rarity, skin and two shared mods score 4.
     /// </summary>
     public static ArmorAssetSchema GetArmorAssetsFromUid(string uid)
     {
@@ -68,10 +67,6 @@ public class ArmorAssetSchema
             else
             {
                 continue;
-            }
-            if (gunUID.GetComponent((int)GunUIDIndex.Category).Value == tableGunUID.GetComponent((int)GunUIDIndex.Category).Value)
-            {
-                ++numMatches;
             }
 
             if(gunUIDSkin != null && tableGunUIDSkin != null && gunUIDSkin.Value == tableGunUIDSkin.Value)
