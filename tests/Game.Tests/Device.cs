@@ -49,6 +49,7 @@ namespace Game.Tests
 						tutorial.GetBranch(branch).CompleteBranch();
 					}
 				}
+				tutorial.FixInventoryButtonState();
 				tutorial.Enabled = true;
 			}
 			return folder;

@@ -117,6 +117,12 @@ namespace Game.Tests
 			Assert.Contains("screen Menu_LocalFightsMap", Screen());
 			Assert.False(Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro);
 			Assert.Equal("The boss is waiting", Popup());
+			Assert.Contains("[Menu_Inventory_Request] locked", Screen());
+			// Restarted before the boss's tap, MapIntro waits for the alley's fights map.
+			Start(folder, true);
+			Assert.Null(Popup());
+			Alley();
+			Assert.Equal("The boss is waiting", Popup());
 			Player.Fight.Touch(new Vector2(480f, 320f));
 			Assert.False(InputManager.Instance.GetFinger());
 			Assert.Equal("The boss is waiting", Action("Menu_MissionPreview"));
