@@ -830,12 +830,11 @@ public class TutorialManager : SingletonSpawningMonoBehaviour<TutorialManager>
 #endregion
     /// <summary>
     /// Skipped when the matching unlock is already saved, which leaves the list empty. The name
-    /// match is case-sensitive, unlike GetBranch. Names with no saved branch are dropped. The list
-    /// is cleared first, so after a ReInit it holds only the branches of the save now loaded.
+    /// match is case-sensitive, unlike GetBranch. Names with no saved branch are dropped, and the
+    /// list is appended to without clearing, so each ReInit adds the entries again.
     /// </summary>
     private void LoadBranchReqTable(string table, ref List<TutorialBranch> branchReqList, bool completed)
     {
-        branchReqList.Clear();
         if (completed == false)
         {
             TutorialAnalyticsRequirementSchema[] branchReqs = DataBundleRuntime.Instance.InitializeRecords<TutorialAnalyticsRequirementSchema>(table);
