@@ -268,6 +268,7 @@ public class TutorialManager : SingletonSpawningMonoBehaviour<TutorialManager>
                 // found by name.
                 LoadAnalyticsRequirements();
                 LoadInventoryButtonRequirements();
+                FixInventoryButtonState();
                 LoadEquipButtonBranchReqs();
 
                 // Removes every saved branch still marked unreviewed, after the requirement lists
