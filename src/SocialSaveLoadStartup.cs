@@ -17,8 +17,8 @@ public class SocialSaveLoadStartup : MonoBehaviour
 		{
 			yield break;
 		}
-		// The questions wait for the boot's loading screen to open onto the menu, whose change would close them.
-		while (GripSaveLoad.DefaultSaveLoadObject == null || !SaveData.Instance.DidFirstPull || (SingletonMonoBehaviour<LoadingScreen>.Exists && SingletonMonoBehaviour<LoadingScreen>.Instance.gameObject.activeSelf))
+		// The questions wait for the boot's loading screen to open onto the menus (not a new save's first fight) and for no screen to hold the input (the map intro); they then hold it, so no menu change closes them unanswered.
+		while (GripSaveLoad.DefaultSaveLoadObject == null || !SaveData.Instance.DidFirstPull || (SingletonMonoBehaviour<LoadingScreen>.Exists && SingletonMonoBehaviour<LoadingScreen>.Instance.gameObject.activeSelf) || GameSpecificUtils.IsCurrentlyInShootout() || !SingletonMonoBehaviour<InputManager>.Instance.Reaches(null))
 		{
 			yield return null;
 		}
@@ -34,13 +34,13 @@ public class SocialSaveLoadStartup : MonoBehaviour
 			{
 				askedLink = true;
 				Popup.Show(StringUtils.GetStringFromStringRef("LocalizedStrings.CloudSave_Link_Header"), StringUtils.GetStringFromStringRef("LocalizedStrings.CloudSave_Link_Text"), Popup.ButtonOptions.YesNo,
-					result => manager.Set_LinkToSocialAccount(result == Popup.PopupResult.Yes));
+					result => manager.Set_LinkToSocialAccount(result == Popup.PopupResult.Yes), false, Popup.SoundTypeEnum.None, true);
 			}
 			if (!askedChoice && manager.OtherMainTableRecord != null)
 			{
 				askedChoice = true;
 				Popup.Show(StringUtils.GetStringFromStringRef("LocalizedStrings.CloudSave_Conflict_Header"), string.Format(StringUtils.GetStringFromStringRef("LocalizedStrings.CloudSave_Conflict_Text"), manager.OtherMainTableRecord.DeviceName), Popup.ButtonOptions.YesNo,
-					result => manager.ChooseSaveGame(result == Popup.PopupResult.Yes ? ConnectionManager.EChoice.Other : ConnectionManager.EChoice.Ours));
+					result => manager.ChooseSaveGame(result == Popup.PopupResult.Yes ? ConnectionManager.EChoice.Other : ConnectionManager.EChoice.Ours), false, Popup.SoundTypeEnum.None, true);
 			}
 			yield return null;
 		}

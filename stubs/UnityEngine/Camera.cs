@@ -119,7 +119,19 @@ namespace UnityEngine
 	public static partial class SystemInfo
 	{
 		public static string deviceName = System.Environment.MachineName;
-		public static string deviceUniqueIdentifier = "0000000000000000";
+		/// <summary>The device's own id: made at its first start and kept in a file under Application.persistentDataPath.</summary>
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				string file = System.IO.Path.Combine(Application.persistentDataPath, "DeviceID.txt");
+				if (!System.IO.File.Exists(file))
+				{
+					System.IO.File.WriteAllText(file, System.Guid.NewGuid().ToString("N"));
+				}
+				return System.IO.File.ReadAllText(file);
+			}
+		}
 		public static bool supportsGyroscope = true;
 	}
 }

@@ -38,10 +38,10 @@ namespace Game.Tests
 			SaveData.Instance.Push();
 			PlayerLoop.RunFor(6f);
 
-			string device = SystemInfo.deviceUniqueIdentifier;
-			SystemInfo.deviceUniqueIdentifier = "another device";
-			Start(folder);
-			SystemInfo.deviceUniqueIdentifier = device;
+			string other = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(other);
+			File.Copy(Path.Combine(folder, "save_.sav"), Path.Combine(other, "save_.sav"));
+			Start(other);
 			Assert.Equal(1000, SaveData.Instance.SoftCurrency);
 		}
 

@@ -17,7 +17,6 @@ namespace Game.Tests
 		private static void Restore(string dir)
 		{
 			Application.persistentDataPath = null;
-			SystemInfo.deviceUniqueIdentifier = "0000000000000000";
 			BundleLoader.UnloadAssetInfo();
 			Directory.Delete(dir, true);
 		}
@@ -100,7 +99,10 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_SOCIAL_USER", "alice");
 			try
 			{
-				// Device A finds no other save; its spending goes up with its next autosave.
+				// Device A's first boot goes into the first fight, where nothing asks; the next boot asks on the menus. A finds
+				// no other save; its spending goes up with its next autosave.
+				Device.Start(Path.Combine(dir, "deviceA"), true);
+				Assert.DoesNotContain("Cloud save", Device.Run("wait 5", "screen"));
 				StartDevice(dir, "deviceA");
 				SaveData.Instance.ModifySoftCurrency(-300, "test", "test");
 				SaveData.Instance.Push();
