@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Camera (perspective and orthographic projection between screen,
-// viewport and world), Screen and SystemInfo (the device's values; the start may set them).
+// viewport and world), Screen and SystemInfo (the device's values; its id is made once and kept in the device's folder).
 using System.Linq;
 
 namespace UnityEngine
