@@ -58,6 +58,8 @@ public class SocialSaveLoadStartup : MonoBehaviour
 			// The tutorial started on the save that was dropped: it starts again on the one kept.
 			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.SetCurrentActiveBranch(null);
 			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.Popup.Hide();
+			// The inventory button follows the kept save: the tutorial locks it again if that save has yet to open it.
+			MobsterShootout.UI.BottomPersistentMenuController.SetInventoryDisabled(false);
 			SingletonSpawningMonoBehaviour<TutorialManager>.Instance.ReInit();
 		}
 		if (SingletonMonoBehaviour<GripSaveLoad_AutoSaver>.Exists)
