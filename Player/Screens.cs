@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Player
@@ -73,6 +74,16 @@ namespace Player
 				else if (value != null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !(value is IEnumerable))
 				{
 					Fill(value, owner, path + f.Name + ".", items, depth + 1);
+				}
+			}
+			// A block (an object named ...Block or ...Object) holds the widgets named after it (TimerBlock: TimerText), so they hide with it.
+			FieldInfo[] fields = target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+			foreach (FieldInfo block in fields.Where(b => b.FieldType == typeof(GameObject) && Regex.IsMatch(b.Name, ".(Block|Object)$")))
+			{
+				GameObject holder = block.GetValue(target) as GameObject;
+				foreach (Component widget in fields.Where(f => f.Name.Contains(Regex.Replace(block.Name, "(Game)?(Block|Object)$", string.Empty))).Select(f => f.GetValue(target) as Component).Where(c => c != null && holder != null && c.transform.parent == owner.transform && holder.transform.parent == owner.transform))
+				{
+					widget.transform.parent = holder.transform;
 				}
 			}
 		}

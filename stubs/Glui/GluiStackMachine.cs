@@ -1,6 +1,7 @@
 // Stand-in for the Glui UI framework's GluiStackMachine: the screens opened by action name. A screen is a copy
 // ("<name>(Clone)") of the prefab registered under that name (Resources): a menu replaces the menu, a popup opens over
-// it, and "<name>_Active" / "<name>_Inactive" show and hide a persistent screen. Any other action is offered to the
+// it (closed, it shows again the persistent screens that were shown when it opened), and "<name>_Active" /
+// "<name>_Inactive" show and hide a persistent screen. Any other action is offered to the
 // handlers of its states (its children: the screens, and states such as the loading screen), top first, then to its own
 // (an action sent from outside the screens, such as one with no sender). A popup is a screen named "Popup_..." that is
 // not one of the menuScreens.
@@ -24,6 +25,8 @@ public class GluiStackMachine : MonoBehaviour
 	private GameObject mMenu;
 	private readonly List<GameObject> mPopups = new List<GameObject>();
 	private readonly Dictionary<string, GameObject> mPersistent = new Dictionary<string, GameObject>();
+	/// <summary>The persistent screens shown when each popup opened.</summary>
+	private readonly Dictionary<GameObject, GameObject[]> mShownUnder = new Dictionary<GameObject, GameObject[]>();
 
 	public bool Initialized { get; private set; }
 
@@ -84,7 +87,9 @@ public class GluiStackMachine : MonoBehaviour
 		}
 		if (action.StartsWith("Popup_") && !menuScreens.Contains(action))
 		{
+			GameObject[] shown = mPersistent.Values.Where(go => go != null && go.activeSelf).ToArray();
 			mPopups.Add(Open(action));
+			mShownUnder[mPopups[mPopups.Count - 1]] = shown;
 			return true;
 		}
 		int at = mMenuHistory.IndexOf(action);
@@ -142,6 +147,11 @@ public class GluiStackMachine : MonoBehaviour
 		{
 			GameObject top = mPopups[mPopups.Count - 1];
 			mPopups.RemoveAt(mPopups.Count - 1);
+			foreach (GameObject persistent in mShownUnder[top])
+			{
+				persistent.SetActive(true);
+			}
+			mShownUnder.Remove(top);
 			Close(top);
 		}
 		return true;

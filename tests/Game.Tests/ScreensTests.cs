@@ -140,9 +140,16 @@ namespace Game.Tests
 			string inventory = Run("action Menu_Inventory_Request", "wait 61", "screen");
 			Assert.Contains("BodyText: Your Revolver upgrade is finished.", inventory);
 			Assert.Contains("[Trinket1Button] locked", inventory);
+			Assert.DoesNotContain("TimerText", inventory);
 			gun.UpgradeOnce();
 			Assert.Contains("screen Popup_UpgradeComplete", Run("action Popup_Back", "action WeaponButton", "action FinishNowButton", "screen"));
 			Assert.Equal(2, gun.UpgradeCount);
+			// One that ends under its popup over the list redraws it, and is told once; closed, the bottom bar is back.
+			gun.UpgradeOnce();
+			string popup = Run("action Popup_Back", "action DetailsButton", "wait 181", "screen");
+			Assert.Contains("CurrentLevelText: 3", popup);
+			Assert.Equal(2, popup.Split("screen Popup_UpgradeComplete").Length);
+			Assert.Contains("screen BottomPersistentMenu", Run("action Popup_Back", "action CloseButton", "screen"));
 		}
 
 		[Fact]
@@ -198,8 +205,8 @@ namespace Game.Tests
 		public void EventFightsOpenFromTheEventsMapAndAnExpiredEventGoesBackToTheList()
 		{
 			Boot(true);
-			// The difficulty popup opened from the start menu hides its bars; cancelled, the start menu has them again.
-			string start = Run("action GoToEventButton", "action Difficulty_Cancel", "screen");
+			// The difficulty popup and the box popup opened from the start menu hide its bars; closed, the start menu has them again.
+			string start = Run("action GoToEventButton", "action Difficulty_Cancel", "action OpenButton", "action Popup_Back", "screen");
 			Assert.Contains("screen BottomPersistentMenu", start);
 			Assert.Contains("screen Menu_Main", start);
 			Assert.Contains("RegionTitle: Daily Shootout", Run("action Menu_EnterMap_Request", "action CombatContextEvent", "screen"));

@@ -103,8 +103,10 @@ namespace MobsterShootout.UI {
 			if (CanFinishNow()) {
 				UpdateFinishNowCostText();
 			}
-			else if (SelectedItem != null && SelectedItem.DoneUpgrading)
+			else if (SelectedItem != null && CanUpgradeGroup.activeSelf && FinishNowButton.gameObject.activeSelf)
 			{
+				// Finish now still shows, so the upgrade ended under the popup (DoneUpgrading is true once, for the icon
+				// that reads it first, which shows the finished popup).
 				// Must be set before UpdateData(true), because the redraw calls
 				// GetSelectedItemModifierList, which reads the flag and then clears it.
 				setModifierJustCompleted = true;
