@@ -81,7 +81,12 @@ namespace Player
 			foreach (FieldInfo block in fields.Where(b => b.FieldType == typeof(GameObject) && Regex.IsMatch(b.Name, ".(Block|Object)$")))
 			{
 				GameObject holder = block.GetValue(target) as GameObject;
-				foreach (Component widget in fields.Where(f => f.Name.Contains(Regex.Replace(block.Name, "(Game)?(Block|Object)$", string.Empty))).Select(f => f.GetValue(target) as Component).Where(c => c != null && holder != null && c.transform.parent == owner.transform && holder.transform.parent == owner.transform))
+				if (holder == null || holder.transform.parent != owner.transform)
+				{
+					continue;
+				}
+				string stem = Regex.Replace(block.Name, "(Game)?(Block|Object)$", string.Empty);
+				foreach (Component widget in fields.Where(f => f.Name.Contains(stem)).Select(f => f.GetValue(target) as Component).Where(c => c != null && c.transform.parent == owner.transform))
 				{
 					widget.transform.parent = holder.transform;
 				}

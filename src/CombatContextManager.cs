@@ -308,8 +308,8 @@ public class CombatContextManager : Singleton<CombatContextManager>
     void CompleteFight()
     {
         this.CurrentFightData.Wins++;
-        // The map opens before the save is pushed, so the locks that writing it works out are worked out now.
-        SaveData.Instance.Write();
+        // The map opens before the save is pushed, so the locks that writing the campaign's part of it works out are worked out now.
+        new Save().Write();
 
         if (this.CurrentFightData.IsMainBranch())
         {

@@ -88,8 +88,9 @@ public class GluiStackMachine : MonoBehaviour
 		if (action.StartsWith("Popup_") && !menuScreens.Contains(action))
 		{
 			GameObject[] shown = mPersistent.Values.Where(go => go != null && go.activeSelf).ToArray();
-			mPopups.Add(Open(action));
-			mShownUnder[mPopups[mPopups.Count - 1]] = shown;
+			GameObject popup = Open(action);
+			mPopups.Add(popup);
+			mShownUnder[popup] = shown;
 			return true;
 		}
 		int at = mMenuHistory.IndexOf(action);
