@@ -119,6 +119,9 @@ public class AIDesignParameters : UIDDataSet
         MaxAmmoCount = 10;
         MaxReloadTime = 1.0f;
         MovesBetweenShots = false;
+
+        Damage = DPS / NumberOfProjectiles;
+        HP = BaseHP + (BaseHP * TotalHPBonus);
     }
 
     public override string ToString()
