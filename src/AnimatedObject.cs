@@ -66,8 +66,11 @@ public class AnimatedObject : SceneObject
 		}
 		else if (NumberOfTimesToPlay >= 0 && iNumberOfTimesPlayed >= NumberOfTimesToPlay)
 		{
-			//Play limit reached.  Destroy.
-			DestroySceneObject();
+			//Play limit reached.  Destroy if set to.
+			if (DestroyWhenDone)
+			{
+				DestroySceneObject();
+			}
 			return;
 		}
 
