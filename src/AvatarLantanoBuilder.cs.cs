@@ -122,7 +122,7 @@ public class AvatarLantanoBuilder : Pawn {
     /// <returns>animation clip associated with given index.  If no animation at index, returns null</returns>
     public override AnimationClip GetAnimationClip(int iAnimation)
     {
-		if (IsAnimationPlayerSafe() && !String.IsNullOrEmpty(animations[iAnimation].animation))
+		if (IsAvatarTransformSafe() && IsAnimationPlayerSafe() && !String.IsNullOrEmpty(animations[iAnimation].animation))
 		{
 			return animationPlayer.GetClip(animations[iAnimation].animation);
       }
@@ -154,7 +154,7 @@ public class AvatarLantanoBuilder : Pawn {
 	
 	public override bool IsDoneAnimating(int iAnimationIndex)
 	{
-		if (animPlayer != null) 
+		if (animPlayer != null && IsAvatarTransformSafe() && IsAnimationPlayerSafe()) 
 		{
 			bool isDone = !(animationPlayer.IsPlaying(getAnimationName((AvatarAnimationEnum) iAnimationIndex)));	
 			return isDone;
@@ -164,7 +164,7 @@ public class AvatarLantanoBuilder : Pawn {
 		
 	public override bool IsPlayingAnimation(int iAnimationIndex)
 	{
-		if (animPlayer != null) 
+		if (animPlayer != null && IsAvatarTransformSafe() && IsAnimationPlayerSafe()) 
 		{
 			bool isDone = animationPlayer.IsPlaying(getAnimationName((AvatarAnimationEnum) iAnimationIndex));	
 			return isDone;
@@ -816,17 +816,16 @@ public class AvatarLantanoBuilder : Pawn {
 
         if (vis.GetSlot(0) == AvatarSlot.Num_BodyParts)
         {
-            // Equipping a weapon of the category already shown returns here. The current weapon
-            // model stays in place and the animations are not reloaded.
-            if (currentGunCategory != GunAnimationCategory.NOT_A_GUN && currentGunCategory == vis.GetAnimationCategory())
+            // Equipping a weapon of the category already shown skips the animation reload; the
+            // new weapon model is still attached below.
+            if (!(currentGunCategory != GunAnimationCategory.NOT_A_GUN && currentGunCategory == vis.GetAnimationCategory()))
             {
-                return;
-            }
-            currentGunCategory = vis.GetAnimationCategory();
+                currentGunCategory = vis.GetAnimationCategory();
 
-            // The category's enum name becomes WeaponCategory, so it is part of the animation set
-            // key.
-            loadAnimationsWithWeapon(vis.GetAnimationCategory().ToString());
+                // The category's enum name becomes WeaponCategory, so it is part of the animation set
+                // key.
+                loadAnimationsWithWeapon(vis.GetAnimationCategory().ToString());
+            }
         }
 
 		// With no primary model the slot is emptied. setMeshContent then refuses the null model,
