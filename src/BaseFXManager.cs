@@ -287,7 +287,6 @@ public class BaseFXManager
 
     public virtual void Shutdown()
     {
-        if( !CanUseFx() ) return;
         if( mFx != null )
         {
             // Every slot is destroyed and set to null. After this, StopAll and IsPlaying cannot be
