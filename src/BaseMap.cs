@@ -507,7 +507,7 @@ public class BaseMap : GluiScrollable
 				}
 			}
 		}
-		if (campaignIcons != null && campaignIcons.Count >= 1)
+		if (lastUnlockedIcon == null && campaignIcons != null && campaignIcons.Count >= 1)
 		{
 			lastUnlockedIcon = campaignIcons[campaignIcons.Count - 1];
 		}
