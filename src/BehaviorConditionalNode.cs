@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 // BehaviorConditionalNode
 //
@@ -138,20 +139,20 @@ public class BehaviorConditionalNode : BehaviorTaskNode
 
 
 /// <summary>
-/// Arguments are parsed with Convert.ToSingle under the current culture. A null argument, as when
+/// Arguments are parsed with Convert.ToSingle under the invariant culture. A null argument, as when
 /// an XML attribute is absent, reads as 0.
 /// </summary>
 public class FloatConditionalTest : IBehaviorConditionalNodeTest {
     public bool Test(object property, BehaviorConditionalNode.CompareOperation op, string Arg1, string Arg2)
     {
-        float Value = Convert.ToSingle(property);
-        float Op1 = Convert.ToSingle(Arg1);
-        float Op2 = Convert.ToSingle(Arg2);
+        float Value = Convert.ToSingle(property, CultureInfo.InvariantCulture);
+        float Op1 = Convert.ToSingle(Arg1, CultureInfo.InvariantCulture);
+        float Op2 = Convert.ToSingle(Arg2, CultureInfo.InvariantCulture);
 
         // Compare
         switch (op)
         {
-            // Each test puts Arg1 on the left and the property value on the right. Equal uses
+            // Each test puts the property value on the left and Arg1 on the right. Equal uses
             // exact float equality.
             case BehaviorConditionalNode.CompareOperation.Equal:
                 if (Value == Op1)
@@ -160,19 +161,19 @@ public class FloatConditionalTest : IBehaviorConditionalNodeTest {
                 }
                 break;
             case BehaviorConditionalNode.CompareOperation.EqualToOrGreaterThan:
-                if (Op1 >= Value)
+                if (Value >= Op1)
                     return true;
                 break;
             case BehaviorConditionalNode.CompareOperation.EqualToOrLessThan:
-                if (Op1 <= Value)
+                if (Value <= Op1)
                     return true;
                 break;
             case BehaviorConditionalNode.CompareOperation.GreatherThan:
-                if (Op1 > Value)
+                if (Value > Op1)
                     return true;
                 break;
             case BehaviorConditionalNode.CompareOperation.LessThan:
-                if (Op1 < Value)
+                if (Value < Op1)
                     return true;
                 break;
             case BehaviorConditionalNode.CompareOperation.Not:
