@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// BehaviorTreeLoader:
@@ -64,6 +65,11 @@ public class BehaviorTreeLoader : Singleton<BehaviorTreeLoader> {
 					BehaviorTaskNode parent = stackParents.Peek();
 					tree.AddNode(parent, newNode);
 					stackParents.Push(newNode); // Store this for a later lookup
+				}
+				// A self-closing element has no end tag, so it is closed here.
+				if (xTreeXML.IsEmptyElement)
+				{
+					stackParents.Pop();
 				}
 				break;
 			}
@@ -140,16 +146,16 @@ public class BehaviorTreeLoader : Singleton<BehaviorTreeLoader> {
         float tempFloat = 0;
         // TryParse leaves 0 for a missing or unparsable attribute, so absent numbers read as 0.
         // Missing texts stay null.
-        float.TryParse( xIn.GetAttribute( "fValue1" ) , out tempFloat );
+        float.TryParse( xIn.GetAttribute( "fValue1" ) , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out tempFloat );
         node.fValues[0] = tempFloat;
 
-        float.TryParse( xIn.GetAttribute( "fValue2" ) , out tempFloat );
+        float.TryParse( xIn.GetAttribute( "fValue2" ) , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out tempFloat );
         node.fValues[1] = tempFloat;
 
-        float.TryParse( xIn.GetAttribute( "fValue3" ) , out tempFloat );
+        float.TryParse( xIn.GetAttribute( "fValue3" ) , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out tempFloat );
         node.fValues[2] = tempFloat;
 
-        float.TryParse( xIn.GetAttribute( "fValue4" ) , out tempFloat );
+        float.TryParse( xIn.GetAttribute( "fValue4" ) , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out tempFloat );
         node.fValues[3] = tempFloat;
 
         // Import Integer Values
