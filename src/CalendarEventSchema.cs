@@ -333,6 +333,17 @@ public class CalendarEventSchema
     {
         DateTime currentLocalTime = ServerTime.GetCurrentLocalTime();
         StartTime = new DateTime( currentLocalTime.Year, currentLocalTime.Month, currentLocalTime.Day, hourOfDay, 0, 0 );
+
+        // Yesterday's occurrence may still be running past midnight.
+        if( currentLocalTime < _startTime )
+        {
+            DateTime prevDayStart = _startTime.AddDays( -1 );
+            DateTime prevDayEnd = prevDayStart + new TimeSpan( lengthInHours, 0, 0 );
+            if( currentLocalTime >= prevDayStart && currentLocalTime < prevDayEnd )
+            {
+                StartTime = prevDayStart;
+            }
+        }
     }
 
     private void calculateWeekly()
