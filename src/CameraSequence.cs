@@ -81,8 +81,8 @@ public class CameraSequence : SceneObject
 			GameObject goLoadedResource = null;
 			
 			AISchema currentAI = Singleton<CombatContextManager>.Instance.CurrentAIData;				
-			// Both failure branches below only log and leave mRail unset. The start handler and
-			// the update read mRail, so the sequence needs a valid rail.
+			// Both failure branches below only log and leave mRail unset. The start handler then
+			// ends the sequence at once.
 			mstrRailAssetPath = DataBundleRuntime.Instance.GetValue<string>(typeof(AISchema), "AI",  currentAI.AIName, "IntroCameraRailPrefab", true);
 			if( !String.IsNullOrEmpty(mstrRailAssetPath) )
 			{
@@ -217,6 +217,12 @@ public class CameraSequence : SceneObject
 		// listen.
 		if( szCameraEv.mType != mType )
 		{
+			return;
+		}
+
+		if( mRail == null )
+		{
+			GameEventBroker.Instance.OnEvent( this, new CameraSequenceDoneEventData( this ) );
 			return;
 		}
 
