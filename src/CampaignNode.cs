@@ -127,6 +127,7 @@ public class CampaignNode
                 {
                     children.Add( child );
                     bSecondBranch = true;
+                    continue;
                 }
             }
 
