@@ -642,7 +642,7 @@ public class CombatContextManager : Singleton<CombatContextManager>
 
             // The first region is always unlocked; each later one only if the previous is
             // complete. Complete, complete, incomplete, X marks the third as latest unlock and
-            // locks X. IsLatestUnlock is only ever set here, never cleared.
+            // locks X. IsLatestUnlock is only ever set here, and cleared on every other region.
             bool isUnlocked = true;
             int id = 0;
             foreach (RegionData campaignRegion in campaignManager.FullRegionDataList)
@@ -651,10 +651,7 @@ public class CombatContextManager : Singleton<CombatContextManager>
                 campaignRegion.MapIndex = id;
 
                 //if this region is unlocked but not complete
-                if (isUnlocked && !campaignRegion.IsComplete)
-                {
-                    campaignRegion.IsLatestUnlock = true;
-                }
+                campaignRegion.IsLatestUnlock = isUnlocked && !campaignRegion.IsComplete;
                 isUnlocked = campaignRegion.IsComplete;
                 id++;
             }
