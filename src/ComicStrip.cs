@@ -163,7 +163,7 @@ public class ComicStrip
 				return;
 			}
 			
-			mfAnimationTimer += GameTimeManager.GetGlobalDeltaTime();
+			mfAnimationTimer += GameTimeManager.GetGlobalDeltaTime() * mAnimPlayer.currAnimSpeed;
 		}
 	}
 
