@@ -42,6 +42,7 @@ public class DynamicAnimationLoader : DynamicAnimationLoader_Base
             {
                 if( AnimRefCount[animName] > 0 )
                 {
+                    AnimRefCount[animName]++;
                     --targetLoads;
                     continue;
                 }
@@ -49,9 +50,8 @@ public class DynamicAnimationLoader : DynamicAnimationLoader_Base
 
             string animPath = AnimationObjectPath( animName );;
 
-            // Loading is synchronous, so the counter returns to zero within each iteration. As a
-            // result, onLoaded runs once per name loaded here, and never for an empty list or a
-            // list where every name is skipped.
+            // Loading is synchronous, so the counter returns to zero within each iteration.
+            // onLoaded runs once, after every name in the list has been handled.
             loadingAnims++;
 
             {
@@ -67,13 +67,10 @@ public class DynamicAnimationLoader : DynamicAnimationLoader_Base
                 else
                 {
                     AttachAnimation(animObj);
+                    AnimRefCount[animName] = 1;
                 }
                 
                 loadingAnims--;
-                if( null != onLoaded && loadingAnims <= 0)
-                {
-                    onLoaded();
-                }
 
                 if( loadingAnims < 0 )
                 {
@@ -83,6 +80,11 @@ public class DynamicAnimationLoader : DynamicAnimationLoader_Base
                 // The asset is released only after its clips have been added to the target.
                 BundleLoader.UnloadAsset( animPath );
             }
+        }
+
+        if( null != onLoaded && loadingAnims <= 0)
+        {
+            onLoaded();
         }
     }
 
@@ -124,6 +126,10 @@ public class DynamicAnimationLoader : DynamicAnimationLoader_Base
 
         foreach( string animName in animNameList )
         {
+            if( AnimRefCount.ContainsKey( animName ) && --AnimRefCount[animName] > 0 )
+            {
+                continue;
+            }
             DetachAnimation( animName );
         }
     }
