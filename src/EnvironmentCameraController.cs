@@ -158,9 +158,10 @@ public class EnvironmentCameraController : SingletonMonoBehaviour<EnvironmentCam
 	//Used by PlayerUprightWatcher to test if the player is upright in a goal
 	public bool TestIfUpright()
 	{
-		// In gyro mode, reading input also advances the gyro integration by one step. pointingDown
-		// is whatever the last rotate step stored.
-		GetPlayerInput(true);
+		// Gyro input is not read here, as reading it advances the gyro integration by one step.
+		// pointingDown is whatever the last rotate step stored.
+		if (currentControls != EControls.Gyro)
+			GetPlayerInput(true);
 		
 		Debug.Log("Testing if upright!  Answer: " + (!pointingDown));
 		
@@ -287,8 +288,8 @@ public class EnvironmentCameraController : SingletonMonoBehaviour<EnvironmentCam
 	// go beyond X and Y movement
 	void FixedUpdate()
 	{
-		//Be sure we don't attempt to move while input is disabled
-		if (controlsDisabled)
+		//Be sure we don't attempt to move while input is disabled or before Start has set up the camera
+		if (controlsDisabled || cameraTransform == null)
 		{
 			return;
 		}
