@@ -180,7 +180,7 @@ public class FightData : ICampaignDataNode
 			{
 				// Matches by save key rather than by reference.
 				int myIndex = regionManager.FightDataList.FindIndex(obj => obj.saveData.SaveDictionaryKey == saveData.SaveDictionaryKey);
-				for(int i = myIndex; i < regionManager.FightDataList.Count; i++)
+				for(int i = myIndex; i >= 0 && i < regionManager.FightDataList.Count; i++)
 				{
 					if(regionManager.FightDataList[i].IsBossFight)
 					{
