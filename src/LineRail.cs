@@ -166,6 +166,12 @@ public class LineRail : Rail
 	{
 		t = Mathf.Clamp (t, 0.0f, 1.0f);
 		float fLengthCheck = mTotalLength * t;
+
+		// at the very beginning just return the first locator's rotation
+		if (t == 0.0f)
+		{
+			return mSegments[0].mLocators[0].transform.rotation;
+		}
 		
 		Segment SegmentWeNeed = null;
 		foreach (Segment s in mSegments)
