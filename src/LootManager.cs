@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -187,12 +188,14 @@ public class LootManager
 
                             itemDrop = itemTable.PickOne();
 
-                            // Past 10 links this logs an error on every further pass.
+                            // Past 10 links this logs an error and this attempt drops nothing.
                             if (iterations > 10)
                             {
                                 Debug.LogError(
                                     "Checked way too many table links something is wrong with the loot references for: " +
                                     dropTableRecord);
+                                itemDrop = null;
+                                break;
                             }
                         }
                     }
@@ -624,7 +627,7 @@ public class LootManager
                 {
                     // Calculate the item level
                     float operand = 0f;
-                    if (float.TryParse(matchOperand.Value, out operand))
+                    if (float.TryParse(matchOperand.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out operand))
                     {
                         switch (matchOperator.Value)
                         {
