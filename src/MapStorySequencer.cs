@@ -231,7 +231,7 @@ public class MapStorySequencer : Singleton<MapStorySequencer>
 		if(mContextInformation == null || mContextInformation.strName.ToLower() != strName.ToLower())
 			mContextInformation = new ContextInformation(strName);
 			
-		if(mContextInformation == null)
+		if(mContextInformation == null || !mContextInformation.HasValidData)
 			return;
 		
 		// The comic strip joins the set before the chain starts so PresentComicStrip can spawn it.
