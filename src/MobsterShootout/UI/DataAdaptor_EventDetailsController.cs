@@ -121,9 +121,9 @@ namespace MobsterShootout.UI
                         GoToEventButton.gameObject.SetActive(false);
                     }
                 }
-                else if (CalendarEvent.TimeRemaining.TotalSeconds <= 0)
+                else if (CalendarEvent.TimeUntil.TotalSeconds > 0)
                 {
-                    // Zero or negative TimeRemaining is shown as coming soon. Update switches to
+                    // A positive TimeUntil is shown as coming soon. Update switches to
                     // running once TimeUntil reaches zero.
                     ComingSoon = true;
                     this.TimerText.Text = string.Format(StringUtils.GetStringFromStringTag("Engergy_Start"), UIUtilities.FormatShortTimeSpan(CalendarEvent.TimeUntil));
@@ -133,9 +133,22 @@ namespace MobsterShootout.UI
                         GoToEventButton.gameObject.SetActive(false);
                     }
                 }
+                else if (CalendarEvent.TimeRemaining.TotalSeconds <= 0)
+                {
+                    Ended = true;
+                    TimerText.Text = StringUtils.GetStringFromStringTag("event_end");
+                    if (GoToEventButton != null)
+                    {
+                        GoToEventButton.gameObject.SetActive(false);
+                    }
+                }
                 else
                 {
                     this.TimerText.Text = string.Format(StringUtils.GetStringFromStringTag("time_left"), UIUtilities.FormatTimeSpan(CalendarEvent.TimeRemaining));
+                    if (GoToEventButton != null)
+                    {
+                        GoToEventButton.gameObject.SetActive(true);
+                    }
                 }
             }
 
