@@ -238,7 +238,7 @@ namespace MobsterShootout.UI
 
         /// <summary>
         /// Called from SetData and every frame. While upgrading it shows the countdown; once done,
-        /// it refreshes through SetData and shows the item popup.
+        /// it refreshes the displayed data and shows the item popup.
         /// </summary>
         public void UpdateTimerState()
         {
@@ -262,7 +262,7 @@ namespace MobsterShootout.UI
                 else if (this.CombatItem.DoneUpgrading)
                 {
                     //refresh the displayed data, in case we leveled up
-                    this.SetData(this.CombatItem);
+                    this.DisplayItemData();
                     this.TimerBlock.SetActive(false);
 
                     SingletonMonoBehaviour<Popup_RepeatableBase<CombatItemData>>.Instance.ShowItem(this.CombatItem);
