@@ -179,9 +179,9 @@ namespace MobsterShootout.UI
 
 		private void CheckForNewEvents()
 		{
-			// Skipped when local time is unknown (MinValue) or an update is running. In those
-			// cases the last-check timestamp is not advanced either.
-			if (Singleton<CombatContextManager>.Instance.EventsDisabled || ServerTime.GetCurrentLocalTime() == DateTime.MinValue || GameSpecificUpdateManager.UpdateActive)
+			// Skipped when local time is unknown (MinValue), an update is running or the save is not
+			// pulled yet. In those cases the last-check timestamp is not advanced either.
+			if (Singleton<CombatContextManager>.Instance.EventsDisabled || ServerTime.GetCurrentLocalTime() == DateTime.MinValue || GameSpecificUpdateManager.UpdateActive || !SaveData.Instance.DidFirstPull)
 			{
 				return;
 			}
