@@ -47,7 +47,7 @@ public class MultiSceneObject : SceneObject
 		
 		foreach (SceneObject sy in sceneObjects)
 		{
-			sy.PostInitialize();
+			if (sy != null) sy.PostInitialize();
 		}
 	}
 	
@@ -59,7 +59,7 @@ public class MultiSceneObject : SceneObject
 			{
 				// Children are shut down before base.Shutdown destroys this object's own
 				// GameObject.
-				sy.Shutdown();
+				if (sy != null) sy.Shutdown();
 			}
 		}
 
@@ -78,7 +78,7 @@ public class MultiSceneObject : SceneObject
 		{
 			// Children go through OnUpdate, so each child's own initialised, enabled and paused
 			// checks still apply.
-			sy.OnUpdate();
+			if (sy != null) sy.OnUpdate();
 		}
 	}
 }
