@@ -334,6 +334,9 @@ public class PlayerCharacter : Character
 		
 		gun.CreateVisuals();
 		gun.InitializeStateMachine();
+
+		gunGlowEvent = new GunGlowEvent(gun.GunModel(), "_GlowFade", "_GlowScale", gun.VisualsDataRecord().GlowT0FadeValue, gun.VisualsDataRecord().GlowTHalfFadeValue, gun.VisualsDataRecord().GlowT0ScaleValue, gun.VisualsDataRecord().GlowTHalfScaleValue, gun.VisualsDataRecord().GlowFadeInOutTime, gun.VisualsDataRecord().GlowPeriodStart, gun.VisualsDataRecord().GlowPeriodEnd);
+		ProceduralShaderManager.PostShaderEvent(gunGlowEvent);
 	}
 
 	public PlayerGun GetGun()
@@ -602,7 +605,7 @@ public class PlayerCharacter : Character
 			float lifeSteal = SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues(SpecialModifierNamesEnum.LifeSteal).ValueA;
 			// With the SetHealth delta convention, positive means the AI lost health, e.g. 40 lost
 			// at 0.1 life steal heals the player 4.
-			if (lifeSteal > 0 && healthModEvent.DeltaHealth > 0.0f)
+			if (lifeSteal > 0 && healthModEvent.DeltaHealth > 0.0f && IsAlive())
 			{
 				float fDelta = healthModEvent.DeltaHealth * lifeSteal;
 
