@@ -287,7 +287,11 @@ public class PlayerGun : Gun
             // -1 means the value has not been read yet. If it is still -1 after the lookup, 9 is
             // used, and the lookup is tried again on the next access.
             if (mPelletRandomSeedRate == -1)
+            {
                 SingletonSpawningMonoBehaviour<DesignerVariables>.Instance.TryGetVariable<int>("GunDesignerVariables", "PelletRandomSeedRate", out mPelletRandomSeedRate);
+                if (mPelletRandomSeedRate == 0)
+                    mPelletRandomSeedRate = -1;
+            }
             return mPelletRandomSeedRate == -1 ? 9 : mPelletRandomSeedRate;
         }
     }
