@@ -17,6 +17,7 @@ public class SaveTexture : MonoBehaviour
 		tex2d.ReadPixels(new Rect(0.0f, 0.0f, renderTexture.width, renderTexture.height), 0, 0);
 		tex2d.Apply();
 		byte[] bytes = tex2d.EncodeToPNG();
+		Destroy(tex2d);
 		using (System.IO.FileStream fileStream =
 			System.IO.File.Create(Application.dataPath + "/Test.png"))
 		{
