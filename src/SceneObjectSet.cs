@@ -95,7 +95,10 @@ public class SceneObjectSet : MonoBehaviour
 	{
         foreach (SceneObject soBase in sceneObjects)
 		{
-			soBase.Enable(bEnable);
+			if (soBase != null)
+			{
+				soBase.Enable(bEnable);
+			}
 		}
 	}
 }
