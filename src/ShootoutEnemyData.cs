@@ -32,7 +32,7 @@ public class ShootoutEnemyData : MonoBehaviour
     private string[] field;
     private bool[] ready;
     /// <summary>
-    /// Starts true, and Reset sets it back to true.
+    /// Starts true, and Reset sets it to false until the opponent reports its level loaded.
     /// </summary>
     private bool levelLoaded = true;
     #endregion Private Fields
@@ -55,7 +55,7 @@ public class ShootoutEnemyData : MonoBehaviour
         // Only the ready flags and levelLoaded are reset. Field strings keep their last values.
         int numFields = Enum.GetNames( typeof(FieldName) ).Length;
         ready = new bool[numFields];
-        levelLoaded = true;
+        levelLoaded = false;
     }
 
     /**
