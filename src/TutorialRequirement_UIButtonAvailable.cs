@@ -20,9 +20,9 @@ public class TutorialRequirement_UIButtonAvailable : TutorialRequirement {
     }
 
     public override void HandleAction(string action, GameObject sender, object data) {
-        if (!Active && CheckForButtonAvailability()) {
+        if (CheckForButtonAvailability()) {
             framesEnabled++;
-            if (framesEnabled >= framesEnabledNecessary) {
+            if (!Active && framesEnabled >= framesEnabledNecessary) {
                 Activate();
             }
         } else {
@@ -35,9 +35,9 @@ public class TutorialRequirement_UIButtonAvailable : TutorialRequirement {
         // Once the menu check fails, Update stops checking. Only HandleAction can run the check
         // again and restore correctMenu.
         if (correctMenu) {
-            if (!Active && CheckForButtonAvailability()) {
+            if (CheckForButtonAvailability()) {
                 framesEnabled++;
-                if (framesEnabled >= framesEnabledNecessary) {
+                if (!Active && framesEnabled >= framesEnabledNecessary) {
                     Activate();
                 }
             } else {
