@@ -371,6 +371,7 @@ public class TutorialStep : TutorialComponent {
 
         bool listMatches = false;
         foreach (TutorialTriggerSchema schema in triggerSchemas) {
+            listMatches = false;
             foreach (TutorialTrigger trigger in triggers.list) {
                 if (schema != null && trigger.UsesSchema(schema)) {
                     listMatches = true;
@@ -415,6 +416,7 @@ public class TutorialStep : TutorialComponent {
 
         bool listMatches = false;
         foreach (TutorialRequirementSchema schema in reqSchemas) {
+            listMatches = false;
             foreach (TutorialRequirement req in reqs.list) {
                 if (schema != null && req.UsesSchema(schema)) {
                     listMatches = true;
@@ -481,6 +483,7 @@ public class TutorialStep : TutorialComponent {
 
         bool listMatches = false;
         foreach (TutorialCompletionCriteriaSchema schema in criteriaSchemas) {
+            listMatches = false;
             foreach (TutorialCompletionCriteria crit in criterium.list) {
                 if (schema != null && crit.UsesSchema(schema)) {
                     listMatches = true;
