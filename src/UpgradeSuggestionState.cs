@@ -42,6 +42,11 @@ public class UpgradeSuggestionState : ProgressionState
 
         int iTotalLossesInARow = SaveData.Instance.playerSave.TotalLossesInARow;
 
+        if (iTotalLossesInARow < iLastTriggerLoss)
+        {
+            iLastTriggerLoss = -1;
+        }
+
         // Fires at each multiple of the limit. With a limit of 3 that is 3, 6, 9 losses.
         // Remembering the last count stops re-entering the map from re-arming it without a new
         // loss.
@@ -92,6 +97,7 @@ public class UpgradeSuggestionState : ProgressionState
         if (SaveData.Instance.playerSave.TotalLossesInARow <= 0)
         {
             bCanInvoke = false;
+            iLastTriggerLoss = -1;
         }
 
         if (!SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsTutorialBranchComplete("UpgradeTutorial"))

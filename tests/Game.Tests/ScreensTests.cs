@@ -62,6 +62,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ThreeLossesInARowSuggestAnUpgradeOnTheFightsMapAndANewStreakSuggestsItAgain()
+		{
+			Boot();
+			Run("call TutorialManager CompleteAllBranches");
+			SaveData.Instance.playerSave.TotalLossesInARow = 3;
+			Assert.Contains("HeaderText: Need more power?", Run("action RegionIcon", "wait 6", "screen"));
+			// A win ends the streak; three losses after it make a new one.
+			SaveData.Instance.playerSave.TotalLossesInARow = 0;
+			Assert.DoesNotContain("Popup_Generic", Run("action Popup_Back", "action Menu_EnterMap_Request", "wait 2", "action RegionIcon", "wait 3", "screen"));
+			SaveData.Instance.playerSave.TotalLossesInARow = 3;
+			Assert.Contains("HeaderText: Need more power?", Run("action Menu_EnterMap_Request", "wait 2", "action RegionIcon", "wait 3", "screen"));
+		}
+
+		[Fact]
 		public void FightButtonSpendsEnergyAndLoadsTheFightsScene()
 		{
 			Boot();
