@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class XPRewardManager
 {
@@ -75,7 +76,7 @@ public class XPRewardManager
 			DesignerVariablesSchema failScalarSchema = DataBundleRuntime.Instance.InitializeRecord<DesignerVariablesSchema>("DesignerVariables", "ChallengeFailXPScalar");
 			// The fail scalar is a string parsed with float.Parse, which throws on text it cannot
 			// parse. The int cast truncates: 45 XP at 0.5 gives 22.
-			xp = (int)(xp * float.Parse(failScalarSchema.A));
+			xp = (int)(xp * float.Parse(failScalarSchema.A, CultureInfo.InvariantCulture));
 		}
 	}
 
