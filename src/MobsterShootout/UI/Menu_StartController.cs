@@ -149,18 +149,18 @@ namespace MobsterShootout.UI
 			{
 				current.calculateStartAndEnd();
 			}
-			bool flag = this.PopulateEventScrollList();
+			bool showingItems = this.PopulateEventScrollList();
 			this.CheckForNewEvents();
 			// Removing this key stops Update from calling OnSafeEnable again every frame.
 			SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.Remove("RefreshStartMenuController");
 			if (this.EventsNotificationObject != null)
 			{
-				this.EventsNotificationObject.SetActive(flag);
+				this.EventsNotificationObject.SetActive(showingItems);
 			}
 			// The localized logo shows only when the list is empty. Any listed item hides it.
 			if (this.BrandingArt != null)
 			{
-				if (!flag)
+				if (!showingItems)
 				{
 					Texture2D localizedLogoTexture = UIUtilities.GetLocalizedLogoTexture();
 					if (localizedLogoTexture)
@@ -251,9 +251,9 @@ namespace MobsterShootout.UI
 			}
 			// counter runs across both passes, so upcoming banners are numbered after the active
 			// ones.
-			int num = 0;
-			this.AddItems(ref num, ref result, (CalendarEventSchema c) => c.IsActive);
-			this.AddItems(ref num, ref result, (CalendarEventSchema c) => c.IsComingSoon);
+			int counter = 0;
+			this.AddItems(ref counter, ref result, (CalendarEventSchema c) => c.IsActive);
+			this.AddItems(ref counter, ref result, (CalendarEventSchema c) => c.IsComingSoon);
 			if (result)
 			{
 				// One extra spacing is added once after the last item.
