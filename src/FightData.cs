@@ -43,11 +43,11 @@ public class FightData : ICampaignDataNode
 		get 
 		{
 			// Campaign fights use the campaign's global tier, while event fights use the current
-			// region's tier. regionManager[0] must be the CampaignRegionManager, or the as-cast
+			// region's tier. regionManager[Campaign] must be the CampaignRegionManager, or the as-cast
 			// yields null.
 			if(regionData.EventSchema == null)
 			{
-				CampaignRegionManager campaignMgr = Singleton<CombatContextManager>.Instance.regionManager[0] as CampaignRegionManager;
+				CampaignRegionManager campaignMgr = Singleton<CombatContextManager>.Instance.regionManager[(int)CombatContextManager.CombatContext.Campaign] as CampaignRegionManager;
 				return campaignMgr.MaxRegionDifficultyTierReached;
 			}
 			else

@@ -66,7 +66,7 @@ namespace MobsterShootout.UI
 
 		private void Awake()
 		{
-			EventRegionManager eventRegionManager = Singleton<CombatContextManager>.Instance.regionManager[1] as EventRegionManager;
+			EventRegionManager eventRegionManager = Singleton<CombatContextManager>.Instance.regionManager[(int)CombatContextManager.CombatContext.Event] as EventRegionManager;
 			this.loadedEvents = eventRegionManager.CalendarEventRecords;
 			// List.Sort reorders in place, highest sortPriority first (y is compared to x). Both
 			// list passes and the new-events check follow this order.
@@ -268,7 +268,7 @@ namespace MobsterShootout.UI
 		/// </summary>
 		private void AddItems(ref int counter, ref bool showingItems, Menu_StartController.CalendarCheckDelegate checkDelegate)
 		{
-			RegionData lastSelectedRegion = Singleton<CombatContextManager>.Instance.regionManager[1].LastSelectedRegion;
+			RegionData lastSelectedRegion = Singleton<CombatContextManager>.Instance.regionManager[(int)CombatContextManager.CombatContext.Event].LastSelectedRegion;
 			foreach (CalendarEventSchema current in this.loadedEvents)
 			{
 				if (!checkDelegate(current))
