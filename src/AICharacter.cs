@@ -264,7 +264,7 @@ public class AICharacter : NonPlayableCharacter
 
         SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(this, new CameraSequenceStopEventData(CameraSequence.CameraSequenceType.BossIntroCamera));
         SingletonMonoBehaviour<ComicStripManager>.Instance.Stop("Shootout", "OnEnemyIntro");
-        SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(this, new ShootoutHUDEventData(2, true));
+        SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(this, new ShootoutHUDEventData(ShootoutHUDEventData.EUIComponents.kHealthBar, true));
 
         // Reenable gun and environment cameras early.
         SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(this, new CameraEnablerEventData(CameraEventData.CameraType.Environment, true));
