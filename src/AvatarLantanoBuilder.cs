@@ -33,8 +33,8 @@ public class AvatarLantanoBuilder : Pawn {
     private float currentAlpha = 1; //current opacity of the model
 
     // Info for loading clothing models
-	private ObjectBaseVisuals[] ActiveClothes = new ObjectBaseVisuals[11];
-	private string[] ActualModelTableKey = new string[11];
+	private ObjectBaseVisuals[] ActiveClothes = new ObjectBaseVisuals[(int)AvatarSlot.NUM];
+	private string[] ActualModelTableKey = new string[(int)AvatarSlot.NUM];
 
     /// <summary>
     /// Set once the skeleton's Animation has been handed to animPlayer.
@@ -573,7 +573,7 @@ public class AvatarLantanoBuilder : Pawn {
 			if(avatarFrame != null)
 			{
 				// Send remove part events for all parts so items are un-equipped properly
-				for(int i=0; i<11; i++)
+				for(int i=0; i<(int)AvatarSlot.NUM; i++)
 				{
 					RemovePart((AvatarSlot)i);
 				}
@@ -812,7 +812,7 @@ public class AvatarLantanoBuilder : Pawn {
 
         //ensure the models are built
         if (ActualModelTableKey.GetLength(0) == 0)
-            ActualModelTableKey = new string[11];
+            ActualModelTableKey = new string[(int)AvatarSlot.NUM];
 
         if (vis.GetSlot(0) == AvatarSlot.Num_BodyParts)
         {
@@ -866,7 +866,7 @@ public class AvatarLantanoBuilder : Pawn {
     public bool setMeshContent(AvatarSlot slot, GameObject pieceResource, float scale)
     {
         //Set Mesh
-        if ((int)slot >= 11 || pieceResource == null)
+        if ((int)slot >= (int)AvatarSlot.NUM || pieceResource == null)
             return false;
 
         return setMesh(slot, pieceResource, scale);
@@ -882,7 +882,7 @@ public class AvatarLantanoBuilder : Pawn {
     public bool setMesh(AvatarSlot slot, string pieceResourcePath, float scale)
     {
         //Set Mesh
-        if ((int)slot >= 11 || pieceResourcePath.Length == 0)
+        if ((int)slot >= (int)AvatarSlot.NUM || pieceResourcePath.Length == 0)
             return false;
 
         // The path is relative to a Resources folder; an asset that is missing or not a GameObject
@@ -1168,19 +1168,19 @@ public class AvatarLantanoBuilder : Pawn {
 
         public SkeletonData()
         {
-            attachPoints = new Transform[11];
+            attachPoints = new Transform[(int)AvatarSlot.NUM];
         }
 
         public void setAttachPoint(AvatarSlot slot, Transform transform)
         {
             // Slots 11 and up are ignored on set and return null on get.
-            if ((int)slot < 11)
+            if ((int)slot < (int)AvatarSlot.NUM)
                 attachPoints[(int)slot] = transform;
         }
 
         public Transform getAttachPoint(AvatarSlot slot)
         {
-            if ((int)slot < 11)
+            if ((int)slot < (int)AvatarSlot.NUM)
                 return attachPoints[(int)slot];
             return null;
         }
