@@ -25,7 +25,7 @@ public class AvatarLantanoBuilder : Pawn {
     private List<DataBundleRecordHandle<AvatarVisualsSchema>> loadedItems = new List<DataBundleRecordHandle<AvatarVisualsSchema>>();
 
     // data for animations
-    private AvatarAnimationSchema[] animations = new AvatarAnimationSchema[56];
+    private AvatarAnimationSchema[] animations = new AvatarAnimationSchema[(int)AvatarAnimationEnum.COUNT];
 	private bool bBuilding = false;
 	private bool opaque = true; // the currently displayed model is opaque
     private bool attemptToPlayIdle = true;
@@ -494,7 +494,7 @@ public class AvatarLantanoBuilder : Pawn {
             if (inMenu)
             {
                 // In the menu, only the row whose enum value is 0 is stored and loaded.
-                if (animation.name == 0)
+                if (animation.name == AvatarAnimationEnum.safehouse_idle)
                 {
                     animations[(int)animation.name] = animation;
                     animList.Add(animation.animation);
@@ -779,14 +779,14 @@ public class AvatarLantanoBuilder : Pawn {
             // need to do the same checks
             if (IsAvatarTransformSafe() && IsAnimationPlayerSafe() && animationPlayer.isPlaying)
             {
-                for (int i = 0; i < 56; i++)
+                for (int i = 0; i < (int)AvatarAnimationEnum.COUNT; i++)
                 {
                     if (animationPlayer.IsPlaying(getAnimationName((AvatarAnimationEnum)i)))
                     {
                         // In combat, any set animation except index 20 counts as playing; in the
                         // menu only index 20 counts.
-                        if (!inMenu && i != 20 ||
-                            inMenu && i == 20)
+                        if (!inMenu && i != (int)AvatarAnimationEnum.portrait_idle ||
+                            inMenu && i == (int)AvatarAnimationEnum.portrait_idle)
                         {
                             // Latched: once true, later calls return early without checking, until
                             // loadAnimations clears playingAnim.
