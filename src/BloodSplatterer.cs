@@ -45,12 +45,12 @@ public class BloodSplatterer : MonoBehaviour
 	/// </summary>
 	public void Splatter()
 	{
-		GameObject goGUICamera = GameObject.Find("GUICamera") as GameObject;
+		GameObject goGUICamera = GameObject.Find("GUICamera");
 		if ( goGUICamera == null )
 		{
 			return;
 		}
-		Camera camGUI = goGUICamera.GetComponent<Camera>() as Camera;
+		Camera camGUI = goGUICamera.GetComponent<Camera>();
 		if ( camGUI == null )
 		{
 			return;
@@ -66,7 +66,7 @@ public class BloodSplatterer : MonoBehaviour
 			if ( splatterObj != null )
 			{
 				m_splatterObjs.Add(splatterObj);
-				BloodFader fader = splatterObj.GetComponent<BloodFader>() as BloodFader;
+				BloodFader fader = splatterObj.GetComponent<BloodFader>();
 				if ( fader != null )
 				{
 					// FaderData is a class, so every spawned fader shares this one instance.
