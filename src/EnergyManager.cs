@@ -29,7 +29,7 @@ public class EnergyManager : SingletonSpawningMonoBehaviour<EnergyManager>
 
 	private static void UpdateEnergy_AutoRegen()
     {
-		int currentEnergy = (int) SaveData.Instance.Energy;
+		int currentEnergy = SaveData.Instance.Energy;
 
 		// Skipped while the server time is unknown, which is reported as DateTime.MinValue.
 		if(currentEnergy < maxEnergy && ServerTime.GetCurrentUTCTime() != DateTime.MinValue)

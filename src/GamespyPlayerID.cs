@@ -42,7 +42,7 @@ public struct GamespyPlayerID
 
     public override int GetHashCode()
     {
-        return (int) id;
+        return id;
     }
 
     /// <summary>
