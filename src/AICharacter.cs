@@ -234,8 +234,7 @@ public class AICharacter : NonPlayableCharacter
 
     public bool IsPlayingFancyIntroAnimation()
     {
-        var bFancyIntro = mBlackBoard.Get<int>("playingfancyintroanimation");
-        return bFancyIntro == 1;
+        return mBlackBoard.Get<int>("playingfancyintroanimation") == 1;
     }
 
 	public bool CanSkipIntro()
@@ -317,8 +316,7 @@ public class AICharacter : NonPlayableCharacter
 
 	public override float GetHealth()
 	{
-        float fHealth = mBlackBoard.Get<float>("health");
-		return fHealth;
+		return mBlackBoard.Get<float>("health");
 	}
 
     protected override void SetHealth(float fHealth, HealthModificationContext healthContext = null)

@@ -55,8 +55,7 @@ public class AICharacterBlackBoard : BlackBoard
 
     public HitState GetHitState()
     {
-        HitState state = (HitState)Get<int>(PROP_HitState);
-        return state;
+        return (HitState)Get<int>(PROP_HitState);
     }
 
     public void SetHitRegion(CollisionRegionSchema region)
@@ -66,23 +65,19 @@ public class AICharacterBlackBoard : BlackBoard
 
     public CollisionRegionSchema GetHitRegion()
     {
-        CollisionRegionSchema Region = Get<CollisionRegionSchema>(PROP_HitRegon);
-        return Region;
+        return Get<CollisionRegionSchema>(PROP_HitRegon);
     }
 
     public void EnableMoving(bool bEnable)
     {
         // Booleans are kept as 1 or 0 for the same reason, and MovingIsEnabled treats only 1 as
         // enabled.
-        int bEnableInt = Convert.ToInt32(bEnable);
-        Set(PROP_CanMove, bEnableInt);
+        Set(PROP_CanMove, Convert.ToInt32(bEnable));
     }
 
     public bool MovingIsEnabled()
     {
-        bool bEnable = (Get<int>(PROP_CanMove) == 1);
-
-        return bEnable;
+        return (Get<int>(PROP_CanMove) == 1);
     }
 	
 	public void AddHeavyRoundAccuracyModifier( float additionalValue )

@@ -156,8 +156,7 @@ public class AvatarLantanoBuilder : Pawn {
 	{
 		if (animPlayer != null && IsAvatarTransformSafe() && IsAnimationPlayerSafe()) 
 		{
-			bool isDone = !(animationPlayer.IsPlaying(getAnimationName((AvatarAnimationEnum) iAnimationIndex)));	
-			return isDone;
+			return !(animationPlayer.IsPlaying(getAnimationName((AvatarAnimationEnum) iAnimationIndex)));
 		}
 		return true;
 	}
@@ -166,8 +165,7 @@ public class AvatarLantanoBuilder : Pawn {
 	{
 		if (animPlayer != null && IsAvatarTransformSafe() && IsAnimationPlayerSafe()) 
 		{
-			bool isDone = animationPlayer.IsPlaying(getAnimationName((AvatarAnimationEnum) iAnimationIndex));	
-			return isDone;
+			return animationPlayer.IsPlaying(getAnimationName((AvatarAnimationEnum) iAnimationIndex));
 		}
 		return false;
 	}
@@ -192,13 +190,9 @@ public class AvatarLantanoBuilder : Pawn {
     /// <returns>transform of the given bone.  returns null if no bone with such name exists.</returns>
     public override Transform GetBoneTransform(string strBoneName){
 
-        Transform bone = null;
-
         // This uses a case-insensitive prefix match, so "head" can also return a bone named
         // "Head_end" if that bone is reached first.
-        bone = findChildByName(strBoneName, avatarSkeleton.transform, true);
-
-        return bone;        
+        return findChildByName(strBoneName, avatarSkeleton.transform, true);
     }
 
     public GamespyPlayerID GamespyPlayerID

@@ -116,8 +116,7 @@ public class BehaviorTreeLoader : Singleton<BehaviorTreeLoader> {
 		Type type = mMapBehaviors[strType];
 		
 		// Every registered class needs a public constructor that takes just the name string.
-		BehaviorTaskNode createdNode = (BehaviorTaskNode) Activator.CreateInstance( type , strNodeName );
-		return createdNode;
+		return (BehaviorTaskNode) Activator.CreateInstance( type , strNodeName );
 	}
 	// While reading the XML file, import the attributes and values
 	public void ImportNodeAttributes( XmlReader xIn , BehaviorTaskNode node )

@@ -24,8 +24,7 @@ public class BlackBoard
         // missing key throws KeyNotFoundException, and T must match the stored type exactly:
         // Get<float> on a stored int throws InvalidCastException.
         name = name.ToLower();
-        T val = (T)mMapData[ name ];
-        return val;
+        return (T)mMapData[ name ];
     }
 	/// <summary>
 	/// Set the specified name and data.
