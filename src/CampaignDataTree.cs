@@ -38,7 +38,6 @@ public class CampaignDataTree
 
     public override String ToString()
     {
-        string str = mRoot.ToString();
-        return str;
+        return mRoot.ToString();
     }
 }

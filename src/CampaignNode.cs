@@ -137,8 +137,7 @@ public class CampaignNode
             }
         }
 
-        ICampaignDataNode[] childArray = children.ToArray();
-        return childArray;
+        return children.ToArray();
     }
 
     public override String ToString()

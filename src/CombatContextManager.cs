@@ -120,8 +120,7 @@ public class CombatContextManager : Singleton<CombatContextManager>
             DateTime currTime = ServerTime.GetCurrentLocalTime();
             // Start is inclusive and end exclusive: a check exactly at StartTime passes, one
             // exactly at EndTime fails.
-            bool result = (eventEndTime - currTime).TotalSeconds > 0 && (currTime - eventStartTime).TotalSeconds >= 0;
-            return result;
+            return (eventEndTime - currTime).TotalSeconds > 0 && (currTime - eventStartTime).TotalSeconds >= 0;
         }
     }
     #endregion
