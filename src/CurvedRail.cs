@@ -160,9 +160,7 @@ public class CurvedRail : Rail
 	
 	public float CalculateSegmentEndGlobalTValue(Segment s)
 	{
-		float fGlobalTAtEndPos = 0.0f;
-		fGlobalTAtEndPos = s.mEndLengthWorld / mTotalLength;
-		return fGlobalTAtEndPos;
+		return s.mEndLengthWorld / mTotalLength;
 	}
 	
 	public override float GetStartingTValue()

@@ -17,8 +17,7 @@ public class EnumLookupTable<T, U> : ICloneable
     {
         // MemberwiseClone gives the clone the same backing array, so writes through either copy
         // show in both.
-        EnumLookupTable<T, U> table = (EnumLookupTable<T, U>)base.MemberwiseClone();
-        return table;
+        return (EnumLookupTable<T, U>)base.MemberwiseClone();
     }
 
     public U this[T t]

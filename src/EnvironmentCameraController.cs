@@ -326,8 +326,7 @@ public class EnvironmentCameraController : SingletonMonoBehaviour<EnvironmentCam
 					float yawAcc	= v.x * horizontalMovementRateTiltAcc * -accInputScaleX + tiltXOffsetAcc * -accInputScaleX;
 					float pitchAcc	= v.y * verticalMovementRateTiltAcc * accInputScaleY + tiltYOffsetAcc * accInputScaleY;
 					
-					Quaternion outputAcc = Quaternion.Euler(new Vector3(pitchAcc, yawAcc, 0));
-				return outputAcc;
+					return Quaternion.Euler(new Vector3(pitchAcc, yawAcc, 0));
 				case EControls.Gyro:
 					return getGyro();
 				default:

@@ -185,7 +185,6 @@ public class GSPlayHavenManager : Singleton<GSPlayHavenManager>
         {
             return string.Empty;
         }
-        string placementName = this.mMapPlacements[key];
-        return placementName;
+        return this.mMapPlacements[key];
     }
 }

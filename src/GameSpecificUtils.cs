@@ -38,8 +38,7 @@ public static class GameSpecificUtils
             chars[index] = chars[i];
             chars[i] = ch;
         }
-        string str = new string(chars);
-        return str;
+        return new string(chars);
     }
 
     public static bool IsCurrentlyInShootout()
