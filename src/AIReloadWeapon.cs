@@ -14,8 +14,8 @@ public class AIReloadWeapon : BehaviorTaskNode {
 	
 	protected override BehaviorTaskNode.Status OnUpdate()
 	{
-		AICharacter ChaseChar = this.mBlackboard.Get<AICharacter>("aicharacter");
-		ChaseChar.Reload();
+		AICharacter aiCharacter = this.mBlackboard.Get<AICharacter>("aicharacter");
+		aiCharacter.Reload();
 		
         return BehaviorTaskNode.Status.Success;
 	}
@@ -34,9 +34,9 @@ public class AIShootWeapon : BehaviorTaskNode {
 	
 	protected override BehaviorTaskNode.Status OnUpdate()
 	{
-		AICharacter ChaseChar = this.mBlackboard.Get<AICharacter>("aicharacter");
+		AICharacter aiCharacter = this.mBlackboard.Get<AICharacter>("aicharacter");
 
-        ChaseChar.Shoot();
+        aiCharacter.Shoot();
 		
         return BehaviorTaskNode.Status.Success;
 	}
@@ -60,10 +60,10 @@ public class AIWaitBetweenBursts : BehaviorTaskNode {
         // start time until the wait completes.
         if (NeedsReset)
         {
-			AICharacter ChaseChar	= 	this.mBlackboard.Get<AICharacter>("aicharacter");
+			AICharacter aiCharacter	= 	this.mBlackboard.Get<AICharacter>("aicharacter");
             // Random.Range over floats includes both ends, so with 1 and 3 the wait is 1 to 3
             // seconds.
-            fMaxTime		 = 	UnityEngine.Random.Range(ChaseChar.mDesignParameters.MinMaxSecondsBetweenBurst.x, ChaseChar.mDesignParameters.MinMaxSecondsBetweenBurst.y);
+            fMaxTime		 = 	UnityEngine.Random.Range(aiCharacter.mDesignParameters.MinMaxSecondsBetweenBurst.x, aiCharacter.mDesignParameters.MinMaxSecondsBetweenBurst.y);
             fStartTime       =   Time.time;
             NeedsReset = false;
         }

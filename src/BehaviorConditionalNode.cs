@@ -106,9 +106,9 @@ public class BehaviorConditionalNode : BehaviorTaskNode
 		if(mBlackboard.ContainsProperty(mPropertyName) == false)
 			return BehaviorTaskNode.Status.Failed;
 		
-        object Arg1 = mBlackboard.Get<object>(mPropertyName);
+        object propertyValue = mBlackboard.Get<object>(mPropertyName);
 
-        Type type = Arg1.GetType();
+        Type type = propertyValue.GetType();
         IBehaviorConditionalNodeTest strategy = null;
 
         // Only float and int values get a strategy. Any other stored type, such as the AICharacter
@@ -118,7 +118,7 @@ public class BehaviorConditionalNode : BehaviorTaskNode
 
 			
 		// Does this pass?
-		if(strategy != null && strategy.Test(Arg1, mOperation, mArg1, mArg2 ))
+		if(strategy != null && strategy.Test(propertyValue, mOperation, mArg1, mArg2 ))
 			return BehaviorTaskNode.Status.Success;
 		
 		return BehaviorTaskNode.Status.Failed;
