@@ -367,10 +367,10 @@ public class AvatarLantanoBuilder : Pawn {
         if (!jointAnimFixed)
         {
             // This is to hack around issues in the designer trying to set the joint animation
-            Animation[] animations = gameObject.GetComponentsInChildren<Animation>();
+            Animation[] childAnimations = gameObject.GetComponentsInChildren<Animation>();
             // Takes the first Animation on a GameObject named exactly "skeleton". The flag is set
             // only when one is found, so the search repeats on later plays until then.
-            foreach (Animation SkeletonAnimation in animations)
+            foreach (Animation SkeletonAnimation in childAnimations)
             {
                 if ((SkeletonAnimation).gameObject.name == "skeleton")
                 {
@@ -989,14 +989,14 @@ public class AvatarLantanoBuilder : Pawn {
         }
 
         //Find the attachment point
-        Transform atrans = mSkeletonData.getAttachPoint(slot);
+        Transform attachPoint = mSkeletonData.getAttachPoint(slot);
 
         // setAttachPoint stores null when the bone isn't found, so such slots attach to the
         // skeleton root.
-        if (atrans == null)
+        if (attachPoint == null)
         {
             //No attachment point in root was found, we'll just use the root itself.
-            atrans = rootObj.transform;
+            attachPoint = rootObj.transform;
         }
 
         // Scales below 0.001, including zero and negatives, are treated as 1. The same value is
@@ -1007,7 +1007,7 @@ public class AvatarLantanoBuilder : Pawn {
         }
         
         //Now we want to set the child to match the transform
-        childObj.transform.parent = atrans;
+        childObj.transform.parent = attachPoint;
         childObj.transform.localPosition = Vector3.zero;
         childObj.transform.localRotation = Quaternion.identity;
         childObj.transform.localScale = Vector3.one * scale;
@@ -1020,15 +1020,15 @@ public class AvatarLantanoBuilder : Pawn {
         meta.mSlot = slot;
 
         //Get all the mesh filters.
-        MeshRenderer[] childSMRs = childObj.GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] childRenderers = childObj.GetComponentsInChildren<MeshRenderer>();
         
         //Reset it's bones
-        foreach (MeshRenderer childSMR in childSMRs)
+        foreach (MeshRenderer childRenderer in childRenderers)
         {
 
-            //Set the child SMR's layer
-            childSMR.gameObject.layer = rootObj.layer; // Set the layer to the root layer   
-            Material[] attachMaterials = childSMR.materials;
+            //Set the child renderer's layer
+            childRenderer.gameObject.layer = rootObj.layer; // Set the layer to the root layer   
+            Material[] attachMaterials = childRenderer.materials;
             foreach(Material mat in attachMaterials)
             {
                 mat.SetFloat("_CodeScale", scale);
