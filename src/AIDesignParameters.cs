@@ -65,27 +65,27 @@ public class AIDesignParameters : UIDDataSet
     // Extract design parameters from a table row parameters
     private void ExtractArchetypeParameters()
     {
-        ArchetypeTableSchema mArchetypeTableSchema = DataBundleRuntime.Instance.InitializeRecord<ArchetypeTableSchema>("ArchetypeTable", iArchetypeIndex.ToString());
-        if (mArchetypeTableSchema != null)
+        ArchetypeTableSchema archetype = DataBundleRuntime.Instance.InitializeRecord<ArchetypeTableSchema>("ArchetypeTable", iArchetypeIndex.ToString());
+        if (archetype != null)
         {
-            MinMaxSecondsBetweenShooting = new Vector2(mArchetypeTableSchema.MinSecondsBetweenShooting, mArchetypeTableSchema.MaxSecondsBetweenShooting);
-            MinMaxSecondsBetweenBurst = new Vector2(mArchetypeTableSchema.MinSecondsBetweenBurst, mArchetypeTableSchema.MaxSecondsBetweenBurst);
-            MinMaxRoundsInBurst = new Vector2(mArchetypeTableSchema.MinRoundsInBurst, mArchetypeTableSchema.MaxRoundsInBurst);
-            NumberOfProjectiles = mArchetypeTableSchema.NumberOfProjectiles;
-            DamageShakeIntensity = mArchetypeTableSchema.DamageShakeIntensity;
-            DamageShakeSeconds = mArchetypeTableSchema.DamageShakeSeconds;
-            PercentageOfHits = mArchetypeTableSchema.PercentageOfHits;
-            PercentageOfHeadShots = mArchetypeTableSchema.PercentageOfHeadshots;
-            PercentageOfBodyShots = mArchetypeTableSchema.PercentageOfBodyshots;
-            TotalHPBonus = mArchetypeTableSchema.TotalHPBonus;
-            TotalSpeed = mArchetypeTableSchema.TotalSpeed;
-            TotalLuckBonus = mArchetypeTableSchema.TotalLuckBonus;
-            RecoilResistance = mArchetypeTableSchema.RecoilResistance;
-            MaxAmmoCount = mArchetypeTableSchema.MaxAmmoCount;
-            MaxReloadTime = mArchetypeTableSchema.ReloadTime;
-            MovesBetweenShots = mArchetypeTableSchema.MovesBetweenShots;
+            MinMaxSecondsBetweenShooting = new Vector2(archetype.MinSecondsBetweenShooting, archetype.MaxSecondsBetweenShooting);
+            MinMaxSecondsBetweenBurst = new Vector2(archetype.MinSecondsBetweenBurst, archetype.MaxSecondsBetweenBurst);
+            MinMaxRoundsInBurst = new Vector2(archetype.MinRoundsInBurst, archetype.MaxRoundsInBurst);
+            NumberOfProjectiles = archetype.NumberOfProjectiles;
+            DamageShakeIntensity = archetype.DamageShakeIntensity;
+            DamageShakeSeconds = archetype.DamageShakeSeconds;
+            PercentageOfHits = archetype.PercentageOfHits;
+            PercentageOfHeadShots = archetype.PercentageOfHeadshots;
+            PercentageOfBodyShots = archetype.PercentageOfBodyshots;
+            TotalHPBonus = archetype.TotalHPBonus;
+            TotalSpeed = archetype.TotalSpeed;
+            TotalLuckBonus = archetype.TotalLuckBonus;
+            RecoilResistance = archetype.RecoilResistance;
+            MaxAmmoCount = archetype.MaxAmmoCount;
+            MaxReloadTime = archetype.ReloadTime;
+            MovesBetweenShots = archetype.MovesBetweenShots;
 
-            Damage = (mArchetypeTableSchema.Damage * DPS) / NumberOfProjectiles;
+            Damage = (archetype.Damage * DPS) / NumberOfProjectiles;
             HP = BaseHP + (BaseHP * TotalHPBonus);
 
             TotalSpeed = TotalSpeed + mLocation.GetMovementSpeed_ForFightTier(Singleton<CombatContextManager>.Instance.CurrentRegionDifficultyTier);
