@@ -579,7 +579,7 @@ public class CombatContextManager : Singleton<CombatContextManager>
         {
             // -1 means nothing completed; on read these stay -1 until Serialize fills them from
             // the save.
-            int lfrc = -1, lfc = -1;
+            int lastRegionIndex = -1, lastFightIndex = -1;
             // On write the indices are captured before serializing; on read the manager's markers
             // are rebuilt from them below.
             if (SaveData.Instance.IsWriting == true)
@@ -587,11 +587,11 @@ public class CombatContextManager : Singleton<CombatContextManager>
                 this.everSaved = true;
                 if (Singleton<CombatContextManager>.Instance.LastRegionOfFightCompleted != null)
                 {
-                    lfrc = Singleton<CombatContextManager>.Instance.LastRegionOfFightCompleted.GetIndex();
+                    lastRegionIndex = Singleton<CombatContextManager>.Instance.LastRegionOfFightCompleted.GetIndex();
                 }
                 if (Singleton<CombatContextManager>.Instance.LastFightCompleted != null)
                 {
-                    lfc = Singleton<CombatContextManager>.Instance.LastFightCompleted.GetIndex();
+                    lastFightIndex = Singleton<CombatContextManager>.Instance.LastFightCompleted.GetIndex();
                 }
             }
 
@@ -610,8 +610,8 @@ public class CombatContextManager : Singleton<CombatContextManager>
             Serialize(ref eventsDisabled, "eventsDisabled", false);
             Singleton<CombatContextManager>.Instance.EventsDisabled = eventsDisabled;
 
-            Serialize(ref lfrc, "lrfc");
-            Serialize(ref lfc, "lfc");
+            Serialize(ref lastRegionIndex, "lrfc");
+            Serialize(ref lastFightIndex, "lfc");
 
             //CampaignRegionManager will always have the CurrentData in its struct since it will always have a last compete or an unlocked region
             CampaignRegionManager campaignManager = Singleton<CombatContextManager>.Instance.regionManager[(int)CombatContext.Campaign] as CampaignRegionManager;
@@ -619,15 +619,15 @@ public class CombatContextManager : Singleton<CombatContextManager>
             Serialize(campaignManager, "CampaignRegionManager");
             //need to ensure last fight and last region are set , but only if the current fight is NOT pointing to a valid compete(invalid)
             //we don't want to set last complete to something that's not complete
-            if (lfrc != -1)
+            if (lastRegionIndex != -1)
             {
                 // The stored region index is used one lower as the list position, while the stored
                 // fight index is matched against fightRecord.Fight, not list position. With no
                 // match the fight marker keeps its previous value.
-                Singleton<CombatContextManager>.Instance.LastRegionOfFightCompleted = campaignManager.FullRegionDataList[lfrc - 1];
+                Singleton<CombatContextManager>.Instance.LastRegionOfFightCompleted = campaignManager.FullRegionDataList[lastRegionIndex - 1];
                 foreach (FightData fightData in Singleton<CombatContextManager>.Instance.LastRegionOfFightCompleted.FightData)
                 {
-                    if (fightData.fightRecord.Fight == lfc)
+                    if (fightData.fightRecord.Fight == lastFightIndex)
                     {
                         Singleton<CombatContextManager>.Instance.LastFightCompleted = fightData;
                         break;
