@@ -41,8 +41,8 @@ public class ArmorAssetSchema
 
         int bestMatch = 0;
         string bestMatchTableKey = String.Empty;
-        IEnumerable<string> tableButts = DataBundleRuntime.Instance.EnumerateRecordKeys<ArmorAssetSchema>("ArmorAssetTable");
-        foreach (string tableUID in tableButts)
+        IEnumerable<string> tableKeys = DataBundleRuntime.Instance.EnumerateRecordKeys<ArmorAssetSchema>("ArmorAssetTable");
+        foreach (string tableUID in tableKeys)
         {
             // "default" never competes, and is returned only when nothing scored.
             if (tableUID == "default") continue;
@@ -75,7 +75,7 @@ public class ArmorAssetSchema
 
                 foreach (UIDComponent testMod in tableGunUIDMods)
                 {
-                    UIDComponent validMod = gunUIDMods.Find(obj => obj.Value == testMod.Value);
+                    UIDComponent validMod = gunUIDMods.Find(gunMod => gunMod.Value == testMod.Value);
                     if (validMod != null)
                     {
                         ++numMatches;

@@ -555,10 +555,10 @@ public class BaseMap : GluiScrollable
 		GluiItemCatalog.Item termItem = null;
 		foreach(GluiItemCatalog.Item item in AllLocationItems)
 		{
-			CampaignNode iade = (CampaignNode)item.data;
-			if(iade != null)
+			CampaignNode node = (CampaignNode)item.data;
+			if(node != null)
 			{
-				if(iade.Name.ToLower() == strFightName)
+				if(node.Name.ToLower() == strFightName)
 				{
 					termItem = item;
 					break;

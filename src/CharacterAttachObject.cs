@@ -27,13 +27,13 @@ public class CharacterAttachObject : MultiSceneObject
 			// If the bone is not found, nothing is attached.
 			if ( bossTransform != null )
 			{
-				foreach ( SceneObject obj in sceneObjects )
+				foreach ( SceneObject sceneObject in sceneObjects )
 				{
-					obj.gameObject.transform.parent = bossTransform;
+					sceneObject.gameObject.transform.parent = bossTransform;
 					// Offsets are local to the bone, so the objects follow it as it animates.
-					obj.gameObject.transform.localPosition = PositionOffset;
-					obj.gameObject.transform.localRotation = Quaternion.Euler(RotationOffset);
-					obj.gameObject.transform.localScale = Scale;
+					sceneObject.gameObject.transform.localPosition = PositionOffset;
+					sceneObject.gameObject.transform.localRotation = Quaternion.Euler(RotationOffset);
+					sceneObject.gameObject.transform.localScale = Scale;
 				}
 			}
 		}

@@ -75,8 +75,8 @@ public class DesignerVariables : SingletonSpawningMonoBehaviour<DesignerVariable
 		}
 		if (type == typeof(bool))
 		{
-			bool flag;
-			return bool.TryParse(record.A, out flag) ? flag : ToFloat(record.A) != 0.0f;
+			bool parsed;
+			return bool.TryParse(record.A, out parsed) ? parsed : ToFloat(record.A) != 0.0f;
 		}
 		return Convert.ChangeType(record.A, type, CultureInfo.InvariantCulture);
 	}

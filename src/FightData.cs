@@ -179,7 +179,7 @@ public class FightData : ICampaignDataNode
 			if(regionManager != null)
 			{
 				// Matches by save key rather than by reference.
-				int myIndex = regionManager.FightDataList.FindIndex(obj => obj.saveData.SaveDictionaryKey == saveData.SaveDictionaryKey);
+				int myIndex = regionManager.FightDataList.FindIndex(fight => fight.saveData.SaveDictionaryKey == saveData.SaveDictionaryKey);
 				for(int i = myIndex; i >= 0 && i < regionManager.FightDataList.Count; i++)
 				{
 					if(regionManager.FightDataList[i].IsBossFight)

@@ -7,12 +7,12 @@ public static class GameSpecificUtils
     /// </summary>
     public static void LogDesignerError(string errorMsg, GameObject objContext = null)
     {
-        string str = "Designer Error: ";
+        string prefix = "Designer Error: ";
         if (objContext != null)
         {
-            str = "Designer Error: On GameObject (\"" + objContext.name + "\"): ";
+            prefix = "Designer Error: On GameObject (\"" + objContext.name + "\"): ";
         }
-        string message = str + errorMsg;
+        string message = prefix + errorMsg;
         Debug.LogError(message);
     }
 
