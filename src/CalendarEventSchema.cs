@@ -362,11 +362,11 @@ public class CalendarEventSchema
         // seen on Sunday 10:00, uses last Saturday as its start.
         if( currentLocalTime < _startTime )
         {
-            DateTime prevDayStart = _startTime.AddDays( -7 );
-            DateTime prevDayEnd = prevDayStart + new TimeSpan( lengthInHours, 0, 0 );
-            if( currentLocalTime >= prevDayStart && currentLocalTime < prevDayEnd )
+            DateTime prevWeekStart = _startTime.AddDays( -7 );
+            DateTime prevWeekEnd = prevWeekStart + new TimeSpan( lengthInHours, 0, 0 );
+            if( currentLocalTime >= prevWeekStart && currentLocalTime < prevWeekEnd )
             {
-                StartTime = prevDayStart;
+                StartTime = prevWeekStart;
             }
         }
     }

@@ -212,10 +212,10 @@ public class CameraSequence : SceneObject
 	//----------------------------------------------------------------------------------------------------
 	protected void OnStartCameraSequence( object sender, GameEventData eData )
 	{
-		CameraSequenceInvokeEventData szCameraEv = eData as CameraSequenceInvokeEventData;
+		CameraSequenceInvokeEventData invokeEvent = eData as CameraSequenceInvokeEventData;
 		// Events for other sequence types are ignored, so the intro and outro sequences can both
 		// listen.
-		if( szCameraEv.mType != mType )
+		if( invokeEvent.mType != mType )
 		{
 			return;
 		}
@@ -243,8 +243,8 @@ public class CameraSequence : SceneObject
 	//----------------------------------------------------------------------------------------------------
 	protected void OnStopCameraSequence( object sender, GameEventData eData )
 	{		
-		CameraSequenceStopEventData szStopCameraEv = eData as CameraSequenceStopEventData;
-		if( szStopCameraEv.mType != mType )
+		CameraSequenceStopEventData stopEvent = eData as CameraSequenceStopEventData;
+		if( stopEvent.mType != mType )
 		{
 			return;
 		}
