@@ -73,11 +73,11 @@ public class GunGlowEvent : ShaderEvent
         mShaderFadeProperty = fadeProperty ;
         mShaderScaleProperty = scaleProperty ;
         
-        mMinFadeValue = (float)MinFadeValue ;
-        mMaxFadeValue = (float)MaxFadeValue ;
+        mMinFadeValue = MinFadeValue ;
+        mMaxFadeValue = MaxFadeValue ;
         
-        mMinScaleValue = (float)MinScaleValue ;
-        mMaxScaleValue = (float)MaxScaleValue ;
+        mMinScaleValue = MinScaleValue ;
+        mMaxScaleValue = MaxScaleValue ;
         
         mFadeIn = new OneWayFadeEvent( fadeTime, 0.0f, 1.0f ) ;
         mFadeOut = new OneWayFadeEvent( fadeTime, 1.0f, 0.0f ) ;
@@ -138,7 +138,7 @@ public class GunGlowEvent : ShaderEvent
 
         if( mCurrentTime > PeriodLength )
         {
-           mCurrentTime = (float)PeriodLength ;
+           mCurrentTime = PeriodLength ;
            pingPongDirection = -1f;
         }
         
