@@ -196,7 +196,7 @@ namespace MobsterShootout.UI
                 {
                     // Even when hidden, the rotation below is computed from the off-screen
                     // position.
-                    hideTransform = new Vector3(0.0f, (float)-10000.0f, 0.0f);
+                    hideTransform = new Vector3(0.0f, -10000.0f, 0.0f);
                 }
                 enemyHealthMeterObject.transform.position = hideTransform;
 
