@@ -311,10 +311,10 @@ namespace MobsterShootout.UI
                 debugHook = textHook.transform;
             }
 
-            GluiText debugText = debugHook.gameObject.GetComponent<GluiText>() as GluiText;
+            GluiText debugText = debugHook.gameObject.GetComponent<GluiText>();
             if(debugText == null)
             {
-                debugText = debugHook.gameObject.AddComponent<GluiText>() as GluiText;
+                debugText = debugHook.gameObject.AddComponent<GluiText>();
             }
 
             string name = string.Empty;
