@@ -155,7 +155,7 @@ namespace MobsterShootout.UI
 				this.ItemAwardRootGameObject.SetActive(true);
 				this.CurrencyRootGameObject.SetActive(false);
 				this.itemAwardIconController.SetGluiCustomElementData(curAward.AwardItem);
-				this.SetRarityColors((int)curAward.AwardItem.Rarity);
+				this.SetRarityColors(curAward.AwardItem.Rarity);
 				this.ModifierListRootGameObject.SetActive(true);
 				this.CurrencyAmountText.Text = string.Empty;
 				CombatItemData combatItemData = curAward.AwardItem as CombatItemData;
@@ -203,7 +203,7 @@ namespace MobsterShootout.UI
 					this.ItemAwardRootGameObject.SetActive(true);
 					this.CurrencyRootGameObject.SetActive(false);
 					this.itemAwardIconController.SetGluiCustomElementData(curAward.AwardItem);
-					this.SetRarityColors((int)curAward.AwardItem.Rarity);
+					this.SetRarityColors(curAward.AwardItem.Rarity);
 					this.ModifierListRootGameObject.SetActive(false);
 					this.NormalFX.gameObject.SetActive(true);
 					this.CurrencyAmountText.Text = string.Format("{0} x {1:N0}", consumableItemData.ItemName, consumableItemData.Count);
