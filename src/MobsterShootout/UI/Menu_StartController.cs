@@ -118,7 +118,7 @@ namespace MobsterShootout.UI
 
 		private void OnDoneBooting(object sender, GameEventData eData)
 		{
-			LoadingEventData loadingEventData = (LoadingEventData)((object)eData);
+			LoadingEventData loadingEventData = (LoadingEventData)eData;
 			// Only the LoadAnimationOpening status triggers anything. With events disabled, the
 			// start menu sends the player straight on to the map.
 			if (loadingEventData.mLoadStatus != LoadingScreen.LoadStatus.LoadAnimationOpening)
