@@ -209,12 +209,12 @@ public class LootManager
         }
 
 
-        int softCurrencyAmount = 0;
+        int hardCurrencyAmount = 0;
         int fightSCRewards = 0;
 
         if (currencyDrop != null)
         {
-            softCurrencyAmount = currencyDrop.HC;
+            hardCurrencyAmount = currencyDrop.HC;
             fightSCRewards = currencyDrop.SC;
         }
 
@@ -290,9 +290,9 @@ public class LootManager
             }
         }
 
-        if (softCurrencyAmount > 0)
+        if (hardCurrencyAmount > 0)
         {
-            LastFightWinAwards.Add(new Popup_AwardsController.AwardParams { AwardType = Popup_AwardsController.AwardTypeEnum.HC, AwardAmount = softCurrencyAmount });
+            LastFightWinAwards.Add(new Popup_AwardsController.AwardParams { AwardType = Popup_AwardsController.AwardTypeEnum.HC, AwardAmount = hardCurrencyAmount });
         }
 
         int expectedPlayerLevel_upgradeTokens = CurrentFightData.fightRecord.GetExpectedPlayerLevel_ForFightTier(regionDifficultyTier);
@@ -388,12 +388,12 @@ public class LootManager
                     itemData.IsNew = true;
 
                     // Only guns dropped in a boss fight are flagged.
-                    bool willDrop = CurrentFightData.IsBossFight && itemData.GetItemType() == ItemData.ItemTypeEnum.Gun;
+                    bool isBossGun = CurrentFightData.IsBossFight && itemData.GetItemType() == ItemData.ItemTypeEnum.Gun;
                     LastFightWinAwards.Add(new Popup_AwardsController.AwardParams
                     {
                         AwardType = Popup_AwardsController.AwardTypeEnum.Item,
                         AwardItem = itemData,
-                        IsBossGun = willDrop
+                        IsBossGun = isBossGun
                     });
                 }
             }
