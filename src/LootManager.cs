@@ -554,8 +554,7 @@ public class LootManager
         }
         else if(itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         // Ties are broken in a fixed order: highest component 2, then highest component 3, then
@@ -564,37 +563,32 @@ public class LootManager
         itemDropCandidates = GetMaxValueItems(itemDropCandidates, 2);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMaxValueItems(itemDropCandidates, 3);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMinValueItems(itemDropCandidates, 0);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMinValueItems(itemDropCandidates, 1);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMaxComponentsItems(itemDropCandidates);
         if (itemDropCandidates.Count > 0)
         {
             // return just the first one
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         return null;
