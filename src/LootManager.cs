@@ -528,7 +528,7 @@ public class LootManager
         List<UIDData> itemDropCandidates = new List<UIDData>();
         int expectedPlayerLevel = fightData.fightRecord.GetExpectedPlayerLevel_ForFightTier(RegionDifficultyTier);
         StringBuilder logtext = new StringBuilder("Possible Drop Uids\n");
-        StringBuilder logtext2 = new StringBuilder(string.Format("Possible Actual Item Drops (expectedPlayerLevel = {0})\n", expectedPlayerLevel));
+        StringBuilder finalizedUidLogText = new StringBuilder(string.Format("Possible Actual Item Drops (expectedPlayerLevel = {0})\n", expectedPlayerLevel));
 
 
 
@@ -543,7 +543,7 @@ public class LootManager
             logtext.AppendLine(uid);
             string finalizedUid = FinalizeUid(uid, expectedPlayerLevel);
             itemDropCandidates.Add(new UIDData(finalizedUid));
-            logtext2.AppendLine(finalizedUid);
+            finalizedUidLogText.AppendLine(finalizedUid);
         }
 
         // Every return creates the item with "as CombatItemData", so a candidate of another item
