@@ -131,26 +131,26 @@ namespace MobsterShootout.UI
 			PersistentMenuGroupSchema kGroupRecord = DataBundleRuntime.Instance.InitializeRecord<PersistentMenuGroupSchema>(groupKey);
 			BottomPersistentMenuController.currentMenuItems.Clear();
 
-			PersistentMenuItemData kPlayItemData = new PersistentMenuItemData();
-			kPlayItemData.Data = kGroupRecord.Item1.InitializeRecord<PersistentMenuItemSchema>();
-			ResourceCache.LoadCachedResources(kPlayItemData.Data, kGroupRecord.Item1, 1);
+			PersistentMenuItemData kItem1Data = new PersistentMenuItemData();
+			kItem1Data.Data = kGroupRecord.Item1.InitializeRecord<PersistentMenuItemSchema>();
+			ResourceCache.LoadCachedResources(kItem1Data.Data, kGroupRecord.Item1, 1);
 
-			PersistentMenuItemData kCarItemData = new PersistentMenuItemData();
-			kCarItemData.Data = kGroupRecord.Item2.InitializeRecord<PersistentMenuItemSchema>();
-			ResourceCache.LoadCachedResources(kCarItemData.Data, kGroupRecord.Item2, 1);
+			PersistentMenuItemData kItem2Data = new PersistentMenuItemData();
+			kItem2Data.Data = kGroupRecord.Item2.InitializeRecord<PersistentMenuItemSchema>();
+			ResourceCache.LoadCachedResources(kItem2Data.Data, kGroupRecord.Item2, 1);
 
-			PersistentMenuItemData kPowerupsItemData = new PersistentMenuItemData();
-			kPowerupsItemData.Data = kGroupRecord.Item3.InitializeRecord<PersistentMenuItemSchema>();
-			ResourceCache.LoadCachedResources(kPowerupsItemData.Data, kGroupRecord.Item3, 1);
+			PersistentMenuItemData kItem3Data = new PersistentMenuItemData();
+			kItem3Data.Data = kGroupRecord.Item3.InitializeRecord<PersistentMenuItemSchema>();
+			ResourceCache.LoadCachedResources(kItem3Data.Data, kGroupRecord.Item3, 1);
 
-			PersistentMenuItemData kHireItemData = new PersistentMenuItemData();
-			kHireItemData.Data = kGroupRecord.Item4.InitializeRecord<PersistentMenuItemSchema>();
-			ResourceCache.LoadCachedResources(kHireItemData.Data, kGroupRecord.Item4, 1);
+			PersistentMenuItemData kItem4Data = new PersistentMenuItemData();
+			kItem4Data.Data = kGroupRecord.Item4.InitializeRecord<PersistentMenuItemSchema>();
+			ResourceCache.LoadCachedResources(kItem4Data.Data, kGroupRecord.Item4, 1);
 
-			BottomPersistentMenuController.currentMenuItems.Add(kPlayItemData);
-			BottomPersistentMenuController.currentMenuItems.Add(kCarItemData);
-			BottomPersistentMenuController.currentMenuItems.Add(kPowerupsItemData);
-			BottomPersistentMenuController.currentMenuItems.Add(kHireItemData);
+			BottomPersistentMenuController.currentMenuItems.Add(kItem1Data);
+			BottomPersistentMenuController.currentMenuItems.Add(kItem2Data);
+			BottomPersistentMenuController.currentMenuItems.Add(kItem3Data);
+			BottomPersistentMenuController.currentMenuItems.Add(kItem4Data);
 
 			// These checks run after the four items are added, so the stored inventory flag
 			// reaches the new records.
