@@ -209,9 +209,9 @@ namespace MobsterShootout.UI
                 EventThemeSchema eventTheme = key.InitializeRecord<EventThemeSchema>();
                 // GetComponentsInChildren skips inactive objects by default, so only active
                 // EventThemeElements get the theme.
-                EventThemeElement[] originator = this.ControllerGameObject.GetComponentsInChildren<EventThemeElement>();
+                EventThemeElement[] themeElements = this.ControllerGameObject.GetComponentsInChildren<EventThemeElement>();
                 
-                foreach (EventThemeElement curElement in originator)
+                foreach (EventThemeElement curElement in themeElements)
                 {
                     if (curElement != null)
                     {
