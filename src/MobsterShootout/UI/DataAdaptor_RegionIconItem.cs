@@ -229,8 +229,8 @@ namespace MobsterShootout.UI
             {
                 if (thisText != null)
                 {
-                    string folderName = StringUtils.GetStringFromStringTag("Event_Region");
-                    thisText.Text = string.Format(folderName, regionData.GetIndex().ToString());
+                    string regionNumberFormat = StringUtils.GetStringFromStringTag("Event_Region");
+                    thisText.Text = string.Format(regionNumberFormat, regionData.GetIndex().ToString());
                 }
             }
 
@@ -238,9 +238,9 @@ namespace MobsterShootout.UI
             {
                 if(thisText != null)
                 {
-                    string percentageComplete = StringUtils.GetStringFromStringTag("Event_percent");
+                    string percentFormat = StringUtils.GetStringFromStringTag("Event_percent");
                     // Flooring keeps partial progress below 100. For example, 99.7 shows as 99.
-                    thisText.Text = string.Format(percentageComplete, Mathf.FloorToInt(regionData.percentageComplete).ToString());
+                    thisText.Text = string.Format(percentFormat, Mathf.FloorToInt(regionData.percentageComplete).ToString());
                 }
             }
 
