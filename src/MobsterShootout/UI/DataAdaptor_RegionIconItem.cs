@@ -220,8 +220,7 @@ namespace MobsterShootout.UI
             {
                 if(thisText != null)
                 {
-                    string name = this.regionData.GetName();
-                    thisText.Text = name;
+                    thisText.Text = this.regionData.GetName();
                 }
             }
 
