@@ -53,7 +53,7 @@ namespace MobsterShootout.UI
 				float fps = accum > 0.0 ? (float)frames / accum : 1;
 				// Rounds to nearest: 29.6 becomes 30.
 				int intFPS = (int)(fps + .5f);
-				string str = intFPS.ToString("");
+				string fpsText = intFPS.ToString("");
 				
 				Color fpsColor = Color.green;
 				float scale = .35f;
@@ -71,7 +71,7 @@ namespace MobsterShootout.UI
 				}
 				if (this.gluiText != null)
 				{
-					this.gluiText.Text = str;
+					this.gluiText.Text = fpsText;
 					this.gluiText.Color = fpsColor;
 					this.gluiText.GlyphScale = scale;
 				}
