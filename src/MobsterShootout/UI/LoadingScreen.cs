@@ -563,8 +563,8 @@ namespace MobsterShootout.UI
 		
 		private void GoToNextState()
 		{
-			object pastConfrontationData = SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.GetData( NextActionKey );
-			string strNextAction = pastConfrontationData as string;
+			object nextActionData = SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.GetData( NextActionKey );
+			string strNextAction = nextActionData as string;
 			if(string.IsNullOrEmpty(strNextAction))
 			{
 				Debug.LogWarning(string.Format("GluiState_EnvironmentLoader called without setting '{0}' value in GluiPersistentDataCache.", NextActionKey));
