@@ -424,15 +424,15 @@ namespace MobsterShootout.UI
 			for( int i = 0; i < mTipTexts.Length; i++ )
 			{
 				int iIndex = ( i + 1 );
-				string strIndex = strTipPrefix;
+				string strTipKey = strTipPrefix;
 				if( iIndex < 10 )
 				{
-					strIndex += "0";
+					strTipKey += "0";
 				}
 
-				strIndex += iIndex.ToString();
+				strTipKey += iIndex.ToString();
 
-				mTipTexts[i] = StringUtils.GetStringFromStringRef("LocalizedStrings", strIndex);
+				mTipTexts[i] = StringUtils.GetStringFromStringRef("LocalizedStrings", strTipKey);
 			}
 
 		}
