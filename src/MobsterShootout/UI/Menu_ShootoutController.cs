@@ -190,24 +190,24 @@ namespace MobsterShootout.UI
                     return;
                 }
 
-                Vector3 aiTransform = aiCharacter.HealthBarLocator.transform.position;
-                Vector3 hideTransform = aiTransform;
+                Vector3 locatorPosition = aiCharacter.HealthBarLocator.transform.position;
+                Vector3 barPosition = locatorPosition;
                 if (!ShowHealthBar)
                 {
                     // Even when hidden, the rotation below is computed from the off-screen
                     // position.
-                    hideTransform = new Vector3(0.0f, -10000.0f, 0.0f);
+                    barPosition = new Vector3(0.0f, -10000.0f, 0.0f);
                 }
-                enemyHealthMeterObject.transform.position = hideTransform;
+                enemyHealthMeterObject.transform.position = barPosition;
 
                 Camera mainCamera = SingletonMonoBehaviour<EnvironmentCameraController>.Instance.EnvironmentCamera;
-                Vector3 targetDir = hideTransform - mainCamera.transform.position;
+                Vector3 targetDir = barPosition - mainCamera.transform.position;
                 targetDir.Normalize();
 
                 // The bar's forward points along the camera-to-bar direction, so it stays turned
                 // to the camera.
-                Quaternion targetTransform = Quaternion.LookRotation(targetDir);
-                enemyHealthMeterObject.transform.rotation = targetTransform;
+                Quaternion barRotation = Quaternion.LookRotation(targetDir);
+                enemyHealthMeterObject.transform.rotation = barRotation;
             }
         }
 
