@@ -232,20 +232,20 @@ namespace MobsterShootout.UI
 			MysteryBoxSchema mysteryBoxToShow = this.GetMysteryBoxToShow();
 			if (mysteryBoxToShow != null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.MysteryBoxPrefab) as GameObject;
-				MysteryBoxItemController componentInChildren = gameObject.GetComponentInChildren<MysteryBoxItemController>();
+				GameObject mysteryBoxObject = UnityEngine.Object.Instantiate(this.MysteryBoxPrefab) as GameObject;
+				MysteryBoxItemController mysteryBoxController = mysteryBoxObject.GetComponentInChildren<MysteryBoxItemController>();
 				this.curItemPos.y -= this.MysteryBoxPrefabSize.y / 2f;
-				GluiItemCatalog.Item item = this.EventScrollable.AddObject(gameObject, this.curItemPos + this.MysteryBoxOffset);
+				GluiItemCatalog.Item item = this.EventScrollable.AddObject(mysteryBoxObject, this.curItemPos + this.MysteryBoxOffset);
 				this.curItemPos.y -= this.MysteryBoxPrefabSize.y / 2f + this.ItemSpacingY;
 				this.EventScrollable.TotalHeight += this.MysteryBoxPrefabSize.y + this.ItemSpacingY;
 				item.size = this.MysteryBoxPrefabSize;
-				if (componentInChildren == null)
+				if (mysteryBoxController == null)
 				{
 					UnityEngine.Debug.LogError("The MysteryBoxPrefab does not have a MysteryBoxItemController!", base.gameObject);
 				}
 				else
 				{
-					componentInChildren.SetGluiCustomElementData(mysteryBoxToShow);
+					mysteryBoxController.SetGluiCustomElementData(mysteryBoxToShow);
 					result = true;
 				}
 			}
@@ -281,24 +281,24 @@ namespace MobsterShootout.UI
 				}
 				else
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(this.EventBannerItemControllerPrefab) as GameObject;
-					if (gameObject == null)
+					GameObject bannerObject = UnityEngine.Object.Instantiate(this.EventBannerItemControllerPrefab) as GameObject;
+					if (bannerObject == null)
 					{
 						UnityEngine.Debug.LogWarning("The EventBannerItemControllerPrefab could not be created!");
 					}
 					else
 					{
 						this.curItemPos.y -= this.EventPrefabSize.y / 2f;
-						this.EventScrollable.AddObject(gameObject, this.curItemPos);
+						this.EventScrollable.AddObject(bannerObject, this.curItemPos);
 						this.curItemPos.y -= this.EventPrefabSize.y / 2f + this.ItemSpacingY;
 						this.EventScrollable.TotalHeight += this.EventPrefabSize.y + this.ItemSpacingY;
 						EventDetailsController eventDetailsController = null;
-						EventDetailsController[] componentsInChildren = gameObject.GetComponentsInChildren<EventDetailsController>(true);
+						EventDetailsController[] detailsControllers = bannerObject.GetComponentsInChildren<EventDetailsController>(true);
 						// Exactly one controller is required. Zero or several are treated as
 						// missing.
-						if (componentsInChildren.Length == 1)
+						if (detailsControllers.Length == 1)
 						{
-							eventDetailsController = componentsInChildren[0];
+							eventDetailsController = detailsControllers[0];
 						}
 						if (eventDetailsController == null)
 						{
