@@ -145,9 +145,9 @@ namespace MobsterShootout.UI
 			}
 			// Start and end times are recalculated first so that IsActive and IsComingSoon reflect
 			// the current time.
-			foreach (CalendarEventSchema current in this.loadedEvents)
+			foreach (CalendarEventSchema calendarEvent in this.loadedEvents)
 			{
-				current.calculateStartAndEnd();
+				calendarEvent.calculateStartAndEnd();
 			}
 			bool showingItems = this.PopulateEventScrollList();
 			this.CheckForNewEvents();
@@ -185,17 +185,17 @@ namespace MobsterShootout.UI
 			{
 				return;
 			}
-			List<CalendarEventSchema> list = new List<CalendarEventSchema>();
-			foreach (CalendarEventSchema current in this.loadedEvents)
+			List<CalendarEventSchema> newEvents = new List<CalendarEventSchema>();
+			foreach (CalendarEventSchema calendarEvent in this.loadedEvents)
 			{
-				if (current.IsActive && current.StartTime > this.LastNewEventsCheck)
+				if (calendarEvent.IsActive && calendarEvent.StartTime > this.LastNewEventsCheck)
 				{
-					list.Add(current);
+					newEvents.Add(calendarEvent);
 				}
 			}
-			if (list.Count > 0)
+			if (newEvents.Count > 0)
 			{
-				SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.Save("NewEvents", list);
+				SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.Save("NewEvents", newEvents);
 				GluiActionSender.SendGluiAction("Popup_NewEvents", base.gameObject, null);
 			}
 			// Advancing the timestamp means the next check reports only events that start after
@@ -269,15 +269,15 @@ namespace MobsterShootout.UI
 		private void AddItems(ref int counter, ref bool showingItems, Menu_StartController.CalendarCheckDelegate checkDelegate)
 		{
 			RegionData lastSelectedRegion = Singleton<CombatContextManager>.Instance.regionManager[(int)CombatContextManager.CombatContext.Event].LastSelectedRegion;
-			foreach (CalendarEventSchema current in this.loadedEvents)
+			foreach (CalendarEventSchema calendarEvent in this.loadedEvents)
 			{
-				if (!checkDelegate(current))
+				if (!checkDelegate(calendarEvent))
 				{
 					continue;
 				}
 				if (this.EventBannerItemControllerPrefab == null)
 				{
-					UnityEngine.Debug.LogWarning(string.Format("EventIconPrefab is null for event '{0}'!", current.name));
+					UnityEngine.Debug.LogWarning(string.Format("EventIconPrefab is null for event '{0}'!", calendarEvent.name));
 				}
 				else
 				{
@@ -302,21 +302,21 @@ namespace MobsterShootout.UI
 						}
 						if (eventDetailsController == null)
 						{
-							UnityEngine.Debug.LogWarning(string.Format("The EventIconPrefab for event '{0}' does not have an EventDetailsController!", current.name));
+							UnityEngine.Debug.LogWarning(string.Format("The EventIconPrefab for event '{0}' does not have an EventDetailsController!", calendarEvent.name));
 						}
 						else
 						{
 							if (counter % 2 == 0)
 							{
-								current.UseLeftArtIcon = (counter % 2 == 0);
+								calendarEvent.UseLeftArtIcon = (counter % 2 == 0);
 							}
-							if (lastSelectedRegion != null && lastSelectedRegion.EventSchema != null && lastSelectedRegion.EventSchema.name == current.name)
+							if (lastSelectedRegion != null && lastSelectedRegion.EventSchema != null && lastSelectedRegion.EventSchema.name == calendarEvent.name)
 							{
 								// The snap index is counter + 1 for the banner whose event matches
 								// the last selected region's event.
 								this.snapToIndex = counter + 1;
 							}
-							eventDetailsController.SetGluiCustomElementData(current);
+							eventDetailsController.SetGluiCustomElementData(calendarEvent);
 							showingItems = true;
 							counter++;
 						}
