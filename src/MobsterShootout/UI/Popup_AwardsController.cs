@@ -67,13 +67,13 @@ namespace MobsterShootout.UI
 
 		private void CreateInventoryIcon()
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.ItemAwardIconPrefab) as GameObject;
-			gameObject.transform.parent = this.ItemAwardIconAnchor.transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localRotation = Quaternion.identity;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.name = "ItemAwardIconObject";
-			this.itemAwardIconController = gameObject.GetComponent<InventoryIconController>();
+			GameObject iconObject = UnityEngine.Object.Instantiate(this.ItemAwardIconPrefab) as GameObject;
+			iconObject.transform.parent = this.ItemAwardIconAnchor.transform;
+			iconObject.transform.localPosition = Vector3.zero;
+			iconObject.transform.localRotation = Quaternion.identity;
+			iconObject.transform.localScale = Vector3.one;
+			iconObject.name = "ItemAwardIconObject";
+			this.itemAwardIconController = iconObject.GetComponent<InventoryIconController>();
 			// The large icon is used unless the quality setting is Low.
 			this.itemAwardIconController.adaptor.UseLargeIcon = (PortableQualitySettings.GetQuality() != EPortableQualitySetting.Low);
 		}
