@@ -130,10 +130,10 @@ namespace MobsterShootout.UI
       foreach (CombatItemData item in prizes)
       {
         // Each prize gets its own instance, added to the scroll list before its icon is filled in.
-        GameObject obj = Instantiate(ScrollItemPrefab) as GameObject;
-        this.PrizeScrollList.AddObject(obj);
+        GameObject prizeObject = Instantiate(ScrollItemPrefab) as GameObject;
+        this.PrizeScrollList.AddObject(prizeObject);
             
-        InventoryIconController iconController = obj.GetComponentInChildren<InventoryIconController>();
+        InventoryIconController iconController = prizeObject.GetComponentInChildren<InventoryIconController>();
         if (iconController == null)
         {
           Debug.LogWarning(string.Format("The ScrollItemPrefab in Popup_EventPrizesController does not have an InventoryIconController!"));
