@@ -214,8 +214,8 @@ namespace MobsterShootout.UI {
 		{
 			// The preview is the stat at the next level minus the current stat. For example, 120 -
 			// 100 shows a gain of 20.
-			CombatItemData currentUpgrade = (SelectedItem.WithUpgradeCount(SelectedItem.UpgradeCount + 1));
-			float numericalChange = currentUpgrade.PrimaryStatValue - SelectedItem.PrimaryStatValue;
+			CombatItemData nextUpgrade = (SelectedItem.WithUpgradeCount(SelectedItem.UpgradeCount + 1));
+			float numericalChange = nextUpgrade.PrimaryStatValue - SelectedItem.PrimaryStatValue;
 			UpgradedPrimaryStatText.Text = string.Format(StringUtils.GetStringFromStringRef("LocalizedStrings.upgrade_screen_pwr"), 
 				string.Format(SelectedItem.PrimaryStatFormat, numericalChange), SelectedItem.PrimaryStatString);
 		}
