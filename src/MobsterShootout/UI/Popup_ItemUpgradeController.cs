@@ -429,12 +429,12 @@ namespace MobsterShootout.UI {
 
 	    private int GetOwnedCount(ConsumableItemData tokenType)
 	    {
-	        ConsumableItemData o = SaveData.Instance.playerSave.Consumables.GetItem(tokenType.ConsumableType, 
+	        ConsumableItemData ownedTokens = SaveData.Instance.playerSave.Consumables.GetItem(tokenType.ConsumableType, 
 				tokenType.Rarity);
 	        int result = 0;
 	        // A token type with no inventory entry counts as zero owned.
-	        if(o != null)
-	            result = o.Count;
+	        if(ownedTokens != null)
+	            result = ownedTokens.Count;
 	        return result;
 	    }
 	
