@@ -315,18 +315,18 @@ namespace MobsterShootout.UI {
 		
 		private void SetItemName()
 		{
-			DataBundleRecordKey tempDataRecordKey = null;
+			DataBundleRecordKey itemNameKey = null;
 			// Only guns and armour have a name lookup. Other item types, a missing key or an empty
 			// string leave the name blank.
 			if(SelectedItem.GetItemType() == ItemData.ItemTypeEnum.Gun)
-				tempDataRecordKey = GunAssetSchema.GetGunAssetsFromUid( SelectedItem.UID ).stringRef;
+				itemNameKey = GunAssetSchema.GetGunAssetsFromUid( SelectedItem.UID ).stringRef;
 			else if (SelectedItem.GetItemType() == ItemData.ItemTypeEnum.Armor)
-				tempDataRecordKey = ArmorAssetSchema.GetArmorAssetsFromUid( SelectedItem.UID ).stringRef;
+				itemNameKey = ArmorAssetSchema.GetArmorAssetsFromUid( SelectedItem.UID ).stringRef;
 			
 			string selectedItemName = string.Empty;
-			if(!DataBundleRecordKey.IsNullOrEmpty(tempDataRecordKey))
+			if(!DataBundleRecordKey.IsNullOrEmpty(itemNameKey))
 			{
-				string derivedItemName = StringUtils.GetStringFromStringRef(tempDataRecordKey);
+				string derivedItemName = StringUtils.GetStringFromStringRef(itemNameKey);
 				if(!string.IsNullOrEmpty(derivedItemName))
 					selectedItemName = derivedItemName;
 			}
