@@ -48,12 +48,12 @@ public class GripNetwork_UpdateFile : DisposableMonoBehaviour {
     }
 
     void WhenDone(GripNetwork.Result result) {
-        var mCallback = mUpdateFileCallback;
+        var callback = mUpdateFileCallback;
         if (result != GripNetwork.Result.Success) {
             Debug.LogWarning("GripNetwork_UpdateFile " + result.ToString() + ":\n" + stackTrace);
         }
-        if (mCallback != null)
-            mCallback(result);
+        if (callback != null)
+            callback(result);
         else
             Debug.LogError("GripNetwork_UpdateFile callback is null:\n" + stackTrace);
         // The caller is notified first, then this object is removed, which stops polling.
