@@ -81,7 +81,7 @@ public class GunAssetSchema
                 {
                     // Matched by Value alone, so one UID mod can satisfy several record mods that
                     // share its value.
-                    UIDComponent matchedMod = mods.Find(obj => obj.Value == testMod.Value);
+                    UIDComponent matchedMod = mods.Find(mod => mod.Value == testMod.Value);
                     if(matchedMod != null)
                     {
                         numberOfMatches += 1;

@@ -136,7 +136,7 @@ public class LocationSchema : SchemaMetaDataBase
                 // winCount 7 with 5 rows clamps to Index 5. A winCount of -1 looks up Index 0,
                 // which finds no row.
                 int clampedWinCount = Mathf.Min(winCount + 1, bossProgressionArray.Length);
-                BossProgressionSchema schema = Array.Find(bossProgressionArray, (BossProgressionSchema obj) => { return obj.Index == clampedWinCount; });
+                BossProgressionSchema schema = Array.Find(bossProgressionArray, (BossProgressionSchema row) => { return row.Index == clampedWinCount; });
 
                 // If no row has that Index, or no case matches, this falls through to the fight's
                 // own tables.

@@ -42,7 +42,7 @@ namespace MobsterShootout.UI
 
 					// Context is switched and refreshed first so the list holds event regions.
 					// With no matching name, the action is still consumed and nothing opens.
-					RegionData regionData = Singleton<CombatContextManager>.Instance.FullRegionDataList.Find(obj => obj.EventSchema.name == this.adaptor.CalendarEvent.name);
+					RegionData regionData = Singleton<CombatContextManager>.Instance.FullRegionDataList.Find(region => region.EventSchema.name == this.adaptor.CalendarEvent.name);
 
 					if (regionData != null)
 					{

@@ -31,7 +31,7 @@ namespace MobsterShootout.UI
 				Singleton<CombatContextManager>.Instance.CurrentRegionContext = CombatContextManager.CombatContext.Event;
 				Singleton<CombatContextManager>.Instance.RefreshCurrentData();
 
-				RegionData regionData = Singleton<CombatContextManager>.Instance.FullRegionDataList.Find(obj => obj.EventSchema.name == this.adaptor.CalendarEvent.name);
+				RegionData regionData = Singleton<CombatContextManager>.Instance.FullRegionDataList.Find(region => region.EventSchema.name == this.adaptor.CalendarEvent.name);
 
 				if(regionData != null)
 				{

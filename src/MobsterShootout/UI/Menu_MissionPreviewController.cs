@@ -390,9 +390,9 @@ namespace MobsterShootout.UI
                     progression_schemas.Length);
 
                 // get schema
-                BossProgressionSchema schema = Array.Find(progression_schemas, (BossProgressionSchema obj) =>
+                BossProgressionSchema schema = Array.Find(progression_schemas, (BossProgressionSchema row) =>
                     {
-                        return obj.Index == progressionKey;
+                        return row.Index == progressionKey;
                     });
 					
 				if(schema != null)
