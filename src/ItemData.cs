@@ -66,8 +66,7 @@ public class ItemData : UIDDataSet
 
     public void DumpDataToConsole() 
     {
-        string strFn = GetStatsDebugString();
-        Debug.Log(strFn);
+        Debug.Log(GetStatsDebugString());
     }
 
     protected static void WarnInConsole(string warning, bool error = false, string errorMessage = "")
