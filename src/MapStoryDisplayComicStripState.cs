@@ -34,8 +34,7 @@
 			InventoryIconController icon = comicStrip.GameObject.GetComponentInChildren(typeof(InventoryIconController)) as InventoryIconController;
 			if(icon != null)
 			{
-				DataAdaptor_InventoryIconController adaptor =  icon.adaptor;
-				adaptor.SetData(mapStorySequencer.mContextInformation.LootItem);
+				icon.adaptor.SetData(mapStorySequencer.mContextInformation.LootItem);
 				icon.UseMaxPowerText(true);
 			}
 			
