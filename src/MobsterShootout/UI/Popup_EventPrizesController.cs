@@ -58,30 +58,30 @@ namespace MobsterShootout.UI
       // Tiers 0, 1 and 2 map to chase lists 1, 2 and 3. Any other value logs a warning and uses
       // tier 0's list and level.
       switch(Singleton<CombatContextManager>.Instance.CurrentRegionDifficultyTier) {
-        case 0:
+        case (int)CombatContextType.Standard:
           if(!DataBundleRecordTable.IsNullOrEmpty(curEvent.UIDChaseList1)) {
             // lastFight must be set whenever the chase list has entries; it is dereferenced here
             // without a check.
-            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier(0);
+            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier((int)CombatContextType.Standard);
             chaseList = curEvent.UIDChaseList1.InitializeRecords<UIDListSchema>();
           }
           break;
-        case 1:
+        case (int)CombatContextType.Veteran:
           if(!DataBundleRecordTable.IsNullOrEmpty(curEvent.UIDChaseList2)) {
-            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier(1);
+            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier((int)CombatContextType.Veteran);
             chaseList = curEvent.UIDChaseList2.InitializeRecords<UIDListSchema>();
           }
           break;
-        case 2:
+        case (int)CombatContextType.Elite:
           if(!DataBundleRecordTable.IsNullOrEmpty(curEvent.UIDChaseList3)) {
-            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier(2);
+            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier((int)CombatContextType.Elite);
             chaseList = curEvent.UIDChaseList3.InitializeRecords<UIDListSchema>();
           }
           break;
         default:
           Debug.LogWarning("Invalid difficulty found in Popup_EventPrizesController GetPrizes() defaulting to chase list 1",this.gameObject);
           if(!DataBundleRecordTable.IsNullOrEmpty(curEvent.UIDChaseList1)) {
-            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier(0);
+            level = lastFight.fightRecord.GetExpectedPlayerLevel_ForFightTier((int)CombatContextType.Standard);
             chaseList = curEvent.UIDChaseList1.InitializeRecords<UIDListSchema>();
           }
           break;
