@@ -43,10 +43,10 @@ public class LocalEventsMapHeader : SafeEnable_Monobehaviour
     {
         if (banner != null)
         {
-            var rd = Singleton<CombatContextManager>.Instance.CurrentRegionData;
-            rd.EventSchema.UseLeftArtIcon = true;
+            var regionData = Singleton<CombatContextManager>.Instance.CurrentRegionData;
+            regionData.EventSchema.UseLeftArtIcon = true;
 			
-			banner.SetGluiCustomElementData(rd.EventSchema);
+			banner.SetGluiCustomElementData(regionData.EventSchema);
 			// The header banner is display only.
 			banner.AllowButtonInput(false);
 			banner.AllowButtonUpdate(false);
