@@ -209,12 +209,12 @@ public class LootManager
         }
 
 
-        int softCurrencyAmount = 0;
+        int hardCurrencyAmount = 0;
         int fightSCRewards = 0;
 
         if (currencyDrop != null)
         {
-            softCurrencyAmount = currencyDrop.HC;
+            hardCurrencyAmount = currencyDrop.HC;
             fightSCRewards = currencyDrop.SC;
         }
 
@@ -290,9 +290,9 @@ public class LootManager
             }
         }
 
-        if (softCurrencyAmount > 0)
+        if (hardCurrencyAmount > 0)
         {
-            LastFightWinAwards.Add(new Popup_AwardsController.AwardParams { AwardType = Popup_AwardsController.AwardTypeEnum.HC, AwardAmount = softCurrencyAmount });
+            LastFightWinAwards.Add(new Popup_AwardsController.AwardParams { AwardType = Popup_AwardsController.AwardTypeEnum.HC, AwardAmount = hardCurrencyAmount });
         }
 
         int expectedPlayerLevel_upgradeTokens = CurrentFightData.fightRecord.GetExpectedPlayerLevel_ForFightTier(regionDifficultyTier);
@@ -388,12 +388,12 @@ public class LootManager
                     itemData.IsNew = true;
 
                     // Only guns dropped in a boss fight are flagged.
-                    bool willDrop = CurrentFightData.IsBossFight && itemData.GetItemType() == ItemData.ItemTypeEnum.Gun;
+                    bool isBossGun = CurrentFightData.IsBossFight && itemData.GetItemType() == ItemData.ItemTypeEnum.Gun;
                     LastFightWinAwards.Add(new Popup_AwardsController.AwardParams
                     {
                         AwardType = Popup_AwardsController.AwardTypeEnum.Item,
                         AwardItem = itemData,
-                        IsBossGun = willDrop
+                        IsBossGun = isBossGun
                     });
                 }
             }
@@ -528,7 +528,7 @@ public class LootManager
         List<UIDData> itemDropCandidates = new List<UIDData>();
         int expectedPlayerLevel = fightData.fightRecord.GetExpectedPlayerLevel_ForFightTier(RegionDifficultyTier);
         StringBuilder logtext = new StringBuilder("Possible Drop Uids\n");
-        StringBuilder logtext2 = new StringBuilder(string.Format("Possible Actual Item Drops (expectedPlayerLevel = {0})\n", expectedPlayerLevel));
+        StringBuilder finalizedUidLogText = new StringBuilder(string.Format("Possible Actual Item Drops (expectedPlayerLevel = {0})\n", expectedPlayerLevel));
 
 
 
@@ -543,7 +543,7 @@ public class LootManager
             logtext.AppendLine(uid);
             string finalizedUid = FinalizeUid(uid, expectedPlayerLevel);
             itemDropCandidates.Add(new UIDData(finalizedUid));
-            logtext2.AppendLine(finalizedUid);
+            finalizedUidLogText.AppendLine(finalizedUid);
         }
 
         // Every return creates the item with "as CombatItemData", so a candidate of another item
@@ -554,8 +554,7 @@ public class LootManager
         }
         else if(itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         // Ties are broken in a fixed order: highest component 2, then highest component 3, then
@@ -564,37 +563,32 @@ public class LootManager
         itemDropCandidates = GetMaxValueItems(itemDropCandidates, 2);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMaxValueItems(itemDropCandidates, 3);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMinValueItems(itemDropCandidates, 0);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMinValueItems(itemDropCandidates, 1);
         if (itemDropCandidates.Count == 1)
         {
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         itemDropCandidates = GetMaxComponentsItems(itemDropCandidates);
         if (itemDropCandidates.Count > 0)
         {
             // return just the first one
-            CombatItemData combatItemData = ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
-            return combatItemData;
+            return ItemFactory.Create(itemDropCandidates[0]) as CombatItemData;
         }
 
         return null;

@@ -220,8 +220,7 @@ namespace MobsterShootout.UI
             {
                 if(thisText != null)
                 {
-                    string name = this.regionData.GetName();
-                    thisText.Text = name;
+                    thisText.Text = this.regionData.GetName();
                 }
             }
 
@@ -229,8 +228,8 @@ namespace MobsterShootout.UI
             {
                 if (thisText != null)
                 {
-                    string folderName = StringUtils.GetStringFromStringTag("Event_Region");
-                    thisText.Text = string.Format(folderName, regionData.GetIndex().ToString());
+                    string regionNumberFormat = StringUtils.GetStringFromStringTag("Event_Region");
+                    thisText.Text = string.Format(regionNumberFormat, regionData.GetIndex().ToString());
                 }
             }
 
@@ -238,9 +237,9 @@ namespace MobsterShootout.UI
             {
                 if(thisText != null)
                 {
-                    string percentageComplete = StringUtils.GetStringFromStringTag("Event_percent");
+                    string percentFormat = StringUtils.GetStringFromStringTag("Event_percent");
                     // Flooring keeps partial progress below 100. For example, 99.7 shows as 99.
-                    thisText.Text = string.Format(percentageComplete, Mathf.FloorToInt(regionData.percentageComplete).ToString());
+                    thisText.Text = string.Format(percentFormat, Mathf.FloorToInt(regionData.percentageComplete).ToString());
                 }
             }
 
@@ -311,10 +310,10 @@ namespace MobsterShootout.UI
                 debugHook = textHook.transform;
             }
 
-            GluiText debugText = debugHook.gameObject.GetComponent<GluiText>() as GluiText;
+            GluiText debugText = debugHook.gameObject.GetComponent<GluiText>();
             if(debugText == null)
             {
-                debugText = debugHook.gameObject.AddComponent<GluiText>() as GluiText;
+                debugText = debugHook.gameObject.AddComponent<GluiText>();
             }
 
             string name = string.Empty;

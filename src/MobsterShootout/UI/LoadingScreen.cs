@@ -424,15 +424,15 @@ namespace MobsterShootout.UI
 			for( int i = 0; i < mTipTexts.Length; i++ )
 			{
 				int iIndex = ( i + 1 );
-				string strIndex = strTipPrefix;
+				string strTipKey = strTipPrefix;
 				if( iIndex < 10 )
 				{
-					strIndex += "0";
+					strTipKey += "0";
 				}
 
-				strIndex += iIndex.ToString();
+				strTipKey += iIndex.ToString();
 
-				mTipTexts[i] = StringUtils.GetStringFromStringRef("LocalizedStrings", strIndex);
+				mTipTexts[i] = StringUtils.GetStringFromStringRef("LocalizedStrings", strTipKey);
 			}
 
 		}
@@ -563,8 +563,8 @@ namespace MobsterShootout.UI
 		
 		private void GoToNextState()
 		{
-			object pastConfrontationData = SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.GetData( NextActionKey );
-			string strNextAction = pastConfrontationData as string;
+			object nextActionData = SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.GetData( NextActionKey );
+			string strNextAction = nextActionData as string;
 			if(string.IsNullOrEmpty(strNextAction))
 			{
 				Debug.LogWarning(string.Format("GluiState_EnvironmentLoader called without setting '{0}' value in GluiPersistentDataCache.", NextActionKey));

@@ -118,7 +118,7 @@ namespace MobsterShootout.UI
 
 		private void OnDoneBooting(object sender, GameEventData eData)
 		{
-			LoadingEventData loadingEventData = (LoadingEventData)((object)eData);
+			LoadingEventData loadingEventData = (LoadingEventData)eData;
 			// Only the LoadAnimationOpening status triggers anything. With events disabled, the
 			// start menu sends the player straight on to the map.
 			if (loadingEventData.mLoadStatus != LoadingScreen.LoadStatus.LoadAnimationOpening)
@@ -145,9 +145,9 @@ namespace MobsterShootout.UI
 			}
 			// Start and end times are recalculated first so that IsActive and IsComingSoon reflect
 			// the current time.
-			foreach (CalendarEventSchema current in this.loadedEvents)
+			foreach (CalendarEventSchema calendarEvent in this.loadedEvents)
 			{
-				current.calculateStartAndEnd();
+				calendarEvent.calculateStartAndEnd();
 			}
 			bool showingItems = this.PopulateEventScrollList();
 			this.CheckForNewEvents();
@@ -185,17 +185,17 @@ namespace MobsterShootout.UI
 			{
 				return;
 			}
-			List<CalendarEventSchema> list = new List<CalendarEventSchema>();
-			foreach (CalendarEventSchema current in this.loadedEvents)
+			List<CalendarEventSchema> newEvents = new List<CalendarEventSchema>();
+			foreach (CalendarEventSchema calendarEvent in this.loadedEvents)
 			{
-				if (current.IsActive && current.StartTime > this.LastNewEventsCheck)
+				if (calendarEvent.IsActive && calendarEvent.StartTime > this.LastNewEventsCheck)
 				{
-					list.Add(current);
+					newEvents.Add(calendarEvent);
 				}
 			}
-			if (list.Count > 0)
+			if (newEvents.Count > 0)
 			{
-				SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.Save("NewEvents", list);
+				SingletonSpawningMonoBehaviour<GluiPersistentDataCache>.Instance.Save("NewEvents", newEvents);
 				GluiActionSender.SendGluiAction("Popup_NewEvents", base.gameObject, null);
 			}
 			// Advancing the timestamp means the next check reports only events that start after
@@ -232,20 +232,20 @@ namespace MobsterShootout.UI
 			MysteryBoxSchema mysteryBoxToShow = this.GetMysteryBoxToShow();
 			if (mysteryBoxToShow != null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.MysteryBoxPrefab) as GameObject;
-				MysteryBoxItemController componentInChildren = gameObject.GetComponentInChildren<MysteryBoxItemController>();
+				GameObject mysteryBoxObject = UnityEngine.Object.Instantiate(this.MysteryBoxPrefab) as GameObject;
+				MysteryBoxItemController mysteryBoxController = mysteryBoxObject.GetComponentInChildren<MysteryBoxItemController>();
 				this.curItemPos.y -= this.MysteryBoxPrefabSize.y / 2f;
-				GluiItemCatalog.Item item = this.EventScrollable.AddObject(gameObject, this.curItemPos + this.MysteryBoxOffset);
+				GluiItemCatalog.Item item = this.EventScrollable.AddObject(mysteryBoxObject, this.curItemPos + this.MysteryBoxOffset);
 				this.curItemPos.y -= this.MysteryBoxPrefabSize.y / 2f + this.ItemSpacingY;
 				this.EventScrollable.TotalHeight += this.MysteryBoxPrefabSize.y + this.ItemSpacingY;
 				item.size = this.MysteryBoxPrefabSize;
-				if (componentInChildren == null)
+				if (mysteryBoxController == null)
 				{
 					UnityEngine.Debug.LogError("The MysteryBoxPrefab does not have a MysteryBoxItemController!", base.gameObject);
 				}
 				else
 				{
-					componentInChildren.SetGluiCustomElementData(mysteryBoxToShow);
+					mysteryBoxController.SetGluiCustomElementData(mysteryBoxToShow);
 					result = true;
 				}
 			}
@@ -269,54 +269,54 @@ namespace MobsterShootout.UI
 		private void AddItems(ref int counter, ref bool showingItems, Menu_StartController.CalendarCheckDelegate checkDelegate)
 		{
 			RegionData lastSelectedRegion = Singleton<CombatContextManager>.Instance.regionManager[(int)CombatContextManager.CombatContext.Event].LastSelectedRegion;
-			foreach (CalendarEventSchema current in this.loadedEvents)
+			foreach (CalendarEventSchema calendarEvent in this.loadedEvents)
 			{
-				if (!checkDelegate(current))
+				if (!checkDelegate(calendarEvent))
 				{
 					continue;
 				}
 				if (this.EventBannerItemControllerPrefab == null)
 				{
-					UnityEngine.Debug.LogWarning(string.Format("EventIconPrefab is null for event '{0}'!", current.name));
+					UnityEngine.Debug.LogWarning(string.Format("EventIconPrefab is null for event '{0}'!", calendarEvent.name));
 				}
 				else
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(this.EventBannerItemControllerPrefab) as GameObject;
-					if (gameObject == null)
+					GameObject bannerObject = UnityEngine.Object.Instantiate(this.EventBannerItemControllerPrefab) as GameObject;
+					if (bannerObject == null)
 					{
 						UnityEngine.Debug.LogWarning("The EventBannerItemControllerPrefab could not be created!");
 					}
 					else
 					{
 						this.curItemPos.y -= this.EventPrefabSize.y / 2f;
-						this.EventScrollable.AddObject(gameObject, this.curItemPos);
+						this.EventScrollable.AddObject(bannerObject, this.curItemPos);
 						this.curItemPos.y -= this.EventPrefabSize.y / 2f + this.ItemSpacingY;
 						this.EventScrollable.TotalHeight += this.EventPrefabSize.y + this.ItemSpacingY;
 						EventDetailsController eventDetailsController = null;
-						EventDetailsController[] componentsInChildren = gameObject.GetComponentsInChildren<EventDetailsController>(true);
+						EventDetailsController[] detailsControllers = bannerObject.GetComponentsInChildren<EventDetailsController>(true);
 						// Exactly one controller is required. Zero or several are treated as
 						// missing.
-						if (componentsInChildren.Length == 1)
+						if (detailsControllers.Length == 1)
 						{
-							eventDetailsController = componentsInChildren[0];
+							eventDetailsController = detailsControllers[0];
 						}
 						if (eventDetailsController == null)
 						{
-							UnityEngine.Debug.LogWarning(string.Format("The EventIconPrefab for event '{0}' does not have an EventDetailsController!", current.name));
+							UnityEngine.Debug.LogWarning(string.Format("The EventIconPrefab for event '{0}' does not have an EventDetailsController!", calendarEvent.name));
 						}
 						else
 						{
 							if (counter % 2 == 0)
 							{
-								current.UseLeftArtIcon = (counter % 2 == 0);
+								calendarEvent.UseLeftArtIcon = (counter % 2 == 0);
 							}
-							if (lastSelectedRegion != null && lastSelectedRegion.EventSchema != null && lastSelectedRegion.EventSchema.name == current.name)
+							if (lastSelectedRegion != null && lastSelectedRegion.EventSchema != null && lastSelectedRegion.EventSchema.name == calendarEvent.name)
 							{
 								// The snap index is counter + 1 for the banner whose event matches
 								// the last selected region's event.
 								this.snapToIndex = counter + 1;
 							}
-							eventDetailsController.SetGluiCustomElementData(current);
+							eventDetailsController.SetGluiCustomElementData(calendarEvent);
 							showingItems = true;
 							counter++;
 						}

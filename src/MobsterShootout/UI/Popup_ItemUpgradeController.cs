@@ -214,8 +214,8 @@ namespace MobsterShootout.UI {
 		{
 			// The preview is the stat at the next level minus the current stat. For example, 120 -
 			// 100 shows a gain of 20.
-			CombatItemData currentUpgrade = (SelectedItem.WithUpgradeCount(SelectedItem.UpgradeCount + 1));
-			float numericalChange = currentUpgrade.PrimaryStatValue - SelectedItem.PrimaryStatValue;
+			CombatItemData nextUpgrade = (SelectedItem.WithUpgradeCount(SelectedItem.UpgradeCount + 1));
+			float numericalChange = nextUpgrade.PrimaryStatValue - SelectedItem.PrimaryStatValue;
 			UpgradedPrimaryStatText.Text = string.Format(StringUtils.GetStringFromStringRef("LocalizedStrings.upgrade_screen_pwr"), 
 				string.Format(SelectedItem.PrimaryStatFormat, numericalChange), SelectedItem.PrimaryStatString);
 		}
@@ -315,18 +315,18 @@ namespace MobsterShootout.UI {
 		
 		private void SetItemName()
 		{
-			DataBundleRecordKey tempDataRecordKey = null;
+			DataBundleRecordKey itemNameKey = null;
 			// Only guns and armour have a name lookup. Other item types, a missing key or an empty
 			// string leave the name blank.
 			if(SelectedItem.GetItemType() == ItemData.ItemTypeEnum.Gun)
-				tempDataRecordKey = GunAssetSchema.GetGunAssetsFromUid( SelectedItem.UID ).stringRef;
+				itemNameKey = GunAssetSchema.GetGunAssetsFromUid( SelectedItem.UID ).stringRef;
 			else if (SelectedItem.GetItemType() == ItemData.ItemTypeEnum.Armor)
-				tempDataRecordKey = ArmorAssetSchema.GetArmorAssetsFromUid( SelectedItem.UID ).stringRef;
+				itemNameKey = ArmorAssetSchema.GetArmorAssetsFromUid( SelectedItem.UID ).stringRef;
 			
 			string selectedItemName = string.Empty;
-			if(!DataBundleRecordKey.IsNullOrEmpty(tempDataRecordKey))
+			if(!DataBundleRecordKey.IsNullOrEmpty(itemNameKey))
 			{
-				string derivedItemName = StringUtils.GetStringFromStringRef(tempDataRecordKey);
+				string derivedItemName = StringUtils.GetStringFromStringRef(itemNameKey);
 				if(!string.IsNullOrEmpty(derivedItemName))
 					selectedItemName = derivedItemName;
 			}
@@ -429,12 +429,12 @@ namespace MobsterShootout.UI {
 
 	    private int GetOwnedCount(ConsumableItemData tokenType)
 	    {
-	        ConsumableItemData o = SaveData.Instance.playerSave.Consumables.GetItem(tokenType.ConsumableType, 
+	        ConsumableItemData ownedTokens = SaveData.Instance.playerSave.Consumables.GetItem(tokenType.ConsumableType, 
 				tokenType.Rarity);
 	        int result = 0;
 	        // A token type with no inventory entry counts as zero owned.
-	        if(o != null)
-	            result = o.Count;
+	        if(ownedTokens != null)
+	            result = ownedTokens.Count;
 	        return result;
 	    }
 	
