@@ -436,9 +436,9 @@ public class TutorialStep : TutorialComponent {
             foreach (TutorialRequirementSchema schema in reqSchemas) {
                 // The schema's type name must be a key in TutorialManager.RequirementTypes.
                 Type type = SingletonSpawningMonoBehaviour<TutorialManager>.Instance.RequirementTypes[schema.type.ToString()];
-                TutorialRequirement trigger = Activator.CreateInstance(type) as TutorialRequirement;
-                trigger.Init(schema);
-                reqs.list.Add(trigger);
+                TutorialRequirement req = Activator.CreateInstance(type) as TutorialRequirement;
+                req.Init(schema);
+                reqs.list.Add(req);
             }
         }
     }
@@ -503,9 +503,9 @@ public class TutorialStep : TutorialComponent {
             foreach (TutorialCompletionCriteriaSchema schema in criteriaSchemas) {
                 // The schema's type name must be a key in TutorialManager.CompletionTypes.
                 Type type = SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CompletionTypes[schema.type.ToString()];
-                TutorialCompletionCriteria trigger = Activator.CreateInstance(type) as TutorialCompletionCriteria;
-                trigger.Init(schema);
-                criterium.list.Add(trigger);
+                TutorialCompletionCriteria criteria = Activator.CreateInstance(type) as TutorialCompletionCriteria;
+                criteria.Init(schema);
+                criterium.list.Add(criteria);
             }
         }
     }
