@@ -467,8 +467,7 @@ public class TutorialStep : TutorialComponent {
             // The enum member name must match a command class name that Type.GetType can resolve,
             // and that class needs a constructor taking the command schema.
             Type cmdType = Type.GetType(typeName);
-            TutorialCommand newObject = Activator.CreateInstance(cmdType, new object[] { commandSchemas[i] }) as TutorialCommand;
-            commands[i] = newObject;
+            commands[i] = Activator.CreateInstance(cmdType, new object[] { commandSchemas[i] }) as TutorialCommand;
         }
     }
 
