@@ -124,16 +124,14 @@ public class VectorSampleBlender
     {
         if (initialized)
         {
-            string debugInfo = String.Format("raw sample: {0}. {1}. {2}", inputSample.x, inputSample.y, inputSample.z);
-            Console.WriteLine(debugInfo);
+            Console.WriteLine(String.Format("raw sample: {0}. {1}. {2}", inputSample.x, inputSample.y, inputSample.z));
         
             Vector2 limits = EnvironmentSettings.MovementLimits;
             
             Quaternion sampleOri = Quaternion.FromToRotation(new Vector3(1.0f, 0.0f, 0.0f), inputSample);
             // x,y,z are pitch, yaw, roll
             // find out the distance from origin for each
-            string debugInfo2 = String.Format("sampleOri (radians): {0}. {1}. {2}", sampleOri.eulerAngles.x, sampleOri.eulerAngles.y, sampleOri.eulerAngles.z);
-            Console.WriteLine(debugInfo2);
+            Console.WriteLine(String.Format("sampleOri (radians): {0}. {1}. {2}", sampleOri.eulerAngles.x, sampleOri.eulerAngles.y, sampleOri.eulerAngles.z));
             // Differences are wrapped into [0, 360) below; values above 180 lie on the negative
             // side of the origin.
             float diffPitch = sampleOri.eulerAngles.x - originOri.eulerAngles.x;
@@ -159,8 +157,7 @@ public class VectorSampleBlender
             if (diffYaw > (limits.y / 2.0f + verticalLimitOffset) && diffYaw < 180.0f)
                 sampleOri.eulerAngles = new Vector3(limits.y / 2.0f + verticalLimitOffset, sampleOri.eulerAngles.y, 0.0f);
             
-            string debugInfo3 = String.Format("camera Rot X: {0}, Y: {1}", diffPitch, diffYaw);
-            Console.WriteLine(debugInfo3);
+            Console.WriteLine(String.Format("camera Rot X: {0}, Y: {1}", diffPitch, diffYaw));
 
             float cosYaw = Mathf.Cos(sampleOri.eulerAngles.x);
             float sinYaw = Mathf.Sin(sampleOri.eulerAngles.x);
@@ -171,8 +168,7 @@ public class VectorSampleBlender
                                                  sinYaw * cosPitch,
                                                  sinPitch);
 
-            string debugInfo4 = String.Format("finalized sample: {0}. {1}. {2}\n", adjustedSample.x, adjustedSample.y, adjustedSample.z);
-            Console.WriteLine(debugInfo4);
+            Console.WriteLine(String.Format("finalized sample: {0}. {1}. {2}\n", adjustedSample.x, adjustedSample.y, adjustedSample.z));
 
             samples.Enqueue(adjustedSample);
         }
@@ -206,9 +202,8 @@ public class VectorSampleBlender
             }
         }
 
-        int queueCount = samples.Count;
         // Each call adds exactly one sample, so a single dequeue keeps the count at numSamples.
-        if (queueCount > numSamples)
+        if (samples.Count > numSamples)
         {
             samples.Dequeue();
         }
