@@ -338,7 +338,7 @@ public class VectorSampleBlender
         }
         // The divisor is n + n(n-1)/2 = n(n+1)/2, the sum of weights 1..n. With 15 samples it is
         // 120 and the newest carries 15/120 = 12.5%. An empty queue yields NaN.
-        runningTotal /= (float)(samples.Count + ((samples.Count * (samples.Count - 1)) / 2.0f));
+        runningTotal /= samples.Count + ((samples.Count * (samples.Count - 1)) / 2.0f);
         
         finalBlend = runningTotal;
         
