@@ -503,32 +503,32 @@ public class PlayerCharacter : Character
 			// With >=, a chance of 0 never skips the shake and 1 always does.
 			if (fRndIgnoreFlinch >= fIgnoreFlinchChance )
 			{
-				float fTargetArmorRating = characterDamageEvent.HealthModContext.CameraShakeIntensity;
-				float fAnimationLength = characterDamageEvent.HealthModContext.CameraShakeDurationInSeconds;
-				sb.AppendLine("Shake: intensity: " + fTargetArmorRating.ToString() + " duration: " + fAnimationLength.ToString() + "Base");
+				float fShakeIntensity = characterDamageEvent.HealthModContext.CameraShakeIntensity;
+				float fShakeDuration = characterDamageEvent.HealthModContext.CameraShakeDurationInSeconds;
+				sb.AppendLine("Shake: intensity: " + fShakeIntensity.ToString() + " duration: " + fShakeDuration.ToString() + "Base");
 				if (characterDamageEvent.HealthModContext.Region != null)
 				{
 					// Example: intensity 2 * shake multiplier 1.5 = 3, flat FlinchReduction 0.5
 					// leaves 2.5 (floored at 0), and a ValueB of 0.2 cuts a 1 s shake to 0.8 s.
-					fTargetArmorRating = fTargetArmorRating*characterDamageEvent.HealthModContext.Region.shakeMultiplier;
+					fShakeIntensity = fShakeIntensity*characterDamageEvent.HealthModContext.Region.shakeMultiplier;
 				}
-				sb.AppendLine("Shake: intensity: " + fTargetArmorRating.ToString() + " duration: " + fAnimationLength.ToString() + " After region multiplier");
+				sb.AppendLine("Shake: intensity: " + fShakeIntensity.ToString() + " duration: " + fShakeDuration.ToString() + " After region multiplier");
 				
 				// modify damage based on modifiers
 				// Flinch reduction
 				float fFlinchReduction = SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues ( SpecialModifierNamesEnum.FlinchReduction ).ValueA;
 				if (fFlinchReduction > 0.0f)
 				{
-					fTargetArmorRating = Mathf.Max(fTargetArmorRating - fFlinchReduction, 0.0f);
+					fShakeIntensity = Mathf.Max(fShakeIntensity - fFlinchReduction, 0.0f);
 				}
 				float fFlinchTime = SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues ( SpecialModifierNamesEnum.FlinchReduction ).ValueB;
 				if ( fFlinchTime > 0.0f )
 				{
-					fAnimationLength -= fAnimationLength * fFlinchTime ;
+					fShakeDuration -= fShakeDuration * fFlinchTime ;
 				}
-				sb.AppendLine("Shake: intensity: " + fTargetArmorRating.ToString() + " duration: " + fAnimationLength.ToString() + " After modifiers");
+				sb.AppendLine("Shake: intensity: " + fShakeIntensity.ToString() + " duration: " + fShakeDuration.ToString() + " After modifiers");
 				
-				SingletonMonoBehaviour<CameraShaker>.Instance.StartShake ( fTargetArmorRating, fAnimationLength );
+				SingletonMonoBehaviour<CameraShaker>.Instance.StartShake ( fShakeIntensity, fShakeDuration );
 			}
 		}
 	}
