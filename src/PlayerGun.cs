@@ -382,11 +382,11 @@ public class PlayerGun : Gun
         {
             for (int i = 0; i < gunTransforms.ChamberTransforms.Length; i++)
             {
-                GameObject go = UnityEngine.Object.Instantiate(casingAsset.Resource) as GameObject;
-                go.name = "Bullet Casing " + i;
-                go.transform.parent = gunTransforms.ChamberTransforms[i];
-                go.transform.localPosition = Vector3.zero;
-                go.transform.localEulerAngles = Vector3.zero;
+                GameObject casing = UnityEngine.Object.Instantiate(casingAsset.Resource) as GameObject;
+                casing.name = "Bullet Casing " + i;
+                casing.transform.parent = gunTransforms.ChamberTransforms[i];
+                casing.transform.localPosition = Vector3.zero;
+                casing.transform.localEulerAngles = Vector3.zero;
             }
 
             // Tube-reload guns hide the first chamber transform and the casing under it.
@@ -547,10 +547,10 @@ public class PlayerGun : Gun
         // The modifier name comes from the weapon type plus "DamagePercent". If no enum member has
         // that name, Enum.Parse throws ArgumentException, the warning is logged and the damage
         // stays unchanged.
-        string priviledgeName = string.Format("{0}DamagePercent", gunData.WeaponType.ToString());
+        string modifierName = string.Format("{0}DamagePercent", gunData.WeaponType.ToString());
         try
         {
-            SpecialModifierNamesEnum modifyType = (SpecialModifierNamesEnum)System.Enum.Parse(typeof(SpecialModifierNamesEnum), priviledgeName);
+            SpecialModifierNamesEnum modifyType = (SpecialModifierNamesEnum)System.Enum.Parse(typeof(SpecialModifierNamesEnum), modifierName);
             float percentToModify = SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues(modifyType).ValueA;
             if(percentToModify > 0)
             {
@@ -561,7 +561,7 @@ public class PlayerGun : Gun
         }
         catch(System.ArgumentException)
         {
-            Debug.LogWarning(string.Format("Unable to parse SpecialModifierNamesEnum for damage percent modifier '{0}'.", priviledgeName));
+            Debug.LogWarning(string.Format("Unable to parse SpecialModifierNamesEnum for damage percent modifier '{0}'.", modifierName));
         }
         catch(System.Exception e)
         {
@@ -626,8 +626,8 @@ public class PlayerGun : Gun
 
         Projectile.RoundInfo roundInfo = new Projectile.RoundInfo(this.GunStats.NumberOfProjectiles, CriticalActive, heavyRounds, armorPiercing);
 
-        Vector3 mousePos = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-        Ray ray = SingletonMonoBehaviour<EnvironmentCameraController>.Instance.EnvironmentCamera.ScreenPointToRay(mousePos);
+        Vector3 screenCenter = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        Ray ray = SingletonMonoBehaviour<EnvironmentCameraController>.Instance.EnvironmentCamera.ScreenPointToRay(screenCenter);
 
         Vector2 circlePoint;
         
@@ -641,11 +641,11 @@ public class PlayerGun : Gun
         // sideways or up rather than along it.
         ray.direction += SingletonMonoBehaviour<EnvironmentCameraController>.Instance.EnvironmentCamera.transform.rotation * new Vector3(circlePoint.x, circlePoint.y, 0);
 
-        Projectile p = Projectile.Fire(ray, damage, gunData.WeaponType.ToString(), this, roundInfo);
+        Projectile projectile = Projectile.Fire(ray, damage, gunData.WeaponType.ToString(), this, roundInfo);
 
         // A tracer is drawn along the ray only when Fire returns null. Tracers aimed at a hit
         // point come from OnReactToHitEvent instead.
-        if (p == null)
+        if (projectile == null)
         {
 			if (mTracerFxManager != null)
 			{
