@@ -164,9 +164,7 @@ public class PlayerGun : Gun
         SingletonSpawningMonoBehaviour<DesignerVariables>.Instance.TryGetVariable<float>("GunDesignerVariables", "DamageSpread", out damageSpreadPercentage);
         
         // Apply modifiers from upgrades.
-        float added = 0f;
-        added = SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues(SpecialModifierNamesEnum.CriticalDamageBoost).ValueA;
-        critDamagePercentage += added;
+        critDamagePercentage += SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues(SpecialModifierNamesEnum.CriticalDamageBoost).ValueA;
 
         freeRefillChance = SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues(SpecialModifierNamesEnum.FreeRefill).ValueA;
         armorPiercing = SaveData.Instance.playerSave.PlayerStats.ModifierManager.GetStackingModifierValues(SpecialModifierNamesEnum.ArmorPiercing).ValueA;
