@@ -77,14 +77,14 @@ public class PlayerGun_Shooting_State : PlayerGun_Base_State
         // One roll is shared by all multi-shot modifiers, and every chance above it adds its
         // amount. For example, with chances 0.3 and 0.1 and amounts 2 and 3, a roll of 0.05 fires
         // 5, 0.2 fires 2, and 0.5 fires the default 1.
-        float val = UnityEngine.Random.value;
+        float roll = UnityEngine.Random.value;
         bool try_swarm = false;
         int swarm_amount = 0;
         foreach(ModifierValues mod in multiShotChances)
         {
             float chance = mod.ValueA;
             int amount = (int)mod.ValueB;
-            if( val < chance)
+            if( roll < chance)
             {
                 swarm_amount += amount;
                 try_swarm = true;
