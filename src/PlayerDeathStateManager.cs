@@ -147,11 +147,11 @@ public class PlayerDeathStateManager
             SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent( this, new WeaponEnablerEvent( Character.Type.Player, WeaponEnablerEvent.WeaponFeature.Shooting, false ) );
 
             mAnimPlayer      = SingletonMonoBehaviour<EnvironmentCameraController>.Instance.animPlayer;
-            List<string> arr = mAnimPlayer.GetAnimationNames();
+            List<string> animationNames = mAnimPlayer.GetAnimationNames();
 
             // Random.Range with ints excludes the upper bound, so the index runs from 0 to
             // Count-1.
-            string anim = arr[ Random.Range( 0, arr.Count ) ];
+            string anim = animationNames[ Random.Range( 0, animationNames.Count ) ];
 
             AnimationState animationState =  mAnimPlayer.GetAnimationStateByName( anim );
             mfAnimationMaxTime = animationState.length;
