@@ -160,13 +160,13 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 				{
 	                // The entry is popped even when the container has been destroyed; the Unity
 	                // bool check below then skips it. onReleaseActions needs at least one entry.
-	                GluiStandardButtonContainer b = BackStack.Pop();
-	                if (b)
+	                GluiStandardButtonContainer backButton = BackStack.Pop();
+	                if (backButton)
 	                {
-	                    Debug.Log("BackKey, Handling onRelease action " + b.onReleaseActions[0]);
+	                    Debug.Log("BackKey, Handling onRelease action " + backButton.onReleaseActions[0]);
 	                    backKeyPressed = true;
-	                    GluiSoundSender.SendGluiSound(b.soundOnPress, b.gameObject);
-	                    GluiActionSender.SendGluiAction(b.onReleaseActions[0], b.gameObject, null);
+	                    GluiSoundSender.SendGluiSound(backButton.soundOnPress, backButton.gameObject);
+	                    GluiActionSender.SendGluiAction(backButton.onReleaseActions[0], backButton.gameObject, null);
 	                }
 				}
 				else if (!GWalletHelper.IsGWalletDisplayActive())
@@ -181,13 +181,13 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 				// then toggles the pause.
 				if(Popup.IsShowingPopup && GameObject.Find("button_no") != null && Paused)
 				{
-					GluiStandardButtonContainer b = BackStack.Pop();
-	                if (b)
+					GluiStandardButtonContainer backButton = BackStack.Pop();
+	                if (backButton)
 	                {
-	                    Debug.Log("BackKey, Handling onRelease action " + b.onReleaseActions[0]);
+	                    Debug.Log("BackKey, Handling onRelease action " + backButton.onReleaseActions[0]);
 	                    backKeyPressed = true;
-	                    GluiSoundSender.SendGluiSound(b.soundOnPress, b.gameObject);
-	                    GluiActionSender.SendGluiAction(b.onReleaseActions[0], b.gameObject, null);
+	                    GluiSoundSender.SendGluiSound(backButton.soundOnPress, backButton.gameObject);
+	                    GluiActionSender.SendGluiAction(backButton.onReleaseActions[0], backButton.gameObject, null);
 						this.PauseGame(!this.Paused);
 	                }
 				}
