@@ -719,18 +719,18 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 			&& gPlusSupported)
 		{
 			//Check the current meno we are in.
-			GameObject menu = UnityEngine.GameObject.Find("Menu_RegionMap(Clone)");
-			GameObject localFights = UnityEngine.GameObject.Find("Menu_LocalFightsMap(Clone)");
-			GameObject calOptions = UnityEngine.GameObject.Find("PopUp_options(Clone)");
-			GameObject dialogBox = UnityEngine.GameObject.Find ("PopUp_about(Clone)");
-			GameObject backOfficeMenu = UnityEngine.GameObject.Find("Menu_bank(Clone)");
+			GameObject regionMap = UnityEngine.GameObject.Find("Menu_RegionMap(Clone)");
+			GameObject localFightsMap = UnityEngine.GameObject.Find("Menu_LocalFightsMap(Clone)");
+			GameObject optionsPopup = UnityEngine.GameObject.Find("PopUp_options(Clone)");
+			GameObject aboutPopup = UnityEngine.GameObject.Find ("PopUp_about(Clone)");
+			GameObject bankMenu = UnityEngine.GameObject.Find("Menu_bank(Clone)");
 
-			if ((calOptions == null) && (dialogBox == null) && !Popup.IsShowingPopup &&
-			    (backOfficeMenu == null) &&
+			if ((optionsPopup == null) && (aboutPopup == null) && !Popup.IsShowingPopup &&
+			    (bankMenu == null) &&
 			    !SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsRunningATutorial &&
 			    !Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro)
 			{
-				if ((menu != null) || (localFights != null))
+				if ((regionMap != null) || (localFightsMap != null))
 				{
 					if (!GWalletHelper.IsGWalletDisplayActive())
 					{
