@@ -488,8 +488,7 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 		}
 
 		// let the game mode pick the menu to transition to
-		string strNexMenu = GameModeInst.GetPostGameMenu();
-		this.TransitionToMenu(strNexMenu);
+		this.TransitionToMenu(GameModeInst.GetPostGameMenu());
 	}
 
 	void ShowEnvironment(bool bShow)
