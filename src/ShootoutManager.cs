@@ -318,7 +318,7 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 			{
 				// The score is sent as int here and as long below. Both use the same leaderboard
 				// id and the fightsWon stat.
-				Zenmetor.Plugins.ASocial.PlayGameServices.SubmitScore(this.kLEADERBOARD_ID, (int)SaveData.Instance.playerSave.GameplayStats.fightsWon);
+				Zenmetor.Plugins.ASocial.PlayGameServices.SubmitScore(this.kLEADERBOARD_ID, SaveData.Instance.playerSave.GameplayStats.fightsWon);
 			}
 		}
 		else if (AJavaTools.Properties.IsBuildAmazon())
