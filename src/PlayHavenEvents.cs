@@ -339,8 +339,7 @@ public class PlayHavenEvents
 
     static private int GetNumberOfEventsCompleted()
     {
-        // Cast to int so the milestone switch can compare exact counts.
-        return (int)SaveData.Instance.playerSave.GameplayStats.eventsCompleted;
+        return SaveData.Instance.playerSave.GameplayStats.eventsCompleted;
     }
 
 
