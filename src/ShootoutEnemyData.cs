@@ -66,9 +66,9 @@ public class ShootoutEnemyData : MonoBehaviour
         // Ready can be called before Awake has allocated the flags; it reports false in that case.
         if( ready != null )
         {
-            foreach( bool activeSoundID in ready )
+            foreach( bool fieldReady in ready )
             {
-                if( !activeSoundID )
+                if( !fieldReady )
                 {
                     return false;
                 }
