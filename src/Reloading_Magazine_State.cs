@@ -113,7 +113,7 @@ public class Reloading_Magazine_State : PlayerGun_Base_State
 
         // The state leaves only when no animation is playing and no swipe change is pending (-1
         // means none queued).
-        if (this.TransitionFromReload() && playerGun.AnimPlayer().IsDone() && magazineFSM.GetQueuedState() == -1)
+        if (this.TransitionFromReload() && playerGun.AnimPlayer().IsDone() && magazineFSM.GetQueuedState() == FSM.NoState)
         {
             // If the current step has the magazine out, the return animation plays first instead
             // of leaving at once.
