@@ -107,13 +107,13 @@ public class Reloading_Swipe_State : PlayerGun_Base_State
         Vector2 swipeVec = new Vector2(currVec.x, currVec.y) - swipeStart;
         // Vector2.Angle is unsigned (0..180), so the error range applies on both sides. For
         // example, 30 accepts anything within 30 degrees either way.
-        float dotAngle = Vector2.Angle(swipeVec, targetVector);
+        float angleFromTarget = Vector2.Angle(swipeVec, targetVector);
         float swipeDistance = swipeVec.magnitude;
         // Direction is judged on the first frame the swipe is long enough, and that frame alone
         // decides the press.
         if (swipeDistance >= swipeDistanceCheck)
         {
-            if (dotAngle < swipeRangeOfError)
+            if (angleFromTarget < swipeRangeOfError)
             {
                 // The prompt is hidden at once rather than on exit, while the completion animation
                 // plays.
