@@ -52,9 +52,9 @@ public static class ResourceCache
 		}
 		foreach (FieldInfo field in record.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			DataBundleFieldAttribute fieldInfo = field.GetCustomAttribute<DataBundleFieldAttribute>();
+			DataBundleFieldAttribute fieldAttribute = field.GetCustomAttribute<DataBundleFieldAttribute>();
 			DataBundleSchemaFilterAttribute filter = field.GetCustomAttribute<DataBundleSchemaFilterAttribute>();
-			if (fieldInfo != null && fieldInfo.StaticResource)
+			if (fieldAttribute != null && fieldAttribute.StaticResource)
 			{
 				string path = DataBundleRuntime.Instance.GetValue<string>(record.GetType(), recordKey, field.Name, true, string.Empty);
 				if (!string.IsNullOrEmpty(path))
