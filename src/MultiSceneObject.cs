@@ -20,11 +20,11 @@ public class MultiSceneObject : SceneObject
 			return;
 		}
 		
-		foreach (SceneObject sy in sceneObjects)
+		foreach (SceneObject child in sceneObjects)
 		{
-			if (sy != null)
+			if (child != null)
 			{
-				sy.Initialize(SceneObjectSetOwner);
+				child.Initialize(SceneObjectSetOwner);
 			}
 		}
 	}
@@ -45,9 +45,9 @@ public class MultiSceneObject : SceneObject
 			return;
 		}
 		
-		foreach (SceneObject sy in sceneObjects)
+		foreach (SceneObject child in sceneObjects)
 		{
-			if (sy != null) sy.PostInitialize();
+			if (child != null) child.PostInitialize();
 		}
 	}
 	
@@ -55,11 +55,11 @@ public class MultiSceneObject : SceneObject
 	{
 		if (HasSceneObjects() == true)
 		{
-			foreach (SceneObject sy in sceneObjects)
+			foreach (SceneObject child in sceneObjects)
 			{
 				// Children are shut down before base.Shutdown destroys this object's own
 				// GameObject.
-				if (sy != null) sy.Shutdown();
+				if (child != null) child.Shutdown();
 			}
 		}
 
@@ -74,11 +74,11 @@ public class MultiSceneObject : SceneObject
 			return;
 		}
 
-		foreach (SceneObject sy in sceneObjects)
+		foreach (SceneObject child in sceneObjects)
 		{
 			// Children go through OnUpdate, so each child's own initialised, enabled and paused
 			// checks still apply.
-			if (sy != null) sy.OnUpdate();
+			if (child != null) child.OnUpdate();
 		}
 	}
 }
