@@ -10,11 +10,11 @@ public class RailSet : SingletonMonoBehaviour<RailSet>
 
 	public void Initialize()
 	{
-		foreach (Rail r in rails)
+		foreach (Rail rail in rails)
 		{
-			if (r != null)
+			if (rail != null)
 			{
-				r.Initialize();
+				rail.Initialize();
 			}
 		}
 	}
@@ -49,18 +49,18 @@ public class RailSet : SingletonMonoBehaviour<RailSet>
 	public void AddRail(Rail rail)
 	{
 		// Grows the array by exactly one, keeping the existing rails in order.
-		Rail[] TempRails = new Rail[rails.Length + 1];
+		Rail[] grownRails = new Rail[rails.Length + 1];
 		
 		int i = 0;
 		
 		for (i = 0; i < rails.Length; i++)
 		{
-			TempRails[i] = rails[i];
+			grownRails[i] = rails[i];
 		}
 
-		TempRails[i] = rail;
+		grownRails[i] = rail;
 		
-		rails = TempRails;
+		rails = grownRails;
 		
 		rail.gameObject.transform.parent = this.gameObject.transform;
 		// Places the new rail at the AI rail's starting position, whose index comes from the
