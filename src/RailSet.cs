@@ -31,8 +31,7 @@ public class RailSet : SingletonMonoBehaviour<RailSet>
 	
 	public Rail GetAIRail()
 	{
-		int iIndex = CombatContextManager.Instance.CurrentFightData.fightRecord.AIRailIndex;
-		return GetRailByIndex(iIndex);
+		return GetRailByIndex(CombatContextManager.Instance.CurrentFightData.fightRecord.AIRailIndex);
 	}
 	
 	public Rail GetRailByIndex(int iIndex)
