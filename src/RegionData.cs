@@ -49,12 +49,12 @@ public class RegionData : ICampaignDataNode
 	}
 	
 	/// <summary>
-	/// Walks the fights in list order. dict maps each branch to whether the previous fight in that
+	/// Walks the fights in list order. branchLastFightComplete maps each branch to whether the previous fight in that
 	/// branch is complete.
 	/// </summary>
 	public void RecomputeRegionData()
 	{
-		Dictionary<string, bool> dict = new Dictionary<string, bool>();
+		Dictionary<string, bool> branchLastFightComplete = new Dictionary<string, bool>();
 		int complete = 0;
 		bool isStart = true;
 		int numMainFights = 0;
@@ -63,18 +63,18 @@ public class RegionData : ICampaignDataNode
 		foreach(FightData fight in fights)
 		{
 			fight.MapIndex = mapIndex;
-			if(dict.ContainsKey(fight.GetBranch().ToString()))
+			if(branchLastFightComplete.ContainsKey(fight.GetBranch().ToString()))
 			{
 				// A fight is unlocked only when the previous fight in its branch is complete.
-				fight.IsLocked = !dict[fight.GetBranch().ToString()];
+				fight.IsLocked = !branchLastFightComplete[fight.GetBranch().ToString()];
 				if(fight.IsMainBranch())
 				{
-					if(dict[fight.GetBranch().ToString()] && !fight.IsComplete)
+					if(branchLastFightComplete[fight.GetBranch().ToString()] && !fight.IsComplete)
 					{
 						fight.IsLatestUnlock = true;
 					}
 				}
-				dict[fight.GetBranch().ToString()] = fight.IsComplete;
+				branchLastFightComplete[fight.GetBranch().ToString()] = fight.IsComplete;
 			}
 			else if(fight.IsMainBranch())
 			{
@@ -84,7 +84,7 @@ public class RegionData : ICampaignDataNode
 				{
 					fight.IsLatestUnlock = true;
 				}
-				dict.Add(fight.GetBranch().ToString(), fight.IsComplete);
+				branchLastFightComplete.Add(fight.GetBranch().ToString(), fight.IsComplete);
 			}
 			else
 			{
@@ -98,7 +98,7 @@ public class RegionData : ICampaignDataNode
 					{
 						fight.IsLocked = !parentFight.IsComplete;
 						
-						dict.Add(fight.GetBranch().ToString(), fight.IsComplete);
+						branchLastFightComplete.Add(fight.GetBranch().ToString(), fight.IsComplete);
 						break;
 					}
 				}
