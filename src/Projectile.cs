@@ -66,10 +66,10 @@ public class Projectile
         if (Physics.Raycast(r, out hit, 100f))
         {
             // Ray-fired shots never carry camera shake; both shake values are fixed at zero.
-            Projectile p = new Projectile(damage, damageType, 0.0f, 0.0f, projectileSource, roundInfo);
+            Projectile projectile = new Projectile(damage, damageType, 0.0f, 0.0f, projectileSource, roundInfo);
             // The projectile is both the event sender and the hit payload.
-            SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(p, new ReactToHitEvent(hit, p));
-            return p;
+            SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(projectile, new ReactToHitEvent(hit, projectile));
+            return projectile;
         }
 
         return null;
@@ -90,9 +90,9 @@ public class Projectile
     {
         // No raycast here: the hit is assumed, so an event is always raised and a non-null
         // projectile returned.
-        Projectile p = new Projectile(damage, damageType, damageShakeIntensity, damageShakeSeconds, projectileSource, roundInfo);
-        SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(p, new ReactToHitEvent(objectName, regionHit, p));
-        return p;
+        Projectile projectile = new Projectile(damage, damageType, damageShakeIntensity, damageShakeSeconds, projectileSource, roundInfo);
+        SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent(projectile, new ReactToHitEvent(objectName, regionHit, projectile));
+        return projectile;
     }
 
     #endregion Static Methods
