@@ -166,8 +166,7 @@ public class ModifierSchema : IWeightedObject
 
         if(field != null)
         {
-            object value = field.GetValue(this);
-            return value;
+            return field.GetValue(this);
         }
 
         // An unknown name formats as empty, so a token such as {[Foo]:N2} drops out of the name
