@@ -51,8 +51,7 @@ public class MovingObject : SceneObject
 		// Overrides the 0 set by Reset, so the first run starts from the rail's starting t. Later
 		// runs start from 0.
 		fT = mRail.GetStartingTValue();
-		Vector3 Pos = mRail.GetPositionAtT(fT);
-		transform.position = Pos;
+		transform.position = mRail.GetPositionAtT(fT);
 	}
 
 	protected override void UpdateLogic()
