@@ -14,10 +14,8 @@ public class RandomImageIcon : MapIcon
         }
 
         // IconIndex must be a valid index into ImagePaths; it is not range-checked here.
-        int index = CampaignNode.IconIndex; 
-        mResource = SharedResourceLoader.LoadAsset(ImagePaths[index]);
-        Texture2D texture = mResource.Resource as Texture2D;
-        TextureDestination.Texture = texture;
+        mResource = SharedResourceLoader.LoadAsset(ImagePaths[CampaignNode.IconIndex]);
+        TextureDestination.Texture = mResource.Resource as Texture2D;
     }
 
     public override void OnDestroy()

@@ -12,8 +12,7 @@ public class RegionCompletionIcon : MapIcon
         }
 
         // MapIndex must be a valid index into FullRegionDataList.
-        float percent = Singleton<CombatContextManager>.Instance.FullRegionDataList[this.CampaignNode.ContextData.MapIndex].percentageComplete;
-        Meter.Value = percent;
+        Meter.Value = Singleton<CombatContextManager>.Instance.FullRegionDataList[this.CampaignNode.ContextData.MapIndex].percentageComplete;
         Meter.Refresh_Full();
     }
 }
