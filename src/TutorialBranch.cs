@@ -65,9 +65,9 @@ public class TutorialBranch : TutorialComponent {
     public void Initialize(string branchTableName) {
         reviewed = true;
         name = branchTableName;
-        TutorialStepSchema[] uSteps = DataBundleRuntime.Instance.InitializeRecords<TutorialStepSchema>( branchTableName );
-        foreach ( TutorialStepSchema u in uSteps ) {
-            AddStep( u, branchTableName );
+        TutorialStepSchema[] stepSchemas = DataBundleRuntime.Instance.InitializeRecords<TutorialStepSchema>( branchTableName );
+        foreach ( TutorialStepSchema stepSchema in stepSchemas ) {
+            AddStep( stepSchema, branchTableName );
         }
     }
 
