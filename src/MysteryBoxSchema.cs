@@ -193,9 +193,9 @@ public class MysteryBoxSchema : IWeightedObject
 		int highestCostLevelLessThanPlayerLevel = int.MinValue;
 		int lowestCostLevelGreaterThanEqualToPlayerLevel = int.MaxValue;
 		List<string> costLevels = DataBundleRuntime.Instance.GetRecordKeys(typeof(MysteryBoxCostSchema), CostTable.RecordTable);
-		foreach(string cl in costLevels)
+		foreach(string costLevelKey in costLevels)
 		{
-			int costLevel = int.Parse(cl);
+			int costLevel = int.Parse(costLevelKey);
 			if (costLevel > highestCostLevelLessThanPlayerLevel && costLevel <= playerLevel)
 			{
 				highestCostLevelLessThanPlayerLevel = costLevel;
