@@ -8,7 +8,7 @@ public class PropSceneObject : SceneObject
 {
 	public AssetLink assetLink;
 	public float WaitTimeBeforeDetroy = -1.0f;
-	GameObject mObj;
+	GameObject mProp;
 
 	float mfDestroyTimer;
 	
@@ -26,11 +26,11 @@ public class PropSceneObject : SceneObject
 			return;
 		}
 		
-		mObj = Instantiate(sharedResource.Resource) as GameObject;
+		mProp = Instantiate(sharedResource.Resource) as GameObject;
 
-		if (mObj != null)
+		if (mProp != null)
 		{
-			mObj.transform.parent = base.transform;
+			mProp.transform.parent = base.transform;
 		}
 
 		mfDestroyTimer = 0.0f;
@@ -40,10 +40,10 @@ public class PropSceneObject : SceneObject
 	{
 		if (assetLink != null && string.IsNullOrEmpty(assetLink.Path) == false)
 		{
-			if (mObj != null)
+			if (mProp != null)
 			{
-				Destroy(mObj);
-				mObj = null;
+				Destroy(mProp);
+				mProp = null;
 			}
 			// Pairs with the LoadAsset call in Initialize.
 			SharedResourceLoader.UnloadAsset(assetLink.Path);
@@ -60,9 +60,9 @@ public class PropSceneObject : SceneObject
 
 		if (mfDestroyTimer >= WaitTimeBeforeDetroy)
 		{
-			if (mObj != null)
+			if (mProp != null)
 			{
-				mObj.SetActive(false);
+				mProp.SetActive(false);
 			}
 			// Clearing mEnabled makes OnUpdate skip this object from now on. The prop is hidden,
 			// not destroyed.
