@@ -160,13 +160,13 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 				{
 	                // The entry is popped even when the container has been destroyed; the Unity
 	                // bool check below then skips it. onReleaseActions needs at least one entry.
-	                GluiStandardButtonContainer b = BackStack.Pop();
-	                if (b)
+	                GluiStandardButtonContainer backButton = BackStack.Pop();
+	                if (backButton)
 	                {
-	                    Debug.Log("BackKey, Handling onRelease action " + b.onReleaseActions[0]);
+	                    Debug.Log("BackKey, Handling onRelease action " + backButton.onReleaseActions[0]);
 	                    backKeyPressed = true;
-	                    GluiSoundSender.SendGluiSound(b.soundOnPress, b.gameObject);
-	                    GluiActionSender.SendGluiAction(b.onReleaseActions[0], b.gameObject, null);
+	                    GluiSoundSender.SendGluiSound(backButton.soundOnPress, backButton.gameObject);
+	                    GluiActionSender.SendGluiAction(backButton.onReleaseActions[0], backButton.gameObject, null);
 	                }
 				}
 				else if (!GWalletHelper.IsGWalletDisplayActive())
@@ -181,13 +181,13 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 				// then toggles the pause.
 				if(Popup.IsShowingPopup && GameObject.Find("button_no") != null && Paused)
 				{
-					GluiStandardButtonContainer b = BackStack.Pop();
-	                if (b)
+					GluiStandardButtonContainer backButton = BackStack.Pop();
+	                if (backButton)
 	                {
-	                    Debug.Log("BackKey, Handling onRelease action " + b.onReleaseActions[0]);
+	                    Debug.Log("BackKey, Handling onRelease action " + backButton.onReleaseActions[0]);
 	                    backKeyPressed = true;
-	                    GluiSoundSender.SendGluiSound(b.soundOnPress, b.gameObject);
-	                    GluiActionSender.SendGluiAction(b.onReleaseActions[0], b.gameObject, null);
+	                    GluiSoundSender.SendGluiSound(backButton.soundOnPress, backButton.gameObject);
+	                    GluiActionSender.SendGluiAction(backButton.onReleaseActions[0], backButton.gameObject, null);
 						this.PauseGame(!this.Paused);
 	                }
 				}
@@ -318,7 +318,7 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 			{
 				// The score is sent as int here and as long below. Both use the same leaderboard
 				// id and the fightsWon stat.
-				Zenmetor.Plugins.ASocial.PlayGameServices.SubmitScore(this.kLEADERBOARD_ID, (int)SaveData.Instance.playerSave.GameplayStats.fightsWon);
+				Zenmetor.Plugins.ASocial.PlayGameServices.SubmitScore(this.kLEADERBOARD_ID, SaveData.Instance.playerSave.GameplayStats.fightsWon);
 			}
 		}
 		else if (AJavaTools.Properties.IsBuildAmazon())
@@ -488,8 +488,7 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 		}
 
 		// let the game mode pick the menu to transition to
-		string strNexMenu = GameModeInst.GetPostGameMenu();
-		this.TransitionToMenu(strNexMenu);
+		this.TransitionToMenu(GameModeInst.GetPostGameMenu());
 	}
 
 	void ShowEnvironment(bool bShow)
@@ -719,18 +718,18 @@ public class ShootoutManager : SingletonMonoBehaviour<ShootoutManager>, IGluiAct
 			&& gPlusSupported)
 		{
 			//Check the current meno we are in.
-			GameObject menu = UnityEngine.GameObject.Find("Menu_RegionMap(Clone)");
-			GameObject localFights = UnityEngine.GameObject.Find("Menu_LocalFightsMap(Clone)");
-			GameObject calOptions = UnityEngine.GameObject.Find("PopUp_options(Clone)");
-			GameObject dialogBox = UnityEngine.GameObject.Find ("PopUp_about(Clone)");
-			GameObject backOfficeMenu = UnityEngine.GameObject.Find("Menu_bank(Clone)");
+			GameObject regionMap = UnityEngine.GameObject.Find("Menu_RegionMap(Clone)");
+			GameObject localFightsMap = UnityEngine.GameObject.Find("Menu_LocalFightsMap(Clone)");
+			GameObject optionsPopup = UnityEngine.GameObject.Find("PopUp_options(Clone)");
+			GameObject aboutPopup = UnityEngine.GameObject.Find ("PopUp_about(Clone)");
+			GameObject bankMenu = UnityEngine.GameObject.Find("Menu_bank(Clone)");
 
-			if ((calOptions == null) && (dialogBox == null) && !Popup.IsShowingPopup &&
-			    (backOfficeMenu == null) &&
+			if ((optionsPopup == null) && (aboutPopup == null) && !Popup.IsShowingPopup &&
+			    (bankMenu == null) &&
 			    !SingletonSpawningMonoBehaviour<TutorialManager>.Instance.IsRunningATutorial &&
 			    !Singleton<MapStorySequencer>.Instance.IsPlayingAnIntro)
 			{
-				if ((menu != null) || (localFights != null))
+				if ((regionMap != null) || (localFightsMap != null))
 				{
 					if (!GWalletHelper.IsGWalletDisplayActive())
 					{
