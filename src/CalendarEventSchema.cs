@@ -335,15 +335,7 @@ public class CalendarEventSchema
         StartTime = new DateTime( currentLocalTime.Year, currentLocalTime.Month, currentLocalTime.Day, hourOfDay, 0, 0 );
 
         // Yesterday's occurrence may still be running past midnight.
-        if( currentLocalTime < _startTime )
-        {
-            DateTime prevDayStart = _startTime.AddDays( -1 );
-            DateTime prevDayEnd = prevDayStart + new TimeSpan( lengthInHours, 0, 0 );
-            if( currentLocalTime >= prevDayStart && currentLocalTime < prevDayEnd )
-            {
-                StartTime = prevDayStart;
-            }
-        }
+        UsePreviousOccurrenceIfRunning( currentLocalTime, 1 );
     }
 
     private void calculateWeekly()
@@ -360,13 +352,22 @@ public class CalendarEventSchema
 
         // An occurrence from last week may still be running. A Saturday 20:00 event lasting 48h,
         // seen on Sunday 10:00, uses last Saturday as its start.
+        UsePreviousOccurrenceIfRunning( currentLocalTime, 7 );
+    }
+
+    /// <summary>
+    /// Before the computed start, the occurrence that began daysBack days earlier is used if it
+    /// is still running.
+    /// </summary>
+    private void UsePreviousOccurrenceIfRunning( DateTime currentLocalTime, int daysBack )
+    {
         if( currentLocalTime < _startTime )
         {
-            DateTime prevWeekStart = _startTime.AddDays( -7 );
-            DateTime prevWeekEnd = prevWeekStart + new TimeSpan( lengthInHours, 0, 0 );
-            if( currentLocalTime >= prevWeekStart && currentLocalTime < prevWeekEnd )
+            DateTime prevStart = _startTime.AddDays( -daysBack );
+            DateTime prevEnd = prevStart + new TimeSpan( lengthInHours, 0, 0 );
+            if( currentLocalTime >= prevStart && currentLocalTime < prevEnd )
             {
-                StartTime = prevWeekStart;
+                StartTime = prevStart;
             }
         }
     }

@@ -67,8 +67,7 @@ public class PlayerCharacter : Character
 		gun.ReloadingEnabled = true;
 		
 		// Setup the shader event
-		gunGlowEvent = new GunGlowEvent(gun.GunModel(), "_GlowFade", "_GlowScale", gun.VisualsDataRecord().GlowT0FadeValue, gun.VisualsDataRecord().GlowTHalfFadeValue, gun.VisualsDataRecord().GlowT0ScaleValue, gun.VisualsDataRecord().GlowTHalfScaleValue, gun.VisualsDataRecord().GlowFadeInOutTime, gun.VisualsDataRecord().GlowPeriodStart, gun.VisualsDataRecord().GlowPeriodEnd);
-		ProceduralShaderManager.PostShaderEvent(gunGlowEvent);
+		SetupGunGlowEvent();
 		
 		// Enable gun location
 		SingletonMonoBehaviour<GameEventBroker>.Instance.OnEvent ( this, new CameraEnablerEventData ( CameraEventData.CameraType.Gun, true ) );
@@ -335,6 +334,12 @@ public class PlayerCharacter : Character
 		gun.CreateVisuals();
 		gun.InitializeStateMachine();
 
+		SetupGunGlowEvent();
+	}
+
+	// The crit mode glow of the current gun's model.
+	private void SetupGunGlowEvent()
+	{
 		gunGlowEvent = new GunGlowEvent(gun.GunModel(), "_GlowFade", "_GlowScale", gun.VisualsDataRecord().GlowT0FadeValue, gun.VisualsDataRecord().GlowTHalfFadeValue, gun.VisualsDataRecord().GlowT0ScaleValue, gun.VisualsDataRecord().GlowTHalfScaleValue, gun.VisualsDataRecord().GlowFadeInOutTime, gun.VisualsDataRecord().GlowPeriodStart, gun.VisualsDataRecord().GlowPeriodEnd);
 		ProceduralShaderManager.PostShaderEvent(gunGlowEvent);
 	}
