@@ -111,8 +111,9 @@ namespace MobsterShootout.UI
                 Ended = false;
                 ComingSoon = false;
                 // An event region outside its time range counts as ended, whatever time the
-                // calendar still reports.
-                if (Singleton<CombatContextManager>.Instance.CurrentRegionContext == CombatContextManager.CombatContext.Event && Singleton<CombatContextManager>.Instance.CurrentRegion != null && !Singleton<CombatContextManager>.Instance.CurrentEventWithinTimeRange)
+                // calendar still reports; so does an event that has started and has no time left.
+                if ((Singleton<CombatContextManager>.Instance.CurrentRegionContext == CombatContextManager.CombatContext.Event && Singleton<CombatContextManager>.Instance.CurrentRegion != null && !Singleton<CombatContextManager>.Instance.CurrentEventWithinTimeRange)
+                    || (CalendarEvent.TimeUntil.TotalSeconds <= 0 && CalendarEvent.TimeRemaining.TotalSeconds <= 0))
                 {
                     Ended = true;
                     TimerText.Text = StringUtils.GetStringFromStringTag("event_end");
@@ -128,15 +129,6 @@ namespace MobsterShootout.UI
                     ComingSoon = true;
                     this.TimerText.Text = string.Format(StringUtils.GetStringFromStringTag("Engergy_Start"), UIUtilities.FormatShortTimeSpan(CalendarEvent.TimeUntil));
 
-                    if (GoToEventButton != null)
-                    {
-                        GoToEventButton.gameObject.SetActive(false);
-                    }
-                }
-                else if (CalendarEvent.TimeRemaining.TotalSeconds <= 0)
-                {
-                    Ended = true;
-                    TimerText.Text = StringUtils.GetStringFromStringTag("event_end");
                     if (GoToEventButton != null)
                     {
                         GoToEventButton.gameObject.SetActive(false);
