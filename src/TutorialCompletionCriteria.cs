@@ -16,11 +16,12 @@ public class TutorialCompletionCriteria : TutorialComponent
 	}
 	
 	/// <summary>
-	/// Matches on both name and dynamic type. A match also adopts the schema through Validate.
+	/// Matches on both name and class, the class that TutorialManager makes for the schema's type. A
+	/// match also adopts the schema through Validate.
 	/// </summary>
 	public bool UsesSchema( TutorialCompletionCriteriaSchema Schema )
 	{
-	    if( ( name == Schema.name ) && ( dynamicType == Schema.type.ToString() ) )
+	    if( ( name == Schema.name ) && ( GetType() == SingletonSpawningMonoBehaviour<TutorialManager>.Instance.CompletionTypes[Schema.type.ToString()] ) )
 		{
 			Validate(Schema);
 			return true;

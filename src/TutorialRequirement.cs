@@ -15,11 +15,12 @@ public class TutorialRequirement : TutorialComponent {
     }
 
     /// <summary>
-    /// Name and type string must both match. On a match the schema is stored through Validate, and
-    /// its result does not change the returned true.
+    /// Name and class must both match, the class that TutorialManager makes for the schema's type. On
+    /// a match the schema is stored through Validate, and its result does not change the returned
+    /// true.
     /// </summary>
     public bool UsesSchema(TutorialRequirementSchema Schema) {
-        if (name == Schema.name && dynamicType == Schema.type.ToString()) {
+        if (name == Schema.name && GetType() == SingletonSpawningMonoBehaviour<TutorialManager>.Instance.RequirementTypes[Schema.type.ToString()]) {
             Validate(Schema);
             return true;
         }

@@ -19,11 +19,12 @@ public class TutorialTrigger : TutorialComponent {
     }
 
     /// <summary>
-    /// Name and type string must both match. On a match the schema is stored through Validate, and
-    /// its result does not change the returned true.
+    /// Name and class must both match, the class that TutorialManager makes for the schema's type. On
+    /// a match the schema is stored through Validate, and its result does not change the returned
+    /// true.
     /// </summary>
     public bool UsesSchema(TutorialTriggerSchema Schema) {
-        if (name == Schema.name && dynamicType == Schema.type.ToString()) {
+        if (name == Schema.name && GetType() == SingletonSpawningMonoBehaviour<TutorialManager>.Instance.TriggerTypes[Schema.type.ToString()]) {
             Validate(Schema);
             return true;
         }
@@ -75,6 +76,9 @@ public class TutorialTrigger : TutorialComponent {
                 break;
             case "TutorialTrigger_ButtonAvailable":
                 com = new TutorialTrigger_ButtonAvailable();
+                break;
+            case "TutorialTrigger_ActivateImmediate":
+                com = new TutorialTrigger_ActivateImmediate();
                 break;
             default:
                 com = new TutorialTrigger();
