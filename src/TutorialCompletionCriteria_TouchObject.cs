@@ -45,6 +45,25 @@ public class TutorialCompletionCriteria_TouchObject : TutorialCompletionCriteria
         }
     }
 
+    /// <summary>
+    /// A step that ends, is skipped or is reset before the object sends an action gives the input
+    /// back; the next Activate takes it again.
+    /// </summary>
+    public override void Deactivate() {
+        base.Deactivate();
+        SingletonMonoBehaviour<InputManager>.Instance.RemoveExclusiveInputContainer(objectRef, 100);
+        foreach (GluiScrollable scroll in scrollLists) {
+            SingletonMonoBehaviour<InputManager>.Instance.RemoveExclusiveInputContainer(scroll.gameObject, 100);
+            scroll.SetExclusiveInputObject(null);
+        }
+        scrollLists.Clear();
+    }
+
+    public override void Reset() {
+        Deactivate();
+        base.Reset();
+    }
+
     public override void LogDetails() {
         base.LogDetails();
     }

@@ -135,6 +135,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ATouchObjectCriterionDeactivatedBeforeItsTapGivesTheInputBack()
+		{
+			Start();
+			new GameObject("TouchTarget");
+			TutorialCompletionCriteria_TouchObject criteria = new TutorialCompletionCriteria_TouchObject();
+			criteria.Init(new TutorialCompletionCriteriaSchema { name = "Touch", type = TutorialCompletionCriteriaType.TouchObject, gameObjectToFind = "TouchTarget" });
+			criteria.Activate();
+			Assert.False(InputManager.Instance.Reaches(null));
+			criteria.Deactivate();
+			Assert.True(InputManager.Instance.Reaches(null));
+			Assert.False(criteria.Complete);
+		}
+
+		[Fact]
 		public void TheEventsStepWaitsForTheEventsTab()
 		{
 			Start();
